@@ -1,0 +1,149 @@
+using UnityEngine;
+
+public class PausePanel : SidePanel
+{
+	#region Constants
+	#endregion
+
+	#region Inspector Members
+	[SerializeField]
+	protected GameObject m_Overlay;
+
+	[SerializeField]
+	protected SidePanel m_OpenButtonPanel;
+
+	[SerializeField]
+	protected UIButton m_HomeButton;
+
+    [SerializeField]
+    protected UIButton m_VoiceOverButton;
+    
+    [SerializeField]
+    protected AudioClip m_OpenClip;
+
+    [SerializeField]
+    protected AudioClip m_CloseClip;
+	#endregion
+
+	#region Members
+    public static readonly Vector3 NO_PREVIOUS_OFFSET = new Vector3(75.0f, 0.0f, 0.0f);
+
+    public bool IsPreviousButtonPressed { get; set; }
+    public bool IsHomeButtonPressed { get; set; }
+    #endregion	
+
+	#region Delegates and Events
+	public enum ePanelEvent
+	{
+		START_CLOSING
+	}
+	#endregion
+	
+	// Use this for initialization
+	protected override void Start () 
+	{
+		base.Start();
+
+		if(m_Overlay != null)
+		{
+			m_Overlay.SetActive(false);	
+		}
+
+		if(m_OpenButtonPanel != null)
+		{
+			// Only reached when the panel is assigned; it slides open on start and plays the open
+			// sound, so a panel without it starts silent.
+			m_OpenButtonPanel.Open();
+            AudioManager.Instance.PlaySFX(m_OpenClip);
+		}
+	}
+
+	protected override void OnDestroy()
+	{
+		base.OnDestroy();
+		
+		// A destroyed pause panel must not leave play paused, so it resumes whenever the manager
+		// still exists.
+		if(!PauseManager.IsInstanceNull) PauseManager.Instance.Resume(); 
+	}
+
+	public override void OnNotify (ISubject subject, object args)
+	{
+		base.OnNotify (subject, args);
+
+		// Only the home button raises START_CLOSING; the base class has already handled the open
+		// button and touch blocker.
+		if(m_HomeButton != null && m_HomeButton.IsFired(subject, args))
+		{
+			IsHomeButtonPressed = true;
+			OnNavigationButtonClicked();
+		}
+	}
+
+    public override void Close()
+    {
+        // The sound is skipped when already closed, because the base Close does nothing in that
+        // state.
+        if (m_State != eState.CLOSED)
+        {
+            AudioManager.Instance.PlaySFX(m_CloseClip);
+        }
+        base.Close();
+    }
+
+	#region Open and Close
+	protected override void OnPreOpen ()
+	{
+		base.OnPreOpen();
+		// Pausing happens before the slide starts, so play is frozen for the whole opening
+		// animation.
+		PauseManager.Instance.Pause();
+		
+		if(m_Overlay != null)
+		{
+			m_Overlay.SetActive(true);	
+		}
+        
+		Step step = StepManager.Instance.GetCurrentStep();
+	
+		// The more-apps button is hidden only for steps that allow it, matching the show in
+		// OnPostClose.
+		if(step != null && step.CanShowMoreApps)
+		{
+			MoreAppsManager.Instance.HideMoreAppsButton();
+		}
+	}
+
+	protected override void OnPreHide()
+	{
+		base.OnPreHide();
+
+		//do any pre hide processing
+		OnPostClose();
+	}
+
+	protected override void OnPostClose ()
+	{
+		base.OnPostClose();
+		
+		if(m_Overlay != null)
+		{
+			m_Overlay.SetActive(false);	
+		}
+
+		Step step = StepManager.Instance.GetCurrentStep();
+
+		if(step != null && step.CanShowMoreApps)
+		{
+			MoreAppsManager.Instance.ShowMoreAppsButton("InGame", null);
+		}
+	}
+	#endregion
+
+	#region Callbacks
+	protected virtual void OnNavigationButtonClicked()
+	{
+		NotifyObservers(ePanelEvent.START_CLOSING);
+	}
+	#endregion
+}
