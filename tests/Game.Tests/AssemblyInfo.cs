@@ -1,0 +1,4 @@
+using Xunit;
+
+// The game is full of singletons: tests run one at a time.
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
