@@ -35,7 +35,10 @@ public class PausePanel : SidePanel
 	#region Delegates and Events
 	public enum ePanelEvent
 	{
-		START_CLOSING
+		START_CLOSING,
+		SCREEN_TAPPED,
+		ANIMATION_FINISHED_IN,
+		ANIMATION_FINISHED_OUT
 	}
 	#endregion
 	
@@ -78,6 +81,10 @@ public class PausePanel : SidePanel
 			IsHomeButtonPressed = true;
 			OnNavigationButtonClicked();
 		}
+		else if(m_TouchBlocker != null && m_TouchBlocker.IsFired(subject, args))
+		{
+			NotifyObservers(ePanelEvent.SCREEN_TAPPED);
+		}
 	}
 
     public override void Close()
@@ -92,6 +99,18 @@ public class PausePanel : SidePanel
     }
 
 	#region Open and Close
+	protected override void OpenAnimationEnded(GameObject animatedObj)
+	{
+		base.OpenAnimationEnded(animatedObj);
+		NotifyObservers(ePanelEvent.ANIMATION_FINISHED_IN);
+	}
+
+	protected override void CloseAnimationEnded(GameObject animatedObj)
+	{
+		base.CloseAnimationEnded(animatedObj);
+		NotifyObservers(ePanelEvent.ANIMATION_FINISHED_OUT);
+	}
+
 	protected override void OnPreOpen ()
 	{
 		base.OnPreOpen();
@@ -143,6 +162,7 @@ public class PausePanel : SidePanel
 	#region Callbacks
 	protected virtual void OnNavigationButtonClicked()
 	{
+		Close();
 		NotifyObservers(ePanelEvent.START_CLOSING);
 	}
 	#endregion

@@ -110,7 +110,7 @@ public class PausePopupView : View
 				//Hide the pause panel when the user taps anywhere on the screens
 				FlowManager.Instance.TriggerAction(CLOSING_ACTION);
 			}
-			else if (m_PausePanel == subject && (PausePanel.ePanelEvent)args == PausePanel.ePanelEvent.ANIMATION_FINISHED_OUT)
+			else if (m_PausePanel == subject && args is PausePanel.ePanelEvent && (PausePanel.ePanelEvent)args == PausePanel.ePanelEvent.ANIMATION_FINISHED_OUT)
 			{
 				// The previous-step button takes precedence when both flags are set.
 				if (((PausePanel)subject).IsPreviousButtonPressed)
@@ -123,7 +123,7 @@ public class PausePopupView : View
 				}
 				base.StartClosingSequence();
 			}
-			else if (m_PausePanel == subject && (PausePanel.ePanelEvent)args == PausePanel.ePanelEvent.ANIMATION_FINISHED_IN)
+			else if (m_PausePanel == subject && args is PausePanel.ePanelEvent && (PausePanel.ePanelEvent)args == PausePanel.ePanelEvent.ANIMATION_FINISHED_IN)
 			{
 				base.StartOpeningSequence();
 			}

@@ -2,6 +2,7 @@ using System.Collections;
 using System.Collections.Generic;
 using System.IO;
 using System.Security;
+using TelraTia.Extensions;
 using System;
 using System.Linq;
 

@@ -3,6 +3,7 @@ using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
 using System.Security;
+using TelraTia.Extensions;
 
 /// <summary>
 /// Singleton that loads item categories, rewards and activities from the bundled challenges XML,
@@ -275,7 +276,7 @@ public class RequestManager
     }
     public bool UpdateAccomplishmentState(Request request)
     {
-        RequestBehaviour requestBehaviour = null;
+        RequestBehaviour requestBehaviour = new RequestBehaviour();
         if (requestBehaviour != null)
         {
             return requestBehaviour.UpdateAccomplishStatus(request);

@@ -154,7 +154,7 @@ public class TrayController : ItemManager
 			{
 				// With no hidden-on-start panel, the tray is treated as already opened, which
 				// fires the open event and may auto-scroll.
-				OnPanelAnimationCompleted(true);
+				OnPanelAnimationCompleted(false);
 			}
 
 			// Tray internal Data

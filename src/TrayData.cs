@@ -3,6 +3,7 @@ using System.Collections;
 using System.Collections.Generic;
 using System.Security;
 using System;
+using TelraTia.Extensions;
 
 /// <summary>
 /// Tray settings parsed from one XML element. Missing attributes keep the defaults set below.

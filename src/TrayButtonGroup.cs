@@ -1,0 +1,38 @@
+using System.Collections.Generic;
+using UnityEngine;
+
+/// <summary>
+/// The tab buttons of a tray: one shows as active at a time.
+/// </summary>
+public class TrayButtonGroup : MonoBehaviour
+{
+	#region Serialized Fields
+	/// <summary>
+	/// For each tab, the object shown while that tab is active.
+	/// </summary>
+	[SerializeField]
+	protected List<GameObject> m_ActiveStates = new List<GameObject>();
+	#endregion
+
+	#region Members
+	protected int m_ActiveIndex = 0;
+	#endregion
+
+	#region Properties
+	public int ActiveIndex { get { return m_ActiveIndex; } }
+	#endregion
+
+	#region Public Methods
+	public virtual void SetActiveButton(int index)
+	{
+		m_ActiveIndex = index;
+		for (int i = 0; i < m_ActiveStates.Count; i++)
+		{
+			if (m_ActiveStates[i] != null)
+			{
+				m_ActiveStates[i].SetActive(i == index);
+			}
+		}
+	}
+	#endregion
+}

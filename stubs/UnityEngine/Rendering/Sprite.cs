@@ -1,0 +1,58 @@
+// Stand-in for the engine's UnityEngine.Sprite: a rectangle of a texture with a pivot, sized in world units.
+namespace UnityEngine
+{
+	/// <summary>A part of a texture shown as a 2D image.</summary>
+	public sealed class Sprite : Object
+	{
+		#region Fields
+		private Texture2D m_Texture;
+		private Rect m_Rect;
+		private Vector2 m_Pivot;
+		private float m_PixelsPerUnit;
+		#endregion
+
+		#region Construction
+		private Sprite(Texture2D texture, Rect rect, Vector2 pivot, float pixelsPerUnit)
+		{
+			m_Texture = texture;
+			m_Rect = rect;
+			m_Pivot = pivot;
+			m_PixelsPerUnit = pixelsPerUnit;
+		}
+
+		/// <summary>A sprite of a rectangle of the texture; pivot is normalised (0.5, 0.5 = centre).</summary>
+		public static Sprite Create(Texture2D texture, Rect rect, Vector2 pivot)
+		{
+			return Create(texture, rect, pivot, 100f);
+		}
+
+		public static Sprite Create(Texture2D texture, Rect rect, Vector2 pivot, float pixelsPerUnit)
+		{
+			Sprite sprite = new Sprite(texture, rect, pivot, pixelsPerUnit);
+			sprite.name = texture != null ? texture.name : string.Empty;
+			return sprite;
+		}
+		#endregion
+
+		#region Properties
+		public Texture2D texture { get { return m_Texture; } }
+		public Rect rect { get { return m_Rect; } }
+		public Rect textureRect { get { return m_Rect; } }
+		public float pixelsPerUnit { get { return m_PixelsPerUnit; } }
+
+		/// <summary>The pivot in pixels from the rectangle's bottom-left corner.</summary>
+		public Vector2 pivot { get { return new Vector2(m_Pivot.x * m_Rect.width, m_Pivot.y * m_Rect.height); } }
+
+		/// <summary>The box around the sprite in its own space (world units), centred as the pivot sets.</summary>
+		public Bounds bounds
+		{
+			get
+			{
+				Vector3 size = new Vector3(m_Rect.width / m_PixelsPerUnit, m_Rect.height / m_PixelsPerUnit, 0f);
+				Vector3 center = new Vector3((0.5f - m_Pivot.x) * size.x, (0.5f - m_Pivot.y) * size.y, 0f);
+				return new Bounds(center, size);
+			}
+		}
+		#endregion
+	}
+}

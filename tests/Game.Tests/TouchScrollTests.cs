@@ -1,0 +1,363 @@
+using System.Collections.Generic;
+using System.Reflection;
+using UnityEngine;
+using Xunit;
+
+/// <summary>
+/// Touch, scrollers and trays: colouring a canvas, scrolling and snapping a list, a tray's items
+/// reaching its listener, then the rules they rest on.
+/// </summary>
+public class TouchScrollTests
+{
+	#region Helpers
+	/// <summary>
+	/// Records what an item controller hands on.
+	/// </summary>
+	private class SelectionRecorder : ItemManager
+	{
+		public List<string> Snapped = new List<string>();
+		public List<string> Tapped = new List<string>();
+		public int Cancelled;
+
+		protected override void OnItemSnap(ScrollDataItem dataItem) { Snapped.Add(dataItem.ItemId); }
+		protected override void OnItemTouchTap(ItemContainer itemContainer) { Tapped.Add(itemContainer.m_ItemId); }
+		protected override void OnItemTouchCancel(ItemContainer itemContainer) { Cancelled++; }
+	}
+
+	/// <summary>
+	/// An orthographic camera showing one world unit per screen pixel, world (0,0) at the screen
+	/// centre (512, 384).
+	/// </summary>
+	private static Camera MakeCamera()
+	{
+		GameObject cameraObject = new GameObject("GUICamera");
+		Camera camera = cameraObject.AddComponent<Camera>();
+		camera.orthographic = true;
+		camera.orthographicSize = 384f;
+		cameraObject.transform.position = new Vector3(0f, 0f, -10f);
+		return camera;
+	}
+
+	private static Vector3 ToScreen(float worldX, float worldY)
+	{
+		return new Vector3(worldX + 512f, worldY + 384f, 0f);
+	}
+
+	/// <summary>
+	/// Presses the mouse at one world point, moves it in even steps (one a frame) to another and
+	/// releases it there.
+	/// </summary>
+	private static void Drag(Vector2 from, Vector2 to, int steps)
+	{
+		EngineHost.SetMouse(ToScreen(from.x, from.y), true);
+		EngineHost.RunFrame();
+		for (int i = 1; i <= steps; i++)
+		{
+			Vector2 point = Vector2.Lerp(from, to, (float)i / steps);
+			EngineHost.SetMouse(ToScreen(point.x, point.y), true);
+			EngineHost.RunFrame();
+		}
+		EngineHost.SetMouse(ToScreen(to.x, to.y), false);
+		EngineHost.RunFrame();
+	}
+
+	/// <summary>
+	/// Sets a serialized field, as the scene would.
+	/// </summary>
+	private static void SetField(object target, string name, object value)
+	{
+		System.Type type = target.GetType();
+		while (type != null)
+		{
+			FieldInfo field = type.GetField(name, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly);
+			if (field != null)
+			{
+				field.SetValue(target, value);
+				return;
+			}
+			type = type.BaseType;
+		}
+		throw new System.ArgumentException("No field " + name);
+	}
+
+	private static ColoringStepScrollDataItem MakePastille(string id, string color, string brushType, string brushScale)
+	{
+		StepScrollData.ScrollItemData data = new StepScrollData.ScrollItemData();
+		data.m_ItemId = id;
+		data.m_Attributes["color"] = color;
+		data.m_Attributes["brushType"] = brushType;
+		data.m_Attributes["brushScale"] = brushScale;
+		ColoringStepScrollDataItem pastille = new GameObject(id).AddComponent<ColoringStepScrollDataItem>();
+		pastille.LoadData(data);
+		return pastille;
+	}
+
+	/// <summary>
+	/// A colouring canvas 200 world units square at the origin (512 canvas pixels wide).
+	/// </summary>
+	private static ColoringCanvas MakeCanvas()
+	{
+		GameObject canvasObject = new GameObject("Canvas");
+		Mesh quad = new Mesh();
+		quad.vertices = new Vector3[] { new Vector3(-100f, -100f, 0f), new Vector3(100f, -100f, 0f), new Vector3(-100f, 100f, 0f), new Vector3(100f, 100f, 0f) };
+		quad.RecalculateBounds();
+		canvasObject.AddComponent<MeshFilter>().sharedMesh = quad;
+		canvasObject.AddComponent<MeshRenderer>().material = new Material(Shader.Find("Unlit/Transparent"));
+		canvasObject.AddComponent<BoxCollider>().size = new Vector3(200f, 200f, 1f);
+		ColoringCanvas canvas = canvasObject.AddComponent<ColoringCanvas>();
+		EngineHost.RunFrame();
+		return canvas;
+	}
+
+	/// <summary>
+	/// A horizontal scroller of six items ("Item0".."Item5") with five containers 100 wide and 20
+	/// apart, centred on x = 0, with clipping points at -70 and 70 so that the end items rest at
+	/// the centre, with its touch area and a recorder.
+	/// </summary>
+	private static ScrollItemController MakeScroller(bool loopable, out SelectionRecorder recorder)
+	{
+		GameObject root = new GameObject("Menu");
+
+		GameObject dataObject = new GameObject("ScrollData");
+		dataObject.transform.parent = root.transform;
+		for (int i = 0; i < 6; i++)
+		{
+			GameObject itemObject = new GameObject("Item" + i);
+			itemObject.transform.parent = dataObject.transform;
+			itemObject.AddComponent<ScrollDataItem>().ItemId = "Item" + i;
+		}
+		ScrollData scrollData = dataObject.AddComponent<ScrollData>();
+
+		GameObject scrollerObject = new GameObject("Scroller");
+		scrollerObject.transform.parent = root.transform;
+		MainMenuScrollItemController scroller = scrollerObject.AddComponent<MainMenuScrollItemController>();
+		SetField(scroller, "m_ScrollData", scrollData);
+		SetField(scroller, "m_IsLoopable", loopable);
+		SetField(scroller, "m_ItemContainerSize", new Vector3(100f, 100f, 1f));
+		SetField(scroller, "m_PaddingPerItem", 20f);
+		SetField(scroller, "m_BeginClippingPoint", MakePoint("Begin", -70f, scrollerObject.transform));
+		SetField(scroller, "m_EndClippingPoint", MakePoint("End", 70f, scrollerObject.transform));
+		SetField(scroller, "m_CenterPoint", MakePoint("Center", 0f, scrollerObject.transform));
+
+		GameObject touchArea = new GameObject("TouchArea");
+		touchArea.transform.parent = scrollerObject.transform;
+		touchArea.transform.position = new Vector3(0f, 0f, 1f);
+		touchArea.AddComponent<BoxCollider>().size = new Vector3(700f, 200f, 1f);
+		touchArea.AddComponent<ScrollTouchController>();
+
+		recorder = root.AddComponent<SelectionRecorder>();
+		EngineHost.RunFrame();
+		return scroller;
+	}
+
+	private static Transform MakePoint(string name, float x, Transform parent)
+	{
+		GameObject point = new GameObject(name);
+		point.transform.parent = parent;
+		point.transform.position = new Vector3(x, 0f, 0f);
+		return point.transform;
+	}
+
+	/// <summary>
+	/// The world x of the container showing this item.
+	/// </summary>
+	private static float ContainerX(ScrollItemController scroller, string itemId)
+	{
+		foreach (GameObject container in scroller.ItemContainers)
+		{
+			if (container.GetComponent<ItemContainer>().m_ItemId == itemId)
+			{
+				return container.transform.position.x;
+			}
+		}
+		throw new System.InvalidOperationException(itemId + " is not shown");
+	}
+
+	/// <summary>
+	/// The main menu's set-up: one-slide behaviour to snap, then the scale-and-move behaviour.
+	/// </summary>
+	private static void SnapLikeMainMenu(ScrollItemController scroller, string itemId)
+	{
+		scroller.ScrollBehaviour = new OneSlideScrollBehaviour(scroller);
+		scroller.SnapToItem(itemId);
+		scroller.VelocityThreshold = 500f;
+		scroller.ScrollThreshold = 0.05f;
+		scroller.ScrollBehaviour = new ScaleAndMoveScrollBehaviour(scroller, 400);
+	}
+	#endregion
+
+	#region Jobs
+	[Fact]
+	public void Colouring_DragPaintsTheChosenColourAndTheEraserTakesItOut()
+	{
+		EngineHost.Reset();
+		MakeCamera();
+		ColoringCanvas canvas = MakeCanvas();
+
+		canvas.OnPastilleChanged(MakePastille("Red", "FF0000", "LINE", "8"));
+		Drag(new Vector2(-80f, 0f), new Vector2(80f, 0f), 8);
+
+		Color painted = canvas.CanvasTexture.GetPixel(256, 256);
+		Assert.Equal(1f, painted.r, 3);
+		Assert.Equal(0f, painted.g, 3);
+		Assert.Equal(1f, painted.a, 3);
+		Assert.Equal(0f, canvas.CanvasTexture.GetPixel(256, 450).a, 3);
+
+		canvas.OnPastilleChanged(MakePastille("Eraser", "FFFFFF", "ERASER", "8"));
+		Drag(new Vector2(-80f, 0f), new Vector2(80f, 0f), 8);
+
+		Assert.Equal(0f, canvas.CanvasTexture.GetPixel(256, 256).a, 3);
+	}
+
+	[Fact]
+	public void Scroller_DragScrollsTheItemsAndTheReleaseSnapsToOneAndHandsItOn()
+	{
+		EngineHost.Reset();
+		MakeCamera();
+		SelectionRecorder recorder;
+		ScrollItemController scroller = MakeScroller(false, out recorder);
+		SnapLikeMainMenu(scroller, "Item0");
+		Assert.Equal(0f, ContainerX(scroller, "Item0"), 2);
+
+		// A slow drag of 150 to the left, 10 a frame.
+		EngineHost.SetMouse(ToScreen(0f, 0f), true);
+		EngineHost.RunFrame();
+		for (int i = 1; i <= 15; i++)
+		{
+			EngineHost.SetMouse(ToScreen(-10f * i, 0f), true);
+			EngineHost.RunFrame();
+		}
+		Assert.True(scroller.IsScrolling);
+		Assert.Equal(-30f, ContainerX(scroller, "Item1"), 2);
+		Assert.Equal(1, recorder.Cancelled);
+
+		EngineHost.SetMouse(ToScreen(-150f, 0f), false);
+		EngineHost.RunFrames(30);
+
+		Assert.False(scroller.IsScrolling);
+		Assert.Equal(0f, ContainerX(scroller, "Item1"), 2);
+		Assert.Equal("Item1", scroller.GetSelectedComponent().ItemId);
+		Assert.Equal(new List<string> { "Item1" }, recorder.Snapped);
+		Assert.Empty(recorder.Tapped);
+	}
+	#endregion
+
+	#region Rules
+	[Fact]
+	public void SnapTarget_ASlowReleaseGoesToTheNearestItemAndAFastSwipeOneSlideOnly()
+	{
+		EngineHost.Reset();
+		MakeCamera();
+		SelectionRecorder recorder;
+		ScrollItemController scroller = MakeScroller(false, out recorder);
+		SnapLikeMainMenu(scroller, "Item0");
+
+		// 250 slowly: Item2 ends nearest the centre.
+		Drag(new Vector2(0f, 0f), new Vector2(-250f, 0f), 25);
+		EngineHost.RunFrames(30);
+		Assert.Equal("Item2", scroller.GetSelectedComponent().ItemId);
+
+		// 250 fast from Item2: one slide, to Item3, though Item4 ends nearest.
+		Drag(new Vector2(0f, 0f), new Vector2(-250f, 0f), 2);
+		EngineHost.RunFrames(30);
+		Assert.Equal("Item3", scroller.GetSelectedComponent().ItemId);
+		Assert.Equal(0f, ContainerX(scroller, "Item3"), 2);
+		Assert.Equal(new List<string> { "Item2", "Item3" }, recorder.Snapped);
+	}
+
+	[Fact]
+	public void OneSlideScroller_ALoopingListWrapsAroundAndAnOtherStopsAtItsEnds()
+	{
+		EngineHost.Reset();
+		MakeCamera();
+		SelectionRecorder recorder;
+		ScrollItemController looping = MakeScroller(true, out recorder);
+		looping.SnapToItem("Item5");
+
+		// The shorter way from Item5 to Item0 is one step forward, past the end of the data.
+		looping.ScrollTo(2000f, "Item0");
+		EngineHost.RunFrames(10);
+		Assert.Equal("Item0", looping.GetSelectedComponent().ItemId);
+		Assert.Equal(0f, ContainerX(looping, "Item0"), 2);
+		Assert.Equal(-120f, ContainerX(looping, "Item5"), 2);
+		Assert.Equal(120f, ContainerX(looping, "Item1"), 2);
+
+		EngineHost.Reset();
+		MakeCamera();
+		ScrollItemController bounded = MakeScroller(false, out recorder);
+		bounded.SnapToItem("Item0");
+
+		// Dragging towards items before the first one moves nothing past the first item's place.
+		Drag(new Vector2(0f, 0f), new Vector2(200f, 0f), 20);
+		EngineHost.RunFrames(30);
+		Assert.Equal("Item0", bounded.GetSelectedComponent().ItemId);
+		Assert.Equal(0f, ContainerX(bounded, "Item0"), 2);
+	}
+
+	[Fact]
+	public void BrushModes_DrawLaysTheColourOverAndEraseTakesTheBrushOpacityOut()
+	{
+		EngineHost.Reset();
+		MakeCamera();
+		ColoringCanvas canvas = MakeCanvas();
+		Texture2D halfBrush = new Texture2D(4, 4);
+		Color[] half = new Color[16];
+		for (int i = 0; i < half.Length; i++)
+		{
+			half[i] = new Color(1f, 1f, 1f, 0.5f);
+		}
+		halfBrush.SetPixels(half);
+		halfBrush.Apply();
+
+		canvas.OnPastilleChanged(MakePastille("Red", "FF0000", "LINE", "8"));
+		Drag(new Vector2(0f, 0f), new Vector2(0f, 0f), 0);
+
+		// A half-opaque blue stamp over red.
+		ColoringStepScrollDataItem blue = MakePastille("Blue", "0000FF", "LINE", "8");
+		canvas.OnPastilleChanged(blue);
+		canvas.BrushTexture = halfBrush;
+		Drag(new Vector2(0f, 0f), new Vector2(0f, 0f), 0);
+		Color mixed = canvas.CanvasTexture.GetPixel(256, 256);
+		Assert.Equal(0.5f, mixed.r, 2);
+		Assert.Equal(0.5f, mixed.b, 2);
+		Assert.Equal(1f, mixed.a, 2);
+
+		// The eraser is white and erases; a half-opaque eraser halves the paint.
+		canvas.OnPastilleChanged(MakePastille("Eraser", "00FF00", "ERASER", "8"));
+		Assert.Equal(TouchableCanvas.eBrushMode.ERASE, canvas.BrushMode);
+		Assert.Equal(Color.white, canvas.BrushColor);
+		canvas.BrushTexture = halfBrush;
+		Drag(new Vector2(0f, 0f), new Vector2(0f, 0f), 0);
+		Assert.Equal(0.5f, canvas.CanvasTexture.GetPixel(256, 256).a, 2);
+
+		// Any other brush type draws again.
+		canvas.OnPastilleChanged(MakePastille("Glitter", "00FF00", "GLITTER", "8"));
+		Assert.Equal(TouchableCanvas.eBrushMode.DRAW, canvas.BrushMode);
+	}
+
+	[Fact]
+	public void TouchManager_CancelledAndIgnoredTouchesEndTheStroke()
+	{
+		EngineHost.Reset();
+		MakeCamera();
+		ColoringCanvas canvas = MakeCanvas();
+		canvas.OnPastilleChanged(MakePastille("Red", "FF0000", "LINE", "8"));
+
+		// Cancelled mid-stroke: nothing more is painted, even though the finger moves on.
+		EngineHost.SetMouse(ToScreen(-80f, 0f), true);
+		EngineHost.RunFrame();
+		TouchManager.Instance.CancelAllTouches();
+		EngineHost.SetMouse(ToScreen(80f, 0f), true);
+		EngineHost.RunFrame();
+		EngineHost.SetMouse(ToScreen(80f, 0f), false);
+		EngineHost.RunFrame();
+		Assert.Equal(1f, canvas.CanvasTexture.GetPixel(51, 256).a, 3);
+		Assert.Equal(0f, canvas.CanvasTexture.GetPixel(256, 256).a, 3);
+
+		// While touches are not handled, a touch paints nothing.
+		TouchManager.Instance.IsHandlingTouches = false;
+		Drag(new Vector2(0f, 50f), new Vector2(0f, 80f), 3);
+		Assert.Equal(0f, canvas.CanvasTexture.GetPixel(256, 384).a, 3);
+	}
+	#endregion
+}

@@ -1,0 +1,402 @@
+using System.Collections.Generic;
+using System.Reflection;
+using System.Security;
+using UnityEngine;
+using Xunit;
+
+/// <summary>
+/// UI kit, popups and parents' screens: a button firing, the pause popup, the parents' gate, the
+/// rate prompt, the multiple-choice popup and the intro video, then the rules they rest on.
+/// </summary>
+public class UiKitTests
+{
+	#region Helpers
+	/// <summary>
+	/// A multiple-choice popup whose choice buttons are built in place of the prefabs the game
+	/// loads (no prefabs are shipped); the rest is the game's own popup.
+	/// </summary>
+	private class BuiltChoicesPopup : MultipleChoicePopup
+	{
+		protected override void CreateButtons()
+		{
+			foreach (MultipleChoice choice in m_MultipleChoices)
+			{
+				MultipleChoiceUIButton button = new GameObject(choice.Id).AddComponent<MultipleChoiceUIButton>();
+				button.Id = choice.Id;
+				button.Action = choice.Action;
+				button.transform.parent = transform;
+				button.RegisterObserver(this);
+			}
+		}
+	}
+
+	/// <summary>
+	/// An orthographic camera showing one world unit per screen pixel, world (0,0) at the screen
+	/// centre (512, 384).
+	/// </summary>
+	private static Camera MakeCamera()
+	{
+		GameObject cameraObject = new GameObject("GUICamera");
+		Camera camera = cameraObject.AddComponent<Camera>();
+		camera.orthographic = true;
+		camera.orthographicSize = 384f;
+		cameraObject.transform.position = new Vector3(0f, 0f, -10f);
+		return camera;
+	}
+
+	/// <summary>
+	/// Presses the mouse at a world point and releases it at another, a frame each.
+	/// </summary>
+	private static void Tap(Vector2 down, Vector2 up)
+	{
+		EngineHost.SetMouse(new Vector3(down.x + 512f, down.y + 384f, 0f), true);
+		EngineHost.RunFrame();
+		EngineHost.SetMouse(new Vector3(up.x + 512f, up.y + 384f, 0f), false);
+		EngineHost.RunFrame();
+	}
+
+	/// <summary>
+	/// A button of the given type with a 100 x 100 collider at a world point.
+	/// </summary>
+	private static T MakeButton<T>(string name, Transform parent, Vector2 position) where T : UIButton
+	{
+		GameObject buttonObject = new GameObject(name);
+		buttonObject.transform.parent = parent;
+		buttonObject.transform.position = new Vector3(position.x, position.y, 0f);
+		buttonObject.AddComponent<BoxCollider>().size = new Vector3(100f, 100f, 1f);
+		return buttonObject.AddComponent<T>();
+	}
+
+	/// <summary>
+	/// An inactive GameObject holding the component, as a view prefab: set its fields, then hand
+	/// it to FlowManager.RegisterView.
+	/// </summary>
+	private static T MakeTemplate<T>(string name) where T : Component
+	{
+		GameObject template = new GameObject(name);
+		template.SetActive(false);
+		return template.AddComponent<T>();
+	}
+
+	private static TextMesh MakeText(string name, Transform parent)
+	{
+		GameObject textObject = new GameObject(name);
+		textObject.transform.parent = parent;
+		return textObject.AddComponent<TextMesh>();
+	}
+
+	/// <summary>
+	/// Sets a serialized field, as the scene would.
+	/// </summary>
+	private static void SetField(object target, string name, object value)
+	{
+		System.Type type = target.GetType();
+		while (type != null)
+		{
+			FieldInfo field = type.GetField(name, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly);
+			if (field != null)
+			{
+				field.SetValue(target, value);
+				return;
+			}
+			type = type.BaseType;
+		}
+		throw new System.ArgumentException("No field " + name);
+	}
+
+	/// <summary>
+	/// Starts the flow on a plain view registered under the key, reached from the launcher.
+	/// </summary>
+	private static View OpenPlainView(string viewKey, string actionKey)
+	{
+		FlowManager.Init();
+		FlowManager.Instance.RegisterView(viewKey, MakeTemplate<View>(viewKey).gameObject);
+		Assert.True(FlowManager.Instance.TriggerAction(actionKey));
+		EngineHost.RunFrame();
+		return FlowManager.Instance.CurrentView;
+	}
+
+	/// <summary>
+	/// The rate popup as its prefab would hold it: the rate button (id 0) and remind-me-later.
+	/// </summary>
+	private static void RegisterRatePopup()
+	{
+		CustomRateThisAppView rateView = MakeTemplate<CustomRateThisAppView>("RateThisAppPopup");
+		MakeButton<UIButton>("Rate", rateView.transform, new Vector2(-100f, 0f)).m_UIButtonID = 0;
+		UIButton remindLater = MakeButton<UIButton>("RemindLater", rateView.transform, new Vector2(100f, 0f));
+		remindLater.m_UIButtonID = 1;
+		SetField(rateView, "m_RemindLater", remindLater);
+		FlowManager.Instance.RegisterView("RATE_THIS_APP_POPUP", rateView.gameObject);
+	}
+
+	/// <summary>
+	/// The parents' gate as its prefab would hold it: code and input labels, a keypad, a close button.
+	/// </summary>
+	private static void RegisterAgeGate()
+	{
+		CustomMultiplicationAgeGateView gate = MakeTemplate<CustomMultiplicationAgeGateView>("AgeGatePopup");
+		SetField(gate, "m_CodeText", MakeText("Code", gate.transform));
+		SetField(gate, "m_InputText", MakeText("Input", gate.transform));
+		SetField(gate, "m_CodeTextShadows", new TextMesh[0]);
+		SetField(gate, "m_InputTextShadows", new TextMesh[0]);
+		List<UIButton> digits = new List<UIButton>();
+		for (int digit = 0; digit <= 9; digit++)
+		{
+			digits.Add(MakeButton<UIButton>("Digit" + digit, gate.transform, new Vector2(digit * 110f - 500f, -200f)));
+		}
+		SetField(gate, "m_DigitButtons", digits);
+		SetField(gate, "m_CloseButton", MakeButton<UIButton>("Close", gate.transform, new Vector2(400f, 300f)));
+		FlowManager.Instance.RegisterView("AGE_GATE_POPUP", gate.gameObject);
+	}
+
+	/// <summary>
+	/// Types a number on the open gate's keypad.
+	/// </summary>
+	private static void TypeOnGate(MultiplicationAgeGateView gate, int number)
+	{
+		List<UIButton> digits = (List<UIButton>)typeof(MultiplicationAgeGateView).GetField("m_DigitButtons", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(gate);
+		foreach (char digit in number.ToString())
+		{
+			digits[digit - '0'].OnButtonFire();
+		}
+	}
+	#endregion
+
+	#region Jobs
+	[Fact]
+	public void UIButton_FiresOncePerPressAndRelease_AndNotWhenDisabled()
+	{
+		EngineHost.Reset();
+		MakeCamera();
+		UIButton button = MakeButton<UIButton>("Button", null, Vector2.zero);
+		int fired = 0;
+		button.ButtonFiredResponse += () => fired++;
+
+		Tap(new Vector2(10f, 10f), new Vector2(-10f, 20f));
+		EngineHost.RunFrames(3);
+		Assert.Equal(1, fired);
+
+		// Released away from the button: no fire.
+		Tap(new Vector2(10f, 10f), new Vector2(300f, 300f));
+		Assert.Equal(1, fired);
+
+		button.SetEnabled(false);
+		Tap(new Vector2(10f, 10f), new Vector2(10f, 10f));
+		Assert.Equal(1, fired);
+		Assert.Equal(ButtonComponent.ButtonState.DISABLED, button.State);
+	}
+
+	[Fact]
+	public void AgeGate_OpensTheStorePageOnTheRightAnswer()
+	{
+		EngineHost.Reset();
+		GameConstants.AGE_GATE_ENABLED = true;
+		try
+		{
+			View mainMenu = OpenPlainView("MAIN_MENU", "GO_TO_MAIN_MENU");
+			RegisterRatePopup();
+			RegisterAgeGate();
+			FlowManager.Instance.TriggerAction("GO_TO_RATE_THIS_APP_POPUP");
+			EngineHost.RunFrame();
+
+			// The rate button goes through the parents' gate first.
+			FlowManager.Instance.CurrentView.GetComponentsInChildren<UIButton>()[0].OnButtonFire();
+			EngineHost.RunFrame();
+			MultiplicationAgeGateView gate = Assert.IsAssignableFrom<MultiplicationAgeGateView>(FlowManager.Instance.CurrentView);
+			Assert.False(RateThisAppManager.Instance.HasRated);
+
+			TypeOnGate(gate, gate.Answer);
+			EngineHost.RunFrame();
+
+			Assert.True(RateThisAppManager.Instance.HasRated);
+			Assert.Same(mainMenu, FlowManager.Instance.CurrentView);
+		}
+		finally
+		{
+			GameConstants.AGE_GATE_ENABLED = false;
+		}
+	}
+
+	[Fact]
+	public void RateThisApp_AsksAfterEnoughLoops_AndRemembersLater()
+	{
+		EngineHost.Reset();
+		View mainMenu = OpenPlainView("MAIN_MENU", "GO_TO_MAIN_MENU");
+		RegisterRatePopup();
+
+		RateThisAppManager.Instance.GameLoopsCompleted = RateThisAppManager.LOOPS_BEFORE_FIRST_ASK - 1;
+		Assert.False(RateThisAppManager.Instance.TriggerPopup());
+
+		RateThisAppManager.Instance.GameLoopsCompleted++;
+		Assert.True(RateThisAppManager.Instance.TriggerPopup());
+		EngineHost.RunFrame();
+		CustomRateThisAppView rateView = Assert.IsType<CustomRateThisAppView>(FlowManager.Instance.CurrentView);
+
+		rateView.GetComponentsInChildren<UIButton>()[1].OnButtonFire();
+		EngineHost.RunFrame();
+		Assert.Same(mainMenu, FlowManager.Instance.CurrentView);
+		Assert.False(RateThisAppManager.Instance.TriggerPopup());
+
+		// "Later" is kept across a restart: the next ask waits for another round of loops.
+		EngineHost.Reset(true);
+		OpenPlainView("MAIN_MENU", "GO_TO_MAIN_MENU");
+		RegisterRatePopup();
+		RateThisAppManager.Instance.GameLoopsCompleted += RateThisAppManager.LOOPS_BEFORE_REMINDER - 1;
+		Assert.False(RateThisAppManager.Instance.TriggerPopup());
+		RateThisAppManager.Instance.GameLoopsCompleted++;
+		Assert.True(RateThisAppManager.Instance.TriggerPopup());
+	}
+
+	[Fact]
+	public void MultipleChoicePopup_HandsTheChosenActionBack()
+	{
+		EngineHost.Reset();
+		OpenPlainView("MAIN_MENU", "GO_TO_MAIN_MENU");
+		View step = OpenPlainView("SELECTION_STEP", "GO_TO_SELECTION_STEP");
+		FlowManager.Instance.RegisterView("MULTIPLE_CHOICE_POPUP", MakeTemplate<BuiltChoicesPopup>("MultipleChoicePopup").gameObject);
+
+		List<MultipleChoice> choices = new List<MultipleChoice>();
+		foreach (string[] attributes in new[] { new[] { "Skip", "SkipStep" }, new[] { "Pick", "Select" } })
+		{
+			SecurityElement element = new SecurityElement("Choice");
+			element.AddAttribute("name", attributes[0]);
+			element.AddAttribute("action", attributes[1]);
+			choices.Add(new MultipleChoice(element));
+		}
+		FlowManager.Instance.TriggerAction("GO_TO_MULTIPLE_CHOICE_POPUP", new Dictionary<string, object> { { "MultipleChoices", choices } });
+		EngineHost.RunFrame();
+
+		MultipleChoiceUIButton[] buttons = FlowManager.Instance.CurrentView.GetComponentsInChildren<MultipleChoiceUIButton>();
+		Assert.Equal(2, buttons.Length);
+		buttons[1].OnButtonFire();
+		EngineHost.RunFrame();
+
+		Assert.Same(step, FlowManager.Instance.CurrentView);
+		Assert.Equal("Pick", step.Parameters["MultipleChoiceChosenId"]);
+		Assert.Equal(MultipleChoice.eActionType.SELECT, step.Parameters["MultipleChoiceAction"]);
+	}
+
+	[Fact]
+	public void IntroVideo_GoesOnToTheNextViewWhenNoAdShows()
+	{
+		EngineHost.Reset();
+		// Not the first game: the view asks for an interstitial, which never comes.
+		GenericFunctions.IncrementPlayedCountForActivity(GameEnums.eActivities.SHOOT_TO_BLOW);
+		FlowManager.Init();
+		CustomChartboostIntroVideo video = MakeTemplate<CustomChartboostIntroVideo>("ChartboostIntroVideo");
+		SetField(video, "m_ActionKey", "GO_TO_MAIN_MENU");
+		FlowManager.Instance.RegisterView("CHARTBOOST_INTRO_VIDEO", video.gameObject);
+		FlowManager.Instance.RegisterView("MAIN_MENU", MakeTemplate<View>("MainMenu").gameObject);
+
+		FlowManager.Instance.TriggerAction("GO_TO_CHARTBOOST_INTRO_VIDEO");
+		EngineHost.RunFrames(2);
+
+		Assert.Equal("MAIN_MENU", FlowManager.Instance.CurrentViewNode.Key);
+		Assert.Equal("CHARTBOOST_INTRO_VIDEO", FlowManager.Instance.FromViewKey);
+	}
+	#endregion
+
+	#region Rules
+	[Theory]
+	[InlineData(InterpolationAnimation.EaseInOutType.Linear, 0.25f, 0.25f)]
+	[InlineData(InterpolationAnimation.EaseInOutType.Quad, 0.25f, 0.125f)]
+	[InlineData(InterpolationAnimation.EaseInOutType.Quad, 0.75f, 0.875f)]
+	[InlineData(InterpolationAnimation.EaseInOutType.Cubique, 0.25f, 0.0625f)]
+	[InlineData(InterpolationAnimation.EaseInOutType.Expo, 0.25f, 0.015625f)]
+	[InlineData(InterpolationAnimation.EaseInOutType.Expo, 0f, 0f)]
+	[InlineData(InterpolationAnimation.EaseInOutType.Cubique, 1.5f, 1f)]
+	[InlineData(InterpolationAnimation.EaseInOutType.Quad, -0.5f, 0f)]
+	public void InterpolationRatio_EasesAndClamps(InterpolationAnimation.EaseInOutType ease, float value, float expected)
+	{
+		EngineHost.Reset();
+		Assert.Equal(expected, InterpolationAnimation.GetInterpolationRatio(0f, 1f, value, ease), 4);
+		// Another range gives the same ratio for the same share of it.
+		Assert.Equal(expected, InterpolationAnimation.GetInterpolationRatio(100f, 300f, 100f + value * 200f, ease), 4);
+	}
+
+	[Fact]
+	public void InterpolateObject_ReachesTheTargetThenCallsBack()
+	{
+		EngineHost.Reset();
+		GameObject target = new GameObject("Target");
+		List<GameObject> done = new List<GameObject>();
+		InterpolationAnimation animation = InterpolationAnimation.InterpolateObject(target, new Vector3(100f, 0f, 0f), new Vector3(0f, 0f, 90f), Vector3.one * 2f, 1f, InterpolationAnimation.EaseInOutType.Quad, done.Add);
+		animation.StartAnimation();
+
+		EngineHost.RunFrames(15);
+		Assert.InRange(target.transform.position.x, 1f, 99f);
+		Assert.Empty(done);
+
+		EngineHost.RunFrames(20);
+		Assert.Equal(100f, target.transform.position.x, 3);
+		Assert.Equal(90f, target.transform.eulerAngles.z, 2);
+		Assert.Equal(2f, target.transform.localScale.x, 3);
+		Assert.Equal(new[] { target }, done);
+		Assert.True(animation == null);
+	}
+
+	[Fact]
+	public void HintController_CallsBackAtTheEndOfEachPass_UntilStopped()
+	{
+		EngineHost.Reset();
+		HintController hint = new GameObject("Hint").AddComponent<HintController>();
+		int passes = 0;
+		hint.OnHintDoneDelegate += () => passes++;
+
+		hint.StartSlicingHint();
+		EngineHost.RunFrames(65);
+		Assert.Equal(2, passes);
+
+		hint.StopHint();
+		EngineHost.RunFrames(60);
+		Assert.Equal(2, passes);
+		Assert.False(hint.IsHinting);
+	}
+
+	[Fact]
+	public void CircularUITimer_EndsOnce_AndNotWhilePaused()
+	{
+		EngineHost.Reset();
+		CircularUITimer timer = new GameObject("Timer").AddComponent<CircularUITimer>();
+		int done = 0;
+		timer.InitTimer(1f);
+		timer.OnMindReadingTimerDoneDelegate += () => done++;
+		timer.StartTimer();
+
+		EngineHost.RunFrames(15);
+		timer.PauseTimer();
+		EngineHost.RunFrames(60);
+		Assert.Equal(0, done);
+
+		timer.ResumeTimer();
+		EngineHost.RunFrames(60);
+		Assert.Equal(1, done);
+		timer.ResumeTimer();
+		EngineHost.RunFrames(10);
+		Assert.Equal(1, done);
+	}
+
+	[Fact]
+	public void AgeGate_WrongAnswerAsksAgain_AndClosingDoesNotPass()
+	{
+		EngineHost.Reset();
+		View mainMenu = OpenPlainView("MAIN_MENU", "GO_TO_MAIN_MENU");
+		RegisterAgeGate();
+		FlowManager.Instance.TriggerAction("GO_TO_AGE_GATE_POPUP");
+		EngineHost.RunFrame();
+		MultiplicationAgeGateView gate = Assert.IsAssignableFrom<MultiplicationAgeGateView>(FlowManager.Instance.CurrentView);
+
+		// A wrong answer as long as the right one.
+		TypeOnGate(gate, gate.Answer % 10 == 9 ? gate.Answer - 1 : gate.Answer + 1);
+		EngineHost.RunFrame();
+		Assert.Same(gate, FlowManager.Instance.CurrentView);
+		Assert.Equal(1, gate.WrongAnswerCount);
+		Assert.Equal(string.Empty, gate.GetComponentsInChildren<TextMesh>()[1].text);
+
+		((UIButton)typeof(MultiplicationAgeGateView).GetField("m_CloseButton", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(gate)).OnButtonFire();
+		EngineHost.RunFrame();
+		Assert.Same(mainMenu, FlowManager.Instance.CurrentView);
+		Assert.False(MultiplicationAgeGateView.IsPassed(mainMenu.Parameters));
+	}
+	#endregion
+}
