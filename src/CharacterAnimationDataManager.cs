@@ -53,6 +53,7 @@ public class CharacterAnimationDataManager : MonoBehaviour
 		if (IsInstanceNull)
 		{
 			m_Instance = this;
+			DontDestroyOnLoad(gameObject);
 			LoadData();
 		}
 		else

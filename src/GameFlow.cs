@@ -3,9 +3,6 @@ using System.Collections.Generic;
 using System.Security;
 using System;
 using Mono.Xml;
-using TelraTia.Games;
-using TelraTia.Games.Step;
-using TelraTia.Utilities;
 using TelraTia.Extensions;
 
 /// Base class for gameflows

@@ -134,7 +134,7 @@ public class JudgingEvaluationStepView : StepView<JudgingEvaluationStep, Judging
 
         // Set up evaluation scene
         AudioManager.Instance.StopCurrentMusic(true);
-        m_RequestBubbleController.Initialize(onBubbleShown:OnBubbleLineShownCallback, onBubbleRevealed:OnBubbleRevealedCallback, onAllBubblesRevealed:OnAllBubblesRevealedCallback);
+        m_RequestBubbleController.Initialize(onBubbleLineShown:OnBubbleLineShownCallback, onBubbleRevealed:OnBubbleRevealedCallback, onAllBubblesRevealed:OnAllBubblesRevealedCallback);
         m_BubbleBeforeRevealTimer.m_OnDone = OnBeforeBubbleRevealedTimerDone;
         m_BubbleAfterRevealTimer.m_OnDone = OnAfterBubbleRevealedTimerDone;
 

@@ -4,9 +4,7 @@ using ChartboostSDK;
 
 using UnityEngine;
 
-using TelraTia.SplashKitGameLoop;
 
-using ValroTec.MonsterHigh.Telemetry;
 using CharacterCustomization;
 
 /// <summary>

@@ -6,12 +6,8 @@ using ChartboostSDK;
 using UnityEngine;
 
 using CharacterCustomization;
-using TelraTia.CharacterBuilder;
-using TelraTia.Utilities;
 using TelraTia.Extensions;
-using TelraTia.SplashKitGameLoop;
 
-using ValroTec.MonsterHigh.Telemetry;
 
 public class MonsterHighColoringStepView : MonsterHighColoringStepView<ColoringStep, MonsterHighColoringStepComponent> { }
 
@@ -222,7 +218,7 @@ public class MonsterHighColoringStepView<T, U> : ColoringStepView<T, U> where T 
         SlideInColorWheel(IsRequestFulfilled());
         if( !IsRequestFulfilled() )
         {
-            DisableNextButton();
+            EnableNextButton(false);
         }
 
         ShowFirstReminder();

@@ -36,6 +36,7 @@ public class RequestBubble : MonoBehaviour
 
     public enum eBubbleState
     {
+        CREATED,
         START,
         CENTER,
         CENTER_LOCKED,
@@ -50,7 +51,7 @@ public class RequestBubble : MonoBehaviour
 
     #region Member Variables
     //State
-    protected eBubbleState m_BubbleState;
+    protected eBubbleState m_BubbleState = eBubbleState.CREATED;
 
     //Delegates
     protected OnBubbleEvent m_OnBubbleLineShown;

@@ -41,7 +41,7 @@ public class SelectionStepView<T, U> : StepView<T, U> where T : SelectionStep wh
 
 		RegisterStartingItems();
 
-		ActivateStepComponents();
+		ActivateStepComponents(true);
 	}
 
 	protected override void Reset()

@@ -5,6 +5,7 @@ using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
 using System.Security;
+using TelraTia.Extensions;
 
 /// <summary>
 /// Step is the base class which can be inherted from to create new steps.

@@ -29,7 +29,7 @@ public class TouchableCanvas : SubjectObserver, ITouchable
 
 	#region Serialized Fields
 	[SerializeField]
-	protected Renderer m_Renderer;
+	public Renderer m_Renderer;
 
 	/// <summary>
 	/// Width of the canvas texture in pixels; its height follows the renderer's proportions.
@@ -71,7 +71,18 @@ public class TouchableCanvas : SubjectObserver, ITouchable
 	#endregion
 
 	#region Properties
-	public Texture2D CanvasTexture { get { return m_CanvasTexture; } }
+	/// <summary>
+	/// The painted texture. Setting it (a saved painting) shows it on the renderer as well.
+	/// </summary>
+	public Texture2D CanvasTexture
+	{
+		get { return m_CanvasTexture; }
+		set
+		{
+			m_CanvasTexture = value;
+			RefreshTexture();
+		}
+	}
 
 	public bool IsEnabled
 	{
@@ -294,6 +305,24 @@ public class TouchableCanvas : SubjectObserver, ITouchable
 		{
 			m_LastStampPixel = m_LastStampPixel + delta * (steps * spacing / distance);
 			m_CanvasTexture.Apply();
+		}
+	}
+
+	/// <summary>
+	/// Applies the painting's last changes and makes it the renderer's main texture, so what the
+	/// renderer shows (and a save of it) is the painting as it is now.
+	/// </summary>
+	public virtual void RefreshTexture()
+	{
+		if (m_CanvasTexture == null)
+		{
+			return;
+		}
+
+		m_CanvasTexture.Apply();
+		if (m_Renderer != null && m_Renderer.material != null)
+		{
+			m_Renderer.material.SetTexture(MAIN_TEXTURE_PROPERTY, m_CanvasTexture);
 		}
 	}
 	#endregion

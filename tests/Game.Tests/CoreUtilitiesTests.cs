@@ -148,6 +148,7 @@ public class CoreUtilitiesTests
     [Fact]
     public void TypeSafeEnumTurnsAFieldNameIntoThatField()
     {
+        EngineHost.Reset();
         eMainMenuStateId state = "LOCATION_SELECT_STATE";
         Assert.Same(eMainMenuStateId.LOCATION_SELECT_STATE, state);
         Assert.Equal("ZOOM_IN_STATE", eMainMenuStateId.ZOOM_IN_STATE.ToString());

@@ -5,8 +5,8 @@ using Xunit;
 
 /// <summary>
 /// The game's own scripts on the engine stand-in's state-keeping parts: the photo flash drawn through the camera's
-/// image effect, a texture animation on a renderer's own material, and the slicing trail following the pointer
-/// through the main camera.
+/// image effect, a texture animation on a renderer's own material, the slicing trail following the pointer through
+/// the main camera, the shoot-to-blow collider ahead in phase, and reveal/scream sequences driven by animation clips.
 /// </summary>
 public class EngineStateTests
 {

@@ -25,6 +25,19 @@ public class TouchScrollTests
 	}
 
 	/// <summary>
+	/// Records what a tray tells its listener.
+	/// </summary>
+	private class TrayListener : ITrayListener
+	{
+		public List<string> Events = new List<string>();
+
+		public void OnItemTouchTap(string trayName, ItemContainer itemContainer) { Events.Add("tap " + trayName + " " + itemContainer.m_ItemId); }
+		public void OnItemTouchDrag(string trayName, ItemContainer itemContainer) { Events.Add("drag " + trayName + " " + itemContainer.m_ItemId); }
+		public void OnItemTouchDrop(string trayName, ItemContainer itemContainer) { Events.Add("drop " + trayName + " " + itemContainer.m_ItemId); }
+		public void OnTrayItemSelected(string trayName, ScrollDataItem dataItem) { Events.Add("selected " + trayName + " " + dataItem.ItemId); }
+	}
+
+	/// <summary>
 	/// An orthographic camera showing one world unit per screen pixel, world (0,0) at the screen
 	/// centre (512, 384).
 	/// </summary>
@@ -239,6 +252,58 @@ public class TouchScrollTests
 		Assert.Equal("Item1", scroller.GetSelectedComponent().ItemId);
 		Assert.Equal(new List<string> { "Item1" }, recorder.Snapped);
 		Assert.Empty(recorder.Tapped);
+	}
+
+	[Fact]
+	public void Tray_ItemsComeFromTheTrayDataAndTapDragAndDropReachTheListener()
+	{
+		EngineHost.Reset();
+		MakeCamera();
+		Mono.Xml.SecurityParser parser = new Mono.Xml.SecurityParser();
+		parser.LoadXml("<Tray trayName=\"ItemSelection\"><ScrollData ID=\"Acc\"><Item id=\"Hat\"/><Item id=\"Scarf\"/><Item id=\"Boots\"/></ScrollData></Tray>");
+		TrayData trayData = new TrayData(parser.ToXml());
+
+		GameObject trayObject = new GameObject("Tray");
+		GameObject dataObject = new GameObject("TrayData");
+		dataObject.transform.parent = trayObject.transform;
+		TrayDataController trayDataController = dataObject.AddComponent<TrayDataController>();
+		GameObject scrollerObject = new GameObject("Scroller");
+		scrollerObject.transform.parent = dataObject.transform;
+		ScrollItemController scroller = scrollerObject.AddComponent<ScrollItemController>();
+		SetField(scroller, "m_ItemContainerSize", new Vector3(100f, 100f, 1f));
+		SetField(scroller, "m_PaddingPerItem", 20f);
+		SetField(scroller, "m_ItemsDraggable", true);
+		SetField(scroller, "m_BeginClippingPoint", MakePoint("Begin", -180f, scrollerObject.transform));
+		SetField(scroller, "m_EndClippingPoint", MakePoint("End", 180f, scrollerObject.transform));
+		GameObject touchArea = new GameObject("TouchArea");
+		touchArea.transform.parent = scrollerObject.transform;
+		touchArea.transform.position = new Vector3(0f, 0f, 1f);
+		touchArea.AddComponent<BoxCollider>().size = new Vector3(400f, 120f, 1f);
+		SetField(trayDataController, "m_ScrollItemController", scroller);
+		SetField(trayDataController, "m_ScrollTouchController", touchArea.AddComponent<ScrollTouchController>());
+		TrayController tray = trayObject.AddComponent<TrayController>();
+		SetField(tray, "m_TrayDataController", trayDataController);
+		EngineHost.RunFrame();
+
+		TrayListener listener = new TrayListener();
+		tray.InitTray(trayData);
+		tray.TrayListener = listener;
+		EngineHost.RunFrame();
+
+		// The items of the data, first one resting one padding inside the begin point.
+		Assert.Equal(new List<string> { "Hat", "Scarf", "Boots" }, tray.ScrollData.ComponentList.ConvertAll(item => item.ItemId));
+		Assert.Equal(-110f, ContainerX(scroller, "Hat"), 2);
+
+		Drag(new Vector2(10f, 0f), new Vector2(10f, 0f), 0);
+		Drag(new Vector2(130f, 0f), new Vector2(130f, 150f), 5);
+
+		Assert.Equal("tap ItemSelection Scarf", listener.Events[0]);
+		Assert.Equal("drag ItemSelection Boots", listener.Events[1]);
+		Assert.Equal("drop ItemSelection Boots", listener.Events[listener.Events.Count - 1]);
+		Assert.DoesNotContain("tap ItemSelection Boots", listener.Events);
+		Assert.False(tray.ScrollData.GetScrollDataItemItemByItemId("Scarf").ItemIsHighlighted);
+		Assert.True(tray.ScrollData.GetScrollDataItemItemByItemId("Boots").ItemIsHighlighted);
+		Assert.False(scroller.IsScrolling);
 	}
 	#endregion
 

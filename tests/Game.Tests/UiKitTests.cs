@@ -186,6 +186,47 @@ public class UiKitTests
 		Assert.Equal(ButtonComponent.ButtonState.DISABLED, button.State);
 	}
 
+	[Theory]
+	[InlineData("tap", null)]
+	[InlineData("home", "QUIT_STEP")]
+	[InlineData("previous", "PREVIOUS_STEP")]
+	public void PausePopup_PausesThenResumes_OrGoesHomeOrBack(string exit, string navigation)
+	{
+		EngineHost.Reset();
+		OpenPlainView("MAIN_MENU", "GO_TO_MAIN_MENU");
+		View step = OpenPlainView("SELECTION_STEP", "GO_TO_SELECTION_STEP");
+
+		PausePopupView popup = MakeTemplate<PausePopupView>("PausePopup");
+		GameObject panelObject = new GameObject("Panel");
+		panelObject.transform.parent = popup.transform;
+		PausePanel panel = panelObject.AddComponent<PausePanel>();
+		UIButton touchBlocker = MakeButton<UIButton>("TouchBlocker", popup.transform, new Vector2(0f, -300f));
+		UIButton home = MakeButton<UIButton>("Home", panelObject.transform, new Vector2(-400f, 300f));
+		SetField(panel, "m_TouchBlocker", touchBlocker);
+		SetField(panel, "m_HomeButton", home);
+		SetField(panel, "m_SubjectsList", new List<Subject> { touchBlocker, home });
+		SetField(popup, "m_PausePanel", panel);
+		FlowManager.Instance.RegisterView("PAUSE_POPUP", popup.gameObject);
+
+		Assert.True(FlowManager.Instance.TriggerAction("GO_TO_PAUSE_POPUP"));
+		EngineHost.RunFrames(30);
+		View openPopup = FlowManager.Instance.CurrentView;
+		Assert.IsType<PausePopupView>(openPopup);
+		Assert.True(openPopup.IsOpened);
+		Assert.True(PauseManager.Instance.IsPaused);
+
+		PausePanel openPanel = openPopup.GetComponentInChildren<PausePanel>();
+		openPanel.IsPreviousButtonPressed = exit == "previous";
+		UIButton[] buttons = openPopup.GetComponentsInChildren<UIButton>(true);
+		System.Array.Find(buttons, b => b.name == (exit == "home" ? "Home" : "TouchBlocker")).OnButtonFire();
+		EngineHost.RunFrames(30);
+
+		Assert.Same(step, FlowManager.Instance.CurrentView);
+		Assert.True(openPopup == null);
+		Assert.False(PauseManager.Instance.IsPaused);
+		Assert.Equal(navigation, step.Parameters.ContainsKey("STEP_NAVIGATION_KEY") ? (string)step.Parameters["STEP_NAVIGATION_KEY"] : null);
+	}
+
 	[Fact]
 	public void AgeGate_OpensTheStorePageOnTheRightAnswer()
 	{

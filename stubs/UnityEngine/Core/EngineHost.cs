@@ -46,6 +46,17 @@ namespace UnityEngine
         }
         #endregion
 
+        #region Resources
+        /// <summary>
+        /// What Resources.Load(path) gives until the next Reset: an asset (such as a prefab) the game's Resources folder
+        /// would hold, which is not written here.
+        /// </summary>
+        public static void RegisterResource(string path, Object asset)
+        {
+            Resources.Register(path, asset);
+        }
+        #endregion
+
         #region Input
         /// <summary>The touches of the next frame (cleared after it).</summary>
         public static void SetTouches(params Touch[] touches)

@@ -1,5 +1,6 @@
 // Stands in for UnityEngine.Resources: loads the files of src/Resources copied beside the assembly (text files as
-// TextAsset, images as Texture2D). Prefabs and other engine assets are not written here, so their paths load nothing.
+// TextAsset, images as Texture2D). Prefabs and other engine assets are not written here, so their paths load nothing
+// unless the host registers an asset there (EngineHost.RegisterResource).
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -15,6 +16,9 @@ namespace UnityEngine
 
         /// <summary>Loaded assets by file path: loading a path twice gives the same object, as the engine does.</summary>
         private static readonly Dictionary<string, Object> s_Loaded = new Dictionary<string, Object>();
+
+        /// <summary>Assets the host put at a path (EngineHost.RegisterResource), found before the files.</summary>
+        private static readonly Dictionary<string, Object> s_Registered = new Dictionary<string, Object>(StringComparer.OrdinalIgnoreCase);
         #endregion
 
         #region Properties
@@ -38,6 +42,11 @@ namespace UnityEngine
             if (string.IsNullOrEmpty(path))
             {
                 return null;
+            }
+            Object registered;
+            if (s_Registered.TryGetValue(path.Replace('\\', '/'), out registered) && registered != null && systemTypeInstance.IsInstanceOfType(registered))
+            {
+                return registered;
             }
             foreach (string file in CandidateFiles(path))
             {
@@ -173,6 +182,12 @@ namespace UnityEngine
         internal static void ClearLoaded()
         {
             s_Loaded.Clear();
+            s_Registered.Clear();
+        }
+
+        internal static void Register(string path, Object asset)
+        {
+            s_Registered[path.Replace('\\', '/')] = asset;
         }
         #endregion
     }
