@@ -79,8 +79,12 @@ public class BackgroundMentorController : MonoBehaviour
 			AudioManager.Instance.PlaySFX(sfx);
 		}
 
-		string[] comments = GetMentorComments(GameConstants.MENTOR_LIST[indexOfMentor], mentorItemSelected);
-		VOController.Instance.PlayRandomVONotSameTwiceInARow(comments, ref m_LastCommentIndex);
+		// Only the mentors of the requests comment.
+		if (indexOfMentor < GameConstants.MENTOR_LIST.Count)
+		{
+			string[] comments = GetMentorComments(GameConstants.MENTOR_LIST[indexOfMentor], mentorItemSelected);
+			VOController.Instance.PlayRandomVONotSameTwiceInARow(comments, ref m_LastCommentIndex);
+		}
 	}
 	#endregion
 

@@ -233,13 +233,14 @@ public static class GenericFunctions
 
 	/// <summary>
 	/// Called when the rate-this-app screen gets the focus back from the age gate it opened for its
-	/// rate button: a passed gate goes on with the rating.
+	/// rate button: the voice-over paused under the gate plays on. The rating itself is the rate
+	/// view's, on a passed gate.
 	/// </summary>
-	public static void OnReturnFromRateThisAppAgeGate(bool ageGatePassed)
+	public static void OnReturnFromRateThisAppAgeGate(bool playVO)
 	{
-		if (ageGatePassed)
+		if (playVO)
 		{
-			RateThisAppManager.Instance.HandleRateItPressed();
+			AudioManager.Instance.ResumeAll();
 		}
 	}
 	#endregion

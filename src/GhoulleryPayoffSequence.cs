@@ -123,7 +123,7 @@ public class GhoulleryPayoffSequence : MonoBehaviour
         StartLerpTimer(m_RevealTime, Revealing, RevealFinished);
 
         // Start a reveal for the glitter particles
-        StartTimer(m_RevealTime - 0.8f, EnableGlitter); 
+        StartTimer(m_RevealTime - 0.8f, () => EnableGlitter());
     }
 
     // Revealing Gold

@@ -329,7 +329,7 @@ public class MainMenuView : View
                         SaveManager.Instance.Save(m_SaveManagerKey, true);
                     }
                     VOController.Instance.PlayVO(new VOController.sVOInfo(VOConstants.PAYOFF_WINNING_ALL_CHARACTERS_COMPLETE_GHOULLERY, false, true));
-                    m_AlbumCompletePayoffSequence.StartPayoffSequence(OnPhotoshootPayoffCompleted);
+                    m_AlbumCompletePayoffSequence.StartPayoffSequence(() => OnPhotoshootPayoffCompleted());
                 }
                 else
                 {

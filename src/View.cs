@@ -203,4 +203,16 @@ public class View : SubjectObserver
     {
     }
     #endregion
+
+    #region Coroutines
+    /// <summary>
+    /// Starts a coroutine on this view and returns a handle that can stop it.
+    /// </summary>
+    /// <param name="singleton">When true, a still running run of the same iterator method started
+    /// as a singleton is stopped first</param>
+    protected StoppableCoroutine StartStoppableCoroutine(System.Collections.IEnumerator routine, bool singleton = false)
+    {
+        return TelraTia.Extensions.MonoBehaviourExtensions.StartStoppableCoroutine(this, routine, singleton);
+    }
+    #endregion
 }

@@ -70,8 +70,8 @@ namespace SlicingMinigameEngine
 
         #region Public functions
         /// <summary>
-        /// Takes the scenarios' objects out of view, ready to be thrown, and keeps the callbacks
-        /// told of each slice and despawn. Must run before StartSpawning.
+        /// Takes the scenarios' objects out of view, ready to be thrown, keeps the callbacks told
+        /// of each slice and despawn, and turns the cursor on. Must run before StartSpawning.
         /// </summary>
         public void Initialize(SliceableObject.OnObjectSlicedDelegate onObjectSliced = null, SliceableObject.OnObjectSlicedDelegate onObjectDespawned = null)
         {
@@ -92,22 +92,22 @@ namespace SlicingMinigameEngine
                 }
                 m_ScenarioObjects.Add(objects);
             }
+
+            if (m_Cursor != null)
+            {
+                m_Cursor.Enabled = true;
+            }
         }
 
         /// <summary>
-        /// Starts (or restarts) throwing scenarios with every type allowed again, and turns the
-        /// cursor on.
+        /// Starts (or restarts) throwing scenarios, with every type allowed again.
         /// </summary>
         public void StartSpawning()
         {
             m_DeprecatedTypes.Clear();
             m_IsSpawning = true;
             m_IsPaused = false;
-
-            if (m_Cursor != null)
-            {
-                m_Cursor.Enabled = true;
-            }
+            m_DispatchTimer.Stop();
 
             if (!IsAnyObjectInPlay())
             {
@@ -131,26 +131,22 @@ namespace SlicingMinigameEngine
         }
 
         /// <summary>
-        /// Ends the round: nothing more is thrown, the objects in play burst away and the cursor
-        /// is turned off.
+        /// Nothing more is thrown, and the objects in play burst away.
         /// </summary>
         public void StopAndDespawn()
         {
-            DespawnAndPause();
-
-            if (m_Cursor != null)
-            {
-                m_Cursor.Enabled = false;
-            }
+            m_IsSpawning = false;
+            m_DispatchTimer.Stop();
+            ForEachObjectInPlay(sliceableObject => sliceableObject.DespawnWithSliceAnim());
         }
 
         /// <summary>
-        /// Bursts away the objects in play and throws nothing more until StartSpawning.
+        /// The objects in play burst away and dispatching is paused, until ResumeGame or
+        /// StartSpawning.
         /// </summary>
         public void DespawnAndPause()
         {
-            m_IsSpawning = false;
-            m_DispatchTimer.Stop();
+            m_IsPaused = true;
             ForEachObjectInPlay(sliceableObject => sliceableObject.DespawnWithSliceAnim());
         }
 

@@ -1,4 +1,6 @@
+using System;
 using System.Collections.Generic;
+using System.Reflection;
 using UnityEngine;
 using Xunit;
 
@@ -298,7 +300,7 @@ public class ActivityFlowTests
 
         subject.NotifyObservers(1);
         subject.UnregisterObserver(removed);
-        Object.Destroy(destroyed.gameObject);
+        UnityEngine.Object.Destroy(destroyed.gameObject);
         EngineHost.RunFrame();
         subject.NotifyObservers(2);
 
@@ -331,5 +333,203 @@ public class ActivityFlowTests
         AchievementManager.Instance.ResetAchievements("FrankieStein");
         EngineHost.Reset(true);
         Assert.Equal(first.Name, AchievementManager.Instance.FindNextIncompleteAchievement("FrankieStein").Name);
+    }
+
+    #region Activity flow job
+    /// <summary>
+    /// A step that asks to be passed over when going back, as a derived step may.
+    /// </summary>
+    private class SkippedOnPreviousStep : Step
+    {
+        public override bool ShouldSkipStepOnPrevious()
+        {
+            return true;
+        }
+    }
+
+    /// <summary>
+    /// A new start of the game (the plain singletons RequestManager and CharacterProgressionManager
+    /// built anew and initialized as AppLauncher does), with the step views given to FlowManager
+    /// and the main menu open.
+    /// </summary>
+    private static void StartOnMainMenu()
+    {
+        Setup();
+        foreach (Type type in new[] { typeof(RequestManager), typeof(CharacterProgressionManager) })
+        {
+            FieldInfo instance = type.GetField("m_Instance", BindingFlags.Static | BindingFlags.NonPublic);
+            // RequestManager's finalizer clears m_Instance: a dropped one must not clear the next.
+            if (instance.GetValue(null) != null)
+            {
+                GC.SuppressFinalize(instance.GetValue(null));
+            }
+            instance.SetValue(null, null);
+        }
+        RequestManager.Instance.Initialize();
+        CharacterProgressionManager.Instance.Initialize();
+        foreach (string key in new[] { "MAIN_MENU", "GHOULLERY", "SELECTION_STEP", "COLORING_STEP", "SHOOT_TO_BLOW_STEP", "SLICE_TO_FILL_STEP", "PHOTO_TAKING_STEP", "JUDGING_EVALUATION_STEP" })
+        {
+            RegisterView<LoggingView>(key);
+        }
+        FlowManager.Instance.TriggerAction("GO_TO_MAIN_MENU");
+    }
+
+    /// <summary>
+    /// Loads a flow with the parameters MapLocation.LaunchGameFlow passes, under the name it builds.
+    /// </summary>
+    private static void LoadFlow(GameEnums.eCharacter character, bool freePlay = false)
+    {
+        string flowName = StepActivitiesEnums.EnumToAssetName(character.ToString()) + (freePlay ? "FreePlay" : "") + "GameFlow";
+        StepManager.Instance.LoadGameFlow(flowName, new Dictionary<string, object> { { "CharacterType", character }, { "SelectedLocation", GameEnums.eLocation.MONSTER_HIGH }, { "FreePlayMode", freePlay } });
+    }
+
+    /// <summary>
+    /// The step the open view was given, with its scene node and component type, e.g.
+    /// "SelectionStep/Hair".
+    /// </summary>
+    private static string OpenStep()
+    {
+        Step step = (Step)FlowManager.Instance.CurrentView.Parameters["STEP"];
+        Assert.Same(StepManager.Instance.GetCurrentStep(), step);
+        return FlowManager.Instance.CurrentViewNode.Name + "/" + step.CurrentComponentType;
+    }
+
+    private static Dictionary<string, object> Selection(string key, string item)
+    {
+        return new Dictionary<string, object> { { key, new List<string> { item } } };
+    }
+    #endregion
+
+    [Fact]
+    public void ActivityFlow_RunsItsStepsForwardAndBack_ThenEndsOnTheMainMenu()
+    {
+        StartOnMainMenu();
+        LoadFlow(GameEnums.eCharacter.FRANKIE_STEIN);
+
+        Assert.Equal("SelectionStep/Hair", OpenStep());
+        Assert.Equal("MAIN_MENU", FlowManager.Instance.CurrentView.Parameters["FROM"]);
+        Assert.Equal("NEXT_STEP", FlowManager.Instance.CurrentView.Parameters["STEP_NAVIGATION_KEY"]);
+        Assert.Equal("FrankieStein_Hair4", StepManager.Instance.GameFlow.CurrentAchievement.Name);
+
+        List<string> steps = new List<string>();
+        StepManager.Instance.GoToNextStep(Selection("Hair", "Hair2"));
+        steps.Add(OpenStep());
+        StepManager.Instance.GoToPreviousStep();
+        Assert.Equal("PREVIOUS_STEP", FlowManager.Instance.CurrentView.Parameters["STEP_NAVIGATION_KEY"]);
+        steps.Add(OpenStep());
+        while (!StepManager.Instance.IsLastStep())
+        {
+            StepManager.Instance.GoToNextStep();
+            steps.Add(OpenStep());
+        }
+        StepManager.Instance.GoToNextStep();
+
+        Assert.Equal(new[] { "ColoringStep/Hair", "SelectionStep/Hair", "ColoringStep/Hair", "SelectionStep/Shirt", "SelectionStep/Skirt", "SelectionStep/Shoes", "SelectionStep/Acc", "ShootToBlowStep/", "PhotoTakingStep/", "JudgingEvaluationStep/" }, steps);
+        Assert.Equal("MainMenu", FlowManager.Instance.CurrentViewNode.Name);
+        Assert.Equal("GO_TO_MAIN_MENU", FlowManager.Instance.PreviousActionKey);
+        Assert.Equal("JUDGING_EVALUATION_STEP", FlowManager.Instance.FromViewKey);
+        Assert.Equal("SUCCESS", FlowManager.Instance.CurrentView.Parameters[StepManager.STEP_ACTIVITIES_END_FLOW_EVENT_KEY]);
+    }
+
+    [Fact]
+    public void EveryFlowTheMapLaunches_LoadsAndOpensItsFirstStep()
+    {
+        foreach (GameEnums.eCharacter character in Enum.GetValues(typeof(GameEnums.eCharacter)))
+        {
+            foreach (bool freePlay in new[] { false, true })
+            {
+                StartOnMainMenu();
+                LoadFlow(character, freePlay);
+
+                Assert.True(StepManager.Instance.GameFlow.NbSteps >= 8, character + " " + freePlay);
+                Assert.Equal("SelectionStep/Hair", OpenStep());
+                Assert.Equal(freePlay, StepManager.Instance.GameFlow.IsInFreePlayMode);
+                Assert.Equal(character, StepManager.Instance.GameFlow.Character);
+            }
+        }
+    }
+
+    [Fact]
+    public void NextStep_SkipsAStepWhoseRequiredSelectionIsEmpty()
+    {
+        StartOnMainMenu();
+        LoadFlow(GameEnums.eCharacter.DRACULAURA);
+
+        StepManager.Instance.GoToNextStep(Selection("Hair", ""));
+
+        Assert.Equal("SelectionStep/Shirt", OpenStep());
+        Assert.Equal(2, StepManager.Instance.CurrentStepIndex);
+    }
+
+    [Fact]
+    public void PreviousStep_PassesOverStepsThatAskForIt()
+    {
+        StartOnMainMenu();
+        LoadFlow(GameEnums.eCharacter.FRANKIE_STEIN);
+        StepManager.Instance.GameFlow.Steps[1] = new SkippedOnPreviousStep();
+        StepManager.Instance.GoToNextStep();
+        StepManager.Instance.GoToNextStep();
+        Assert.Equal("SelectionStep/Shirt", OpenStep());
+
+        StepManager.Instance.GoToPreviousStep();
+
+        Assert.Equal(0, StepManager.Instance.CurrentStepIndex);
+        Assert.Equal("SelectionStep/Hair", OpenStep());
+    }
+
+    [Theory]
+    [InlineData(true, 0, "GO_TO_MAIN_MENU_HOME", "MainMenu")]
+    [InlineData(false, 12, "GO_TO_GHOULLERY_LOOP_COMPLETED", "Ghoullery")]
+    [InlineData(false, 1, "GO_TO_GHOULLERY_LOOP_COMPLETED", "Ghoullery")]
+    [InlineData(false, 2, "GO_TO_MAIN_MENU_LOOP_COMPLETED", "MainMenu")]
+    public void EndAction_IsHomeBeforeLoopCompleted_ThenByTheRewardsEarned(bool homeClicked, int rewardsEarned, string endAction, string endNode)
+    {
+        StartOnMainMenu();
+        for (int i = 0; i < rewardsEarned; i++)
+        {
+            CharacterProgressionManager.Instance.OnRewardEarned(GameEnums.eCharacter.LAGOONA_BLUE, null);
+        }
+        LoadFlow(GameEnums.eCharacter.LAGOONA_BLUE, true);
+
+        if (homeClicked)
+        {
+            StepManager.Instance.HomeButtonClicked();
+        }
+        StepManager.Instance.LoopCompleted();
+        StepManager.Instance.ExitCustomization();
+
+        Assert.Equal(endAction, FlowManager.Instance.PreviousActionKey);
+        Assert.Equal(endNode, FlowManager.Instance.CurrentViewNode.Name);
+        Assert.Equal("FAIL", FlowManager.Instance.CurrentView.Parameters[StepManager.STEP_ACTIVITIES_END_FLOW_EVENT_KEY]);
+    }
+
+    [Fact]
+    public void AddingTheRequiredItem_CompletesTheRequirement_AndOnlyASuccessfulEndMarksTheAchievement()
+    {
+        StartOnMainMenu();
+        LoadFlow(GameEnums.eCharacter.CLAWDEEN_WOLF);
+        Step step = StepManager.Instance.GetCurrentStep();
+        Achievement achievement = StepManager.Instance.GameFlow.CurrentAchievement;
+
+        step.AddItem("Hair4");
+        Assert.True(achievement.Requirements[0].IsCompleted);
+        step.RemoveItem("Hair4");
+        Assert.False(achievement.Requirements[0].IsCompleted);
+
+        // PhotoTakingStepView completes the achievement; leaving early does not mark it.
+        achievement.IsCompleted = true;
+        StepManager.Instance.ExitCustomization();
+        Assert.False(StepManager.Instance.IsLastAchievementCompleted);
+
+        LoadFlow(GameEnums.eCharacter.CLAWDEEN_WOLF);
+        Assert.Equal("ClawdeenWolf_Top4", StepManager.Instance.GameFlow.CurrentAchievement.Name);
+        StepManager.Instance.GameFlow.CurrentAchievement.IsCompleted = true;
+        while (!StepManager.Instance.IsLastStep())
+        {
+            StepManager.Instance.GoToNextStep();
+        }
+        StepManager.Instance.GoToNextStep();
+        Assert.True(StepManager.Instance.IsLastAchievementCompleted);
+        Assert.Equal("SUCCESS", FlowManager.Instance.CurrentView.Parameters[StepManager.STEP_ACTIVITIES_END_FLOW_EVENT_KEY]);
     }
 }

@@ -68,14 +68,17 @@ public class MinigameTests
 	}
 
 	/// <summary>
-	/// The slicing trail, drawn with the mouse.
+	/// The slicing trail, drawn with the mouse, with its looping sound (the trail stops slicing
+	/// when the button is let go and its sound ends).
 	/// </summary>
 	private static TrailObject MakeTrail()
 	{
 		GameObject trailObject = new GameObject("Trail");
 		trailObject.AddComponent<TrailRenderer>();
 		trailObject.AddComponent<BoxCollider2D>().size = new Vector2(20f, 20f);
-		return trailObject.AddComponent<TrailObject>();
+		TrailObject trail = trailObject.AddComponent<TrailObject>();
+		trail.LoopingSound = AudioClip.Create("SlicesLoop", 44100, 1, 44100, false);
+		return trail;
 	}
 
 	/// <summary>
@@ -192,31 +195,55 @@ public class MinigameTests
 	}
 
 	/// <summary>
-	/// Starts the character's game flow and goes on to its step of the given type, whose view is
-	/// registered as a plain view (the step's prefab is not shipped). The request items' icon
-	/// atlases are registered where the game loads them.
+	/// A new start of the game: the engine is reset, the plain singletons it does not own are
+	/// dropped, and the managers are set up as the launcher does.
 	/// </summary>
-	private static void LoadFlowAtStep(GameEnums.eCharacter character, string flowName, string stepType, string viewKey)
+	private static void Start()
 	{
+		EngineHost.Reset();
+		foreach (System.Type type in new[] { typeof(RequestManager), typeof(CharacterProgressionManager), typeof(GalleryItemManager) })
+		{
+			FieldInfo instance = type.GetField("m_Instance", BindingFlags.Static | BindingFlags.NonPublic);
+			if (instance.GetValue(null) != null)
+			{
+				System.GC.SuppressFinalize(instance.GetValue(null));
+			}
+			instance.SetValue(null, null);
+		}
+		MakeMainCamera();
 		FlowManager.Init();
-		GameObject view = new GameObject(viewKey);
-		view.SetActive(false);
-		view.AddComponent<View>();
-		FlowManager.Instance.RegisterView(viewKey, view);
 		StepManager.Init();
+		AchievementManager.Init();
+		PersistentData.DataManager.Instance.Initialize();
+		RequestManager.Instance.Initialize();
+		CharacterProgressionManager.Instance.Initialize();
+		GalleryItemManager.Instance.Initialize();
+	}
+
+	/// <summary>
+	/// Starts the character's game flow from the main menu and goes on to its step of the given
+	/// type, whose view is a plain view (the views' prefabs are not shipped). The request items' icon atlases are registered where the game loads them,
+	/// and the step items stand for the flow's persistent objects (a bare background without
+	/// one).
+	/// </summary>
+	private static void LoadFlowAtStep(GameEnums.eCharacter character, string flowName, string stepType, string viewKey, params StepItem[] persistentObjects)
+	{
+		GameObject viewTemplate = new GameObject(viewKey);
+		viewTemplate.SetActive(false);
+		viewTemplate.AddComponent<View>();
+		GameObject mainMenu = new GameObject("MAIN_MENU");
+		mainMenu.SetActive(false);
+		mainMenu.AddComponent<View>();
+		FlowManager.Instance.RegisterView("MAIN_MENU", mainMenu);
+		FlowManager.Instance.RegisterView(viewKey, viewTemplate);
+		Assert.True(FlowManager.Instance.TriggerAction("GO_TO_MAIN_MENU"));
+		EngineHost.RunFrames(3);
+
 		Dictionary<string, object> parameters = new Dictionary<string, object>();
 		parameters.Add("CharacterType", character);
 		parameters.Add("SelectedLocation", GameEnums.eLocation.MONSTER_HIGH);
 		parameters.Add("FreePlayMode", false);
 		StepManager.Instance.LoadGameFlow(flowName, parameters);
-		for (int i = 0; i < 20 && StepManager.Instance.GetCurrentStep().GetType().Name != stepType; i++)
-		{
-			StepManager.Instance.GoToNextStep();
-			EngineHost.RunFrame();
-		}
-		EngineHost.RunFrames(3);
-		Assert.Equal(stepType, StepManager.Instance.GetCurrentStep().GetType().Name);
-
 		foreach (RequestItem item in StepManager.Instance.GameFlow.CurrentRequest.RequestItems)
 		{
 			GameObject atlas = new GameObject(item.ItemPath);
@@ -224,6 +251,25 @@ public class MinigameTests
 			atlas.AddComponent<BudgeSpriteAtlasData>();
 			EngineHost.RegisterResource(item.ItemPath, atlas);
 		}
+		List<StepItem> items = new List<StepItem>(persistentObjects);
+		if (!items.Exists(item => item.ItemID == "Background"))
+		{
+			BackgroundStepItem background = new GameObject("Background").AddComponent<BackgroundStepItem>();
+			SetField(background, "m_ItemID", "Background");
+			items.Add(background);
+		}
+		foreach (StepItem item in items)
+		{
+			StepManager.Instance.PersistentObjects[item.ItemID] = item;
+			item.transform.parent = StepManager.Instance.transform;
+		}
+
+		for (int i = 0; i < 20 && StepManager.Instance.GetCurrentStep().GetType().Name != stepType; i++)
+		{
+			StepManager.Instance.GoToNextStep();
+			EngineHost.RunFrames(3);
+		}
+		Assert.Equal(stepType, StepManager.Instance.GetCurrentStep().GetType().Name);
 	}
 
 	private static Animation MakeAnimation(string name, Transform parent, params string[] clips)
@@ -255,7 +301,7 @@ public class MinigameTests
 	}
 
 	/// <summary>
-	/// A request bubble of the mentor with one chain, as its prefab holds it.
+	/// A request bubble of the mentor with three chains, as its prefab holds it.
 	/// </summary>
 	private static RequestBubble MakeRequestBubble(GameEnums.eMentor mentor, Transform parent)
 	{
@@ -271,14 +317,21 @@ public class MinigameTests
 		SetField(bubble, "m_RequestSprite", icon.AddComponent<BudgeSprite>());
 		GameObject skullet = new GameObject("Skullet");
 		skullet.transform.SetParent(bubbleObject.transform, false);
-		SetField(bubble, "m_MentorSkullet", skullet.AddComponent<MentorSkullet>());
+		MentorSkullet mentorSkullet = skullet.AddComponent<MentorSkullet>();
+		SetField(mentorSkullet, "m_Sprite", skullet.AddComponent<BudgeSprite>());
+		SetField(bubble, "m_MentorSkullet", mentorSkullet);
 		GameObject line = new GameObject("Line");
 		line.transform.SetParent(bubbleObject.transform, false);
-		SetField(bubble, "m_BubbleLine", line.AddComponent<RequestBubbleLine>());
+		RequestBubbleLine bubbleLine = line.AddComponent<RequestBubbleLine>();
+		Animation lineBubbleAnimation = MakeAnimation("LineBubble", line.transform, "LineBubbleShow", "LineBubbleIdle", "LineBubblePop");
+		LineBubble lineBubble = lineBubbleAnimation.gameObject.AddComponent<LineBubble>();
+		SetField(lineBubble, "m_Animation", lineBubbleAnimation);
+		SetField(bubbleLine, "m_LineBubbles", new List<LineBubble> { lineBubble });
+		SetField(bubble, "m_BubbleLine", bubbleLine);
 		RequestBubbleChainWithLock chainLock = MakeChain<RequestBubbleChainWithLock>("Lock", bubbleObject.transform);
 		SetField(chainLock, "m_Mentor", mentor);
 		SetField(bubble, "m_Lock", chainLock);
-		SetField(bubble, "m_Chains", new List<RequestBubbleChain> { MakeChain<RequestBubbleChain>("Chain", bubbleObject.transform) });
+		SetField(bubble, "m_Chains", new List<RequestBubbleChain> { MakeChain<RequestBubbleChain>("Chain1", bubbleObject.transform), MakeChain<RequestBubbleChain>("Chain2", bubbleObject.transform), MakeChain<RequestBubbleChain>("Chain3", bubbleObject.transform) });
 		SetField(bubble, "m_ChainSFXs", new List<AudioClip>());
 		return bubble;
 	}
@@ -331,10 +384,10 @@ public class MinigameTests
 
 	/// <summary>
 	/// Two shoot-to-blow lanes (Cleo's at x 400, Bloodgood's at x -400) whose bubbles have shown
-	/// their chains, and the launcher, on the current step; difficulty 1 gives one chain of one
+	/// their chains, and the launcher, on the current step; difficulty 1 gives two chains of one
 	/// hit per bubble.
 	/// </summary>
-	private static ProjectileLauncher MakeShootToBlow(List<RequestBubble> revealed, List<string> allRevealed, out RequestBubble cleoBubble, out RequestBubble bloodgoodBubble)
+	private static ProjectileLauncher MakeShootToBlow(List<RequestBubble> hit, List<RequestBubble> revealed, List<string> allRevealed, out RequestBubble cleoBubble, out RequestBubble bloodgoodBubble)
 	{
 		ShootToBlowBubbleContainer cleo = MakeBubbleLane(GameEnums.eMentor.CLEO_DE_NILE, 400f, out cleoBubble);
 		ShootToBlowBubbleContainer bloodgood = MakeBubbleLane(GameEnums.eMentor.HEADMISTRESS_BLOODGOOD, -400f, out bloodgoodBubble);
@@ -346,44 +399,162 @@ public class MinigameTests
 		ProjectileLauncher launcher = MakeLauncher(controller, out arm);
 		EngineHost.RunFrame();
 
-		controller.Initialize(1, onBubbleRevealed: revealed.Add, onAllBubblesRevealed: () => allRevealed.Add("all"));
+		controller.Initialize(1, onBubbleHit: hit.Add, onBubbleRevealed: revealed.Add, onAllBubblesRevealed: () => allRevealed.Add("all"));
 		cleo.Initialize(1f);
 		bloodgood.Initialize(1f);
 		cleoBubble.ChangeState(RequestBubble.eBubbleState.MENTOR_WITH_LINE);
 		bloodgoodBubble.ChangeState(RequestBubble.eBubbleState.MENTOR_WITH_LINE);
 		controller.ActivateAllBubbleChains();
-		EngineHost.RunFrames(10);
+		EngineHost.RunFrames(20);
 		Assert.Equal(RequestBubble.eBubbleState.MENTOR_LOCKED_WTIH_LINE, cleoBubble.BubbleState);
 
 		launcher.Initialize(arm, null, null, arm, 1f);
 		launcher.StartGame();
 		return launcher;
 	}
+
+	private static System.Security.SecurityElement Xml(string xml)
+	{
+		Mono.Xml.SecurityParser parser = new Mono.Xml.SecurityParser();
+		parser.LoadXml(xml);
+		return parser.ToXml();
+	}
+
+	private static T AddChild<T>(string name, Transform parent) where T : Component
+	{
+		GameObject child = new GameObject(name);
+		child.transform.SetParent(parent, false);
+		return child.AddComponent<T>();
+	}
+
+	/// <summary>
+	/// The slice-to-fill step view as its prefab holds it: Bloodgood's request bubble, the
+	/// request panel, the dispatcher with one scenario throwing a green bubble (its explosion
+	/// sends particles to the request bubble) and a bad one, the bubble generator (it sets the
+	/// bubbles' gravity), the slicing trail, the mind-reading timer, the tutorial and the zoom.
+	/// </summary>
+	private static GameObject MakeSliceToFillTemplate()
+	{
+		GameObject viewObject = new GameObject("SLICE_TO_FILL_STEP");
+		viewObject.SetActive(false);
+		viewObject.AddComponent<StepLayout.SceneLayout>();
+		Transform layout = new GameObject("minigame").transform;
+		layout.parent = viewObject.transform;
+		new GameObject("Minigame").transform.parent = layout;
+		SliceToFillStepView view = viewObject.AddComponent<SliceToFillStepView>();
+		UIButton nextButton = AddChild<UIButton>("NextButton", viewObject.transform);
+		nextButton.gameObject.AddComponent<BoxCollider>();
+		SetField(view, "m_NextButton", nextButton);
+
+		RequestBubbleController controller = AddChild<RequestBubbleController>("RequestBubbleController", viewObject.transform);
+		RequestBubbleContainer container = AddChild<RequestBubbleContainer>("Mentor", viewObject.transform);
+		SetField(container, "m_Mentor", GameEnums.eMentor.HEADMISTRESS_BLOODGOOD);
+		RequestBubble bubble = MakeRequestBubble(GameEnums.eMentor.HEADMISTRESS_BLOODGOOD, controller.transform);
+		SetField(controller, "m_RequestBubbles", new List<RequestBubble> { bubble });
+		SetField(controller, "m_CenterRevealAnchors", new List<Transform> { MakePoint("Center", Vector3.zero, viewObject.transform) });
+		SetField(controller, "m_BubbleContainers", new List<RequestBubbleContainer> { container });
+		SetField(view, "m_RequestBubbleController", controller);
+
+		RequestBubblePanel panel = AddChild<RequestBubblePanel>("RequestPanel", viewObject.transform);
+		SetField(panel, "m_RequestBubbleController", controller);
+		SetField(panel, "m_SlotItems", new List<BudgeSprite> { AddChild<BudgeSprite>("Slot", panel.transform) });
+		SetField(view, "m_RequestPanel", panel);
+
+		SliceToFillDispatcher dispatcher = AddChild<SliceToFillDispatcher>("Dispatcher", viewObject.transform);
+		GameObject scenario = new GameObject("Pair");
+		scenario.transform.parent = dispatcher.transform;
+		SliceableObject good = MakeBubble("BubbleGreen", GameConstants.BUBBLE_GREEN_NAME, scenario.transform, 0f, MakePoint("GoodPeek", new Vector3(0f, 200f, 0f), viewObject.transform));
+		ParticleSystem explosion = AddChild<ParticleSystem>("Explosion", good.transform);
+		explosion.gameObject.AddComponent<SliceToFillParticleController>();
+		good.ExplosionFX = explosion;
+		MakeBubble("BubbleBad", "BAD", scenario.transform, 300f, MakePoint("BadPeek", new Vector3(300f, 200f, 0f), viewObject.transform));
+		SetField(dispatcher, "m_Scenarios", new List<SliceableObjectDispatcher.sControlledDispatchingScenario> { Scenario(scenario, 1f) });
+		TrailObject trail = MakeTrail();
+		trail.transform.parent = viewObject.transform;
+		SetField(dispatcher, "m_Cursor", trail);
+		SetField(view, "m_BubbleDispatcher", dispatcher);
+		// Sets the bubbles' gravity for the difficulty.
+		AddChild<SliceToFillBubbleGenerator>("Generator", viewObject.transform);
+
+		SetField(view, "m_MindReadingTimer", AddChild<CircularUITimer>("MindReadingTimer", viewObject.transform));
+		SetField(view, "m_TutorialController", AddChild<SliceToFillTutorialController>("Tutorial", viewObject.transform));
+		SetField(view, "m_ZoomController", AddChild<MinigameZoomController>("Zoom", viewObject.transform));
+		return viewObject;
+	}
+
+	/// <summary>
+	/// The character the step works on: its model, its customizer and the step's component.
+	/// </summary>
+	private static StepItem MakeCharacterItem<T>(string componentId) where T : StepComponent
+	{
+		StepItem item = new GameObject("Character").AddComponent<StepItem>();
+		SetField(item, "m_ItemID", "Character");
+		MakeAnimation("Model", item.transform, "IdleNormal");
+		item.gameObject.AddComponent<Character>();
+		AddChild<CharacterCustomization.Customizer>("Customizer", item.transform);
+		T component = AddChild<T>("Component", item.transform);
+		SetField(component, "m_ID", componentId);
+		SetField(component, "m_VisibleOnStart", true);
+		return item;
+	}
 	#endregion
 
-	#region Slice to fill
+	#region Slice to fill step
 	[Fact]
-	public void SliceToFill_ScenarioThrowsItsObjects_AndSlicingReportsTheGoodOne()
+	public void SliceToFillStep_ScenarioIsThrown_AGoodSliceFillsTheRequest_ABadOneDoesNot_AndTheTimerEndsTheRound()
 	{
-		EngineHost.Reset();
-		SliceableObject good, bad;
-		TrailObject trail;
-		SliceableObjectDispatcher dispatcher = MakeDispatcher(1f, 0f, out good, out bad, out trail);
-		List<SliceableObject> sliced = new List<SliceableObject>();
-		dispatcher.Initialize(sliced.Add, null);
-		EngineHost.RunFrame();
+		Start();
+		// The second challenge level: a 60 second round, two chains of three hits per bubble, no
+		// tutorial.
+		RequestManager.Instance.CompleteNextChallengeLevel("ClawdeenWolf");
+		RequestManager.Instance.CompleteNextChallengeLevel("ClawdeenWolf");
+		LoadFlowAtStep(GameEnums.eCharacter.CLAWDEEN_WOLF, "ClawdeenWolfGameFlow", "SliceToFillStep", "SLICE_TO_FILL_STEP", MakeCharacterItem<SliceToFillStepComponent>("SliceToFill"));
+		// The flow's step names no component type, so the view is opened with one that does.
+		SliceToFillStep step = new SliceToFillStep(Xml("<SliceToFill componentType=\"SliceToFill\" sceneLayout=\"minigame\"><StepObjects><StepObject name=\"Character\" primaryComponent=\"true\" activeOnStart=\"true\" anchorId=\"Minigame\"/></StepObjects></SliceToFill>"));
+		FlowManager.Instance.RegisterView("SLICE_TO_FILL_STEP", MakeSliceToFillTemplate());
+		Assert.True(FlowManager.Instance.TriggerAction("GO_TO_SLICE_TO_FILL_STEP", new Dictionary<string, object> { { "STEP", step }, { "STEP_NAVIGATION_KEY", "NEXT_STEP" } }));
+		EngineHost.RunFrames(3);
+		SliceToFillStepView view = (SliceToFillStepView)FlowManager.Instance.CurrentView;
+		Assert.Equal(2, GenericFunctions.GetDifficultyForActivity(GameEnums.eActivities.SLICE_TO_FILL, RequestManager.Instance.GetNextChallengeLevel("ClawdeenWolf")));
+		RequestBubble bubble = view.GetComponentInChildren<RequestBubble>(true);
+		SliceableObject good = view.GetComponentsInChildren<SliceableObject>(true)[0];
+		SliceableObject bad = view.GetComponentsInChildren<SliceableObject>(true)[1];
 
-		dispatcher.StartSpawning();
-		RunUntilPeak(good);
-		Assert.True(good.gameObject.activeSelf);
-		Assert.False(bad.gameObject.activeSelf);
-		Assert.InRange(good.transform.position.y, 150f, 210f);
+		// The intro: the bubble's line and chains are shown, the game zooms in and the scenario
+		// is thrown.
+		RunUntil(() => good.IsSpawned);
+		Assert.True(bad.IsSpawned);
+		Assert.Equal(RequestBubble.eBubbleState.MENTOR_LOCKED_WTIH_LINE, bubble.BubbleState);
+		Assert.Equal(2, bubble.NumberOfChainsLeft);
 
-		SwipeAt(good.transform.position);
+		for (int i = 0; i < 3; i++)
+		{
+			RunUntilPeak(good);
+			SwipeAt(good.transform.position);
+			RunUntil(() => good.IsSpawned);
+		}
+		Assert.Equal(1, bubble.NumberOfChainsLeft);
 
-		Assert.Equal(new[] { good }, sliced);
-		Assert.False(good.gameObject.activeSelf);
+		// A bad slice bursts the good bubble away without filling, and play stops for a moment.
+		RunUntilPeak(bad);
+		SwipeAt(bad.transform.position);
+		Assert.False(good.IsSpawned);
+		Assert.False(bad.IsSpawned);
+		Assert.Equal(1, bubble.NumberOfChainsLeft);
+		EngineHost.RunFrames(30);
+		Assert.False(good.IsSpawned);
+		RunUntil(() => good.IsSpawned);
+
+		// The round ends with the timer, started by the first slice.
+		EngineHost.RunFrames(60, 1f);
+		Assert.False(good.IsSpawned);
+		Assert.False(bad.IsSpawned);
+		Assert.False(view.GetComponentInChildren<CircularUITimer>(true).gameObject.activeSelf);
+		EngineHost.RunFrames(60);
+		Assert.False(good.IsSpawned);
+		Assert.Equal(1, bubble.NumberOfChainsLeft);
 	}
+
 	#endregion
 
 	#region Slicing rules
@@ -417,7 +588,7 @@ public class MinigameTests
 	}
 
 	[Fact]
-	public void Slicing_DespawnAndPause_BurstsObjectsInPlayAndThrowsNothingUntilRestarted()
+	public void Slicing_DespawnAndPause_BurstsObjectsInPlayAndThrowsNothingUntilResumed()
 	{
 		EngineHost.Reset();
 		SliceableObject good, bad;
@@ -433,7 +604,12 @@ public class MinigameTests
 
 		Assert.Equal(new[] { good }, despawned);
 		Assert.False(good.gameObject.activeSelf);
-		dispatcher.StartSpawning();
+
+		// The next scenario comes the delay (1 s) after play resumes.
+		dispatcher.ResumeGame();
+		EngineHost.RunFrames(25);
+		Assert.False(good.gameObject.activeSelf);
+		EngineHost.RunFrames(10);
 		Assert.True(good.gameObject.activeSelf);
 	}
 
@@ -466,26 +642,130 @@ public class MinigameTests
 	#endregion
 
 
+	#region Zoom
+	[Fact]
+	public void Zoom_MovesAndScalesEachKeyedObjectByItsValues_ThenPutsThemBack_TellingOnceWhenDone()
+	{
+		EngineHost.Reset();
+		GameObject character = new GameObject("Character");
+		character.transform.localPosition = new Vector3(10f, 0f, 0f);
+		GameObject other = new GameObject("Other");
+		MinigameZoomController zoom = new GameObject("Zoom").AddComponent<MinigameZoomController>();
+		ZoomValues values = AddChild<ZoomValues>("CharacterZoom", zoom.transform);
+		SetField(values, "m_Key", "Character");
+		SetField(values, "m_iPadPositionOffset", new Vector3(100f, -50f, 0f));
+		SetField(values, "m_iPadScale", new Vector3(2f, 2f, 1f));
+		SetField(zoom, "m_ZoomValues", new List<ZoomValues> { values });
+		zoom.Initialize(new List<GameObject> { other, character });
+		List<GameObject> done = new List<GameObject>();
+
+		zoom.ZoomIn(InterpolationAnimation.EaseInOutType.Linear, done.Add);
+		EngineHost.RunFrames(40);
+		Assert.Equal(new Vector3(110f, -50f, 0f), character.transform.localPosition);
+		Assert.Equal(new Vector3(2f, 2f, 1f), character.transform.localScale);
+		Assert.Equal(Vector3.zero, other.transform.localPosition);
+		Assert.Single(done);
+
+		zoom.ZoomOut(InterpolationAnimation.EaseInOutType.Quad, done.Add);
+		EngineHost.RunFrames(40);
+		Assert.Equal(new Vector3(10f, 0f, 0f), character.transform.localPosition);
+		Assert.Equal(Vector3.one, character.transform.localScale);
+		Assert.Equal(2, done.Count);
+	}
+	#endregion
+
+	#region Request panel
+	[Fact]
+	public void RequestPanel_EachBubblesItemFliesToItsSlot_TheFullPanelIsToldOnce_AndRefreshEmptiesIt()
+	{
+		Start();
+		LoadFlowAtStep(GameEnums.eCharacter.FRANKIE_STEIN, "FrankieSteinGameFlow", "ShootToBlowStep", "SHOOT_TO_BLOW_STEP");
+		RequestBubbleController controller = new GameObject("RequestBubbleController").AddComponent<RequestBubbleController>();
+		RequestBubble first = AddChild<RequestBubble>("First", controller.transform);
+		RequestBubble second = AddChild<RequestBubble>("Second", controller.transform);
+		second.transform.position = new Vector3(300f, 0f, 0f);
+		SetField(controller, "m_RequestBubbles", new List<RequestBubble> { first, second });
+		RequestBubblePanel panel = new GameObject("RequestPanel").AddComponent<RequestBubblePanel>();
+		BudgeSprite firstSlot = AddChild<BudgeSprite>("Slot1", panel.transform);
+		BudgeSprite secondSlot = AddChild<BudgeSprite>("Slot2", panel.transform);
+		secondSlot.transform.localPosition = new Vector3(0f, -100f, 0f);
+		SetField(panel, "m_RequestBubbleController", controller);
+		SetField(panel, "m_SlotItems", new List<BudgeSprite> { firstSlot, secondSlot });
+		List<string> events = new List<string>();
+		panel.OnMoveToSlotDoneDelegate += () => events.Add("slot");
+		panel.OnAllMoveToSlotDoneDelegate += () => events.Add("all");
+		panel.Initialize();
+		Assert.False(secondSlot.gameObject.activeSelf);
+
+		// The revealed item shows over its bubble for a moment before it flies.
+		panel.StartPanelSequence(second);
+		EngineHost.RunFrames(10);
+		Assert.True(secondSlot.gameObject.activeSelf);
+		Assert.Equal(new Vector3(300f, 0f, 0f), secondSlot.transform.position);
+		EngineHost.RunFrames(40);
+		Assert.Equal(new Vector3(0f, -100f, 0f), secondSlot.transform.localPosition);
+		Assert.Equal(new[] { "slot" }, events);
+
+		panel.MoveToSlot(first);
+		EngineHost.RunFrames(20);
+		Assert.Equal(new[] { "slot", "slot", "all" }, events);
+
+		panel.RefreshPanel();
+		Assert.False(firstSlot.gameObject.activeSelf);
+		panel.MoveToSlot(first);
+		EngineHost.RunFrames(20);
+		Assert.Equal(new[] { "slot", "slot", "all", "slot" }, events);
+	}
+	#endregion
+
 	#region Shoot to blow
 	[Fact]
 	public void ShootToBlow_ProjectileLaunchedAtABubble_BurstsItAndCountsTowardTheRequest()
 	{
-		EngineHost.Reset();
-		MakeMainCamera();
+		Start();
 		LoadFlowAtStep(GameEnums.eCharacter.FRANKIE_STEIN, "FrankieSteinGameFlow", "ShootToBlowStep", "SHOOT_TO_BLOW_STEP");
+		List<RequestBubble> hit = new List<RequestBubble>();
 		List<RequestBubble> revealed = new List<RequestBubble>();
 		List<string> allRevealed = new List<string>();
 		RequestBubble cleoBubble, bloodgoodBubble;
-		ProjectileLauncher launcher = MakeShootToBlow(revealed, allRevealed, out cleoBubble, out bloodgoodBubble);
+		ProjectileLauncher launcher = MakeShootToBlow(hit, revealed, allRevealed, out cleoBubble, out bloodgoodBubble);
+		Assert.Equal(2, cleoBubble.NumberOfChainsLeft);
 
-		launcher.Fire((cleoBubble.transform.parent.position - Vector3.zero).normalized);
+		launcher.Fire(cleoBubble.transform.parent.position.normalized);
 		EngineHost.RunFrames(5);
+		Assert.Equal(new[] { cleoBubble }, hit);
+		Assert.Equal(1, cleoBubble.NumberOfChainsLeft);
 
+		launcher.Fire(cleoBubble.transform.parent.position.normalized);
+		EngineHost.RunFrames(5);
 		Assert.Equal(new[] { cleoBubble }, revealed);
 		Assert.Equal(RequestBubble.eBubbleState.REVEALED_IN_PANEL, cleoBubble.BubbleState);
-		Assert.Equal(0, cleoBubble.NumberOfChainsLeft);
-		Assert.Equal(1, bloodgoodBubble.NumberOfChainsLeft);
+		Assert.Equal(2, bloodgoodBubble.NumberOfChainsLeft);
 		Assert.Empty(allRevealed);
+	}
+
+	[Fact]
+	public void ShootToBlow_AMissHitsNothing_OneShotFliesAtATime_AndNoneAfterTheGameIsOff()
+	{
+		Start();
+		LoadFlowAtStep(GameEnums.eCharacter.FRANKIE_STEIN, "FrankieSteinGameFlow", "ShootToBlowStep", "SHOOT_TO_BLOW_STEP");
+		List<RequestBubble> hit = new List<RequestBubble>();
+		RequestBubble cleoBubble, bloodgoodBubble;
+		ProjectileLauncher launcher = MakeShootToBlow(hit, new List<RequestBubble>(), new List<string>(), out cleoBubble, out bloodgoodBubble);
+		Vector3 atCleo = cleoBubble.transform.parent.position.normalized;
+
+		// A shot down the middle meets no bubble; while it flies, firing at a bubble does nothing.
+		launcher.Fire(Vector3.down);
+		launcher.Fire(atCleo);
+		EngineHost.RunFrames(20);
+		Assert.Empty(hit);
+		Assert.Equal(2, cleoBubble.NumberOfChainsLeft);
+
+		launcher.TurnOffGame();
+		launcher.Fire(atCleo);
+		EngineHost.RunFrames(20);
+		Assert.Empty(hit);
+		Assert.Equal(2, cleoBubble.NumberOfChainsLeft);
 	}
 	#endregion
 

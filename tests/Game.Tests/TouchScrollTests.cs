@@ -263,6 +263,7 @@ public class TouchScrollTests
 		parser.LoadXml("<Tray trayName=\"ItemSelection\"><ScrollData ID=\"Acc\"><Item id=\"Hat\"/><Item id=\"Scarf\"/><Item id=\"Boots\"/></ScrollData></Tray>");
 		TrayData trayData = new TrayData(parser.ToXml());
 
+		// The tray's parts as its prefab holds them: data controller, scroller and touch area.
 		GameObject trayObject = new GameObject("Tray");
 		GameObject dataObject = new GameObject("TrayData");
 		dataObject.transform.parent = trayObject.transform;
@@ -294,6 +295,7 @@ public class TouchScrollTests
 		Assert.Equal(new List<string> { "Hat", "Scarf", "Boots" }, tray.ScrollData.ComponentList.ConvertAll(item => item.ItemId));
 		Assert.Equal(-110f, ContainerX(scroller, "Hat"), 2);
 
+		// A tap on Scarf, then Boots dragged up out of the tray and dropped.
 		Drag(new Vector2(10f, 0f), new Vector2(10f, 0f), 0);
 		Drag(new Vector2(130f, 0f), new Vector2(130f, 150f), 5);
 

@@ -199,8 +199,10 @@ namespace UnityEngine
 		/// <summary>The texture as PNG file bytes.</summary>
 		public byte[] EncodeToPNG()
 		{
+			// Always written with an alpha channel (opaque for formats without one): the PNG reader
+			// misreads RGB images of odd widths.
 			bool hasAlpha = HasAlpha(m_Format);
-			PngBuilder builder = PngBuilder.Create(m_Width, m_Height, hasAlpha);
+			PngBuilder builder = PngBuilder.Create(m_Width, m_Height, true);
 			for (int y = 0; y < m_Height; y++)
 			{
 				for (int x = 0; x < m_Width; x++)

@@ -1,0 +1,241 @@
+using System;
+using System.IO;
+using System.Reflection;
+using UnityEngine;
+using Xunit;
+
+/// <summary>
+/// The start: the start-up gate, the launcher the "Scenes/AppLauncher" scene holds, and the map's
+/// locations launching a character's game flow, through the game's own classes on the engine
+/// stand-in.
+/// </summary>
+public class StartTests
+{
+	#region Constants
+	private const string LAUNCHER_SCENE = "Scenes/AppLauncher";
+	#endregion
+
+	#region Helpers
+	/// <summary>
+	/// Resets the engine and drops the plain singletons the engine does not own, so the launcher
+	/// builds them anew as a new start of the game does. "Scenes/AppLauncher" holds the launcher.
+	/// </summary>
+	private static void Start()
+	{
+		EngineHost.Reset();
+		foreach (Type type in new[] { typeof(RequestManager), typeof(CharacterProgressionManager), typeof(GalleryItemManager), typeof(PersistentData.DataManager) })
+		{
+			FieldInfo instance = type.GetField("m_Instance", BindingFlags.Static | BindingFlags.NonPublic);
+			// A finalizer may clear m_Instance: a dropped instance must not clear the next one.
+			if (instance.GetValue(null) != null)
+			{
+				GC.SuppressFinalize(instance.GetValue(null));
+			}
+			instance.SetValue(null, null);
+		}
+		EngineHost.RegisterScene(LAUNCHER_SCENE, () => new GameObject("AppLauncher", typeof(AppLauncher)));
+	}
+
+	/// <summary>
+	/// Starts the game with the launcher, the splash, main menu and selection step views given in
+	/// place of their prefabs, and runs its first frame.
+	/// </summary>
+	private static void StartAtTheMainMenu()
+	{
+		Start();
+		RegisterView<CustomVideoView>("SPLASH");
+		RegisterView<View>("MAIN_MENU");
+		RegisterView<View>("SELECTION_STEP");
+		new GameObject("AppLauncher", typeof(AppLauncher));
+		EngineHost.RunFrame();
+	}
+
+	/// <summary>
+	/// Gives FlowManager an inactive GameObject holding the view, in place of the view's prefab.
+	/// </summary>
+	private static void RegisterView<T>(string viewKey) where T : View
+	{
+		GameObject template = new GameObject(viewKey);
+		template.SetActive(false);
+		template.AddComponent<T>();
+		FlowManager.Instance.RegisterView(viewKey, template);
+	}
+
+	/// <summary>
+	/// Sets a serialized field, as the scene would.
+	/// </summary>
+	private static void SetField(object target, string name, object value)
+	{
+		for (Type type = target.GetType(); type != null; type = type.BaseType)
+		{
+			FieldInfo field = type.GetField(name, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly);
+			if (field != null)
+			{
+				field.SetValue(target, value);
+				return;
+			}
+		}
+		throw new ArgumentException("No field " + name);
+	}
+
+	private static T Child<T>(GameObject parent, string name) where T : Component
+	{
+		GameObject child = new GameObject(name);
+		child.transform.parent = parent.transform;
+		return child.AddComponent<T>();
+	}
+
+	/// <summary>
+	/// A map location as the main menu's map holds it: button, info panel, arrow and dot.
+	/// </summary>
+	private static MapLocation Location(GameEnums.eLocation place)
+	{
+		GameObject locationObject = new GameObject(place.ToString());
+		MapLocation location = locationObject.AddComponent<MapLocation>();
+
+		MapLocationButton button = Child<BoxCollider>(locationObject, "Button").gameObject.AddComponent<MapLocationButton>();
+		SetField(button, "m_BouncyScale", button.gameObject.AddComponent<BouncyScale>());
+		MapInfoPanel panel = Child<MapInfoPanel>(locationObject, "InfoPanel");
+		SetField(panel, "m_BounceUp", Child<BouncyScale>(panel.gameObject, "Up"));
+		SetField(panel, "m_BounceDown", Child<BouncyScale>(panel.gameObject, "Down"));
+
+		SetField(location, "m_Location", place);
+		SetField(location, "m_LocationButton", button);
+		SetField(location, "m_InfoPanel", panel);
+		SetField(location, "m_Arrow", Child<BouncyScale>(locationObject, "Arrow"));
+		SetField(location, "m_Dot", Child<BouncyScale>(locationObject, "Dot"));
+		SetField(location, "m_VenueLocationRewards", new MapLocationReward[0]);
+		return location;
+	}
+
+	/// <summary>
+	/// Does the action, then runs two frames, with the console captured throughout.
+	/// </summary>
+	private static string RunFramesLoggedAfter(Action action)
+	{
+		TextWriter output = Console.Out;
+		TextWriter error = Console.Error;
+		StringWriter log = new StringWriter();
+		Console.SetOut(log);
+		Console.SetError(log);
+		try
+		{
+			action();
+			EngineHost.RunFrames(2);
+		}
+		finally
+		{
+			Console.SetOut(output);
+			Console.SetError(error);
+		}
+		return log.ToString();
+	}
+	#endregion
+
+	#region Jobs
+	[Fact]
+	public void Launcher_CreatesTheManagers_AndTakesTheFirstActionToTheSplashThenTheMainMenu()
+	{
+		StartAtTheMainMenu();
+
+		// The splash movie ends at once (no movie player) and its view goes on to the main menu.
+		Assert.Equal("MAIN_MENU", FlowManager.Instance.CurrentViewNode.Key);
+		Assert.Equal("SPLASH", FlowManager.Instance.FromViewKey);
+		Assert.Equal("SPLASH", FlowManager.Instance.CurrentView.Parameters["FROM"]);
+		Assert.True(FlowManager.Instance.CurrentView.IsOpened);
+		Assert.NotEmpty(RequestManager.Instance.ItemCategories);
+		Assert.Equal(GameEnums.eLocation.MONSTER_HIGH, CharacterProgressionManager.Instance.GetCurrentLocation(GameEnums.eCharacter.DRACULAURA));
+	}
+
+	[Fact]
+	public void StartUpGate_RefusedQuitsThroughThePopup_GrantedDownloadFailsAndQuits_FileOnDiskLoadsTheLauncher()
+	{
+		// Refused: phone, then storage are asked; the native popup says why and closing it quits.
+		Start();
+		Permissions.SetPermissionGranted(Permissions.eMediaType.PHONE, false);
+		string log = RunFramesLoggedAfter(() => new GameObject("OBBPreDownloader", typeof(OBBPreDownloader)));
+		Assert.Contains("PHONE requested, denied", log);
+		Assert.True(log.IndexOf("PHONE requested") < log.IndexOf("STORAGE requested"));
+		Assert.Contains("Native popup: Not All Required Permissions Are Enabled", log);
+		Assert.DoesNotContain("OBBDownloader", log);
+		Assert.True(EngineHost.QuitRequested);
+
+		// Granted: the download starts, the licence server refuses it and the app quits.
+		Start();
+		log = RunFramesLoggedAfter(() => new GameObject("OBBPreDownloader", typeof(OBBPreDownloader)));
+		Assert.Contains("licence server cannot be reached", log);
+		Assert.True(EngineHost.QuitRequested);
+		Assert.True(GameObject.Find("AppLauncher") == null);
+
+		// The main expansion file already on disk: the launcher scene loads in place of the gate.
+		Start();
+		File.WriteAllText(OBBDownloader.Instance.GetMainOBBPath(), "expansion");
+		new GameObject("OBBPreDownloader", typeof(OBBPreDownloader));
+		EngineHost.RunFrames(2);
+		Assert.False(EngineHost.QuitRequested);
+		Assert.True(GameObject.Find("OBBPreDownloader") == null);
+		Assert.NotNull(GameObject.Find("AppLauncher").GetComponent<AppLauncher>());
+	}
+
+	[Fact]
+	public void ChoosingALocation_LaunchesTheCharactersNormalFlowAtTheCurrentLocation_FreePlayElsewhere()
+	{
+		StartAtTheMainMenu();
+
+		// Three rewards finish the first location: the second one becomes current.
+		GameEnums.eCharacter character = GameEnums.eCharacter.FRANKIE_STEIN;
+		for (int i = 0; i < CharacterProgressionManager.NUMBER_OF_REWARDS_PER_LOCATION; i++)
+		{
+			CharacterProgressionManager.Instance.OnRewardEarned(character, null);
+		}
+		MapLocation first = Location(GameEnums.eLocation.MONSTER_HIGH);
+		MapLocation current = Location(GameEnums.eLocation.HAUNTLYWOOD);
+		first.Initialize(character, 0, true, null);
+		current.Initialize(character, 1, true, null);
+
+		current.LocationButton.OnButtonFire();
+		EngineHost.RunFrame();
+		Assert.Equal("FrankieSteinGameFlow", StepManager.Instance.GameFlow.GameFlowName);
+		Assert.False(StepManager.Instance.GameFlow.IsInFreePlayMode);
+		Assert.Equal(GameEnums.eLocation.HAUNTLYWOOD, StepManager.Instance.GameFlow.Location);
+		Assert.Equal("SELECTION_STEP", FlowManager.Instance.CurrentViewNode.Key);
+
+		first.LocationButton.OnButtonFire();
+		EngineHost.RunFrame();
+		Assert.Equal("FrankieSteinFreePlayGameFlow", StepManager.Instance.GameFlow.GameFlowName);
+		Assert.True(StepManager.Instance.GameFlow.IsInFreePlayMode);
+		Assert.Equal(GameEnums.eLocation.MONSTER_HIGH, StepManager.Instance.GameFlow.Location);
+	}
+	#endregion
+
+	#region Rules the jobs rest on
+	[Fact]
+	public void ChoosingALocation_AtTheCurrentOneWithAllRewardsEarnedLaunchesFreePlay_ALockedOneIsTurnedOff()
+	{
+		StartAtTheMainMenu();
+
+		// A locked location hides its button and panel: there is nothing to tap.
+		MapLocation locked = Location(GameEnums.eLocation.BOO_YORK);
+		locked.Initialize(GameEnums.eCharacter.DRACULAURA, 2, true, null);
+		EngineHost.RunFrames(30);
+		Assert.False(locked.LocationButton.gameObject.activeSelf);
+		Assert.False(locked.InfoPanel.gameObject.activeSelf);
+
+		// Every reward earned: the last location stays current, but only free play is left.
+		GameEnums.eCharacter character = GameEnums.eCharacter.LAGOONA_BLUE;
+		for (int i = 0; i < GameConstants.NUMBER_OF_LOCATIONS * CharacterProgressionManager.NUMBER_OF_REWARDS_PER_LOCATION; i++)
+		{
+			CharacterProgressionManager.Instance.OnRewardEarned(character, null);
+		}
+		MapLocation last = Location(GameEnums.eLocation.SCARIS);
+		last.Initialize(character, 0, true, null);
+		Assert.Equal(GameEnums.eLocation.SCARIS, CharacterProgressionManager.Instance.GetCurrentLocation(character));
+
+		last.LocationButton.OnButtonFire();
+		EngineHost.RunFrame();
+		Assert.Equal("LagoonaBlueFreePlayGameFlow", StepManager.Instance.GameFlow.GameFlowName);
+		Assert.True(StepManager.Instance.GameFlow.IsInFreePlayMode);
+		Assert.Equal("SELECTION_STEP", FlowManager.Instance.CurrentViewNode.Key);
+	}
+	#endregion
+}
