@@ -12,22 +12,10 @@ public class BackgroundStepItem : StepItem
 	[Header("Background")]
 	protected BackgroundController m_BackgroundController;
 
-	protected bool m_IsOutside = false;
-	#endregion
-
-	#region Properties
-	public BackgroundController BackgroundController
-	{
-		get { return m_BackgroundController; }
-	}
-
 	/// <summary>
 	/// True once the exterior replaced the interior; it stays so for the rest of the game flow.
 	/// </summary>
-	public bool IsOutside
-	{
-		get { return m_IsOutside; }
-	}
+	protected bool m_IsOutside = false;
 	#endregion
 
 	#region Unity Calls

@@ -82,6 +82,9 @@ public class DressupTutorialController : Subject
 
 	protected eTutorialStage m_CurrentStage;
 	protected bool m_IsInitialized = false;
+	/// <summary>
+	/// True from StartTutorial until the slot's last stage ends or the stage is force-ended.
+	/// </summary>
 	protected bool m_IsRunning = false;
 	protected OnTutorialCompletedDelegated m_OnTutorialCompleted;
 	/// <summary>
@@ -104,18 +107,6 @@ public class DressupTutorialController : Subject
 		get { return SaveManager.Instance.Load(GameConstants.SAVE_KEY_DRESS_UP_TUTORIAL_COMPLETED, false); }
 	}
 
-	public eTutorialStage CurrentStage
-	{
-		get { return m_CurrentStage; }
-	}
-
-	/// <summary>
-	/// True from StartTutorial until the slot's last stage ends or the stage is force-ended.
-	/// </summary>
-	public bool IsRunning
-	{
-		get { return m_IsRunning; }
-	}
 	#endregion
 
 	#region Unity Calls

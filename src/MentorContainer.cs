@@ -23,17 +23,10 @@ public class MentorContainer : MonoBehaviour
 	[SerializeField]
 	protected MentorSkullet m_Skullet;
 
-	protected Animation m_CurrentMentor;
-	#endregion
-
-	#region Properties
 	/// <summary>
 	/// The mentor shown, or null before Initialize.
 	/// </summary>
-	public Animation CurrentMentor
-	{
-		get { return m_CurrentMentor; }
-	}
+	protected Animation m_CurrentMentor;
 	#endregion
 
 	#region Public Methods

@@ -17,33 +17,11 @@ public class MonsterHighColoringStepComponent : RentaNiaColoringStepComponent
 	#region Fields
 	protected string m_MaskTheme = string.Empty;
 	protected GameObject m_MaskAnchor;
-	protected Texture2D m_MaskTexture;
-	protected bool m_IsMasked = true;
-	#endregion
-
-	#region Properties
-	public string MaskTheme
-	{
-		get { return m_MaskTheme; }
-	}
-
-	public GameObject MaskAnchor
-	{
-		get { return m_MaskAnchor; }
-	}
-
 	/// <summary>
 	/// The mask of the theme, or null when the theme has none.
 	/// </summary>
-	public Texture2D MaskTexture
-	{
-		get { return m_MaskTexture; }
-	}
-
-	public bool IsMasked
-	{
-		get { return m_IsMasked; }
-	}
+	protected Texture2D m_MaskTexture;
+	protected bool m_IsMasked = true;
 	#endregion
 
 	#region Masks

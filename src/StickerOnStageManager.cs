@@ -60,6 +60,9 @@ public class StickerOnStageManager : MonoBehaviour
 
 	#region Members
 	protected List<GameObject> m_StickersOnStage = new List<GameObject>();
+	/// <summary>
+	/// The sticker ids, in the order of m_StickersOnStage.
+	/// </summary>
 	protected List<string> m_StickerIds = new List<string>();
 	/// <summary>
 	/// The stickers that were being dragged at the last frame.
@@ -78,22 +81,6 @@ public class StickerOnStageManager : MonoBehaviour
 	public List<GameObject> StickersOnStage
 	{
 		get { return m_StickersOnStage; }
-	}
-
-	/// <summary>
-	/// The sticker ids, in the order of StickersOnStage.
-	/// </summary>
-	public List<string> StickerIds
-	{
-		get { return m_StickerIds; }
-	}
-
-	/// <summary>
-	/// The creation slot the stage saved to, or -1 before its first save.
-	/// </summary>
-	public int CreationSlot
-	{
-		get { return m_CreationSlot; }
 	}
 	#endregion
 
@@ -201,7 +188,7 @@ public class StickerOnStageManager : MonoBehaviour
 	/// Removes a sticker of the stage. It is moved to the end of StickersOnStage before
 	/// m_OnStickerRemoved hears of it, and destroyed here when the listener did not.
 	/// </summary>
-	public virtual void RemoveSticker(GameObject sticker)
+	protected virtual void RemoveSticker(GameObject sticker)
 	{
 		int index = m_StickersOnStage.IndexOf(sticker);
 		if (index < 0)
@@ -250,7 +237,7 @@ public class StickerOnStageManager : MonoBehaviour
 	/// <summary>
 	/// The stickers as XML: one Sticker element per sticker, oldest first, with its id and position.
 	/// </summary>
-	public virtual string CreationToXML()
+	protected virtual string CreationToXML()
 	{
 		SecurityElement creation = new SecurityElement(CREATION_TAG);
 		for (int i = m_StickersOnStage.Count - 1; i >= 0; i--)
@@ -275,7 +262,7 @@ public class StickerOnStageManager : MonoBehaviour
 	/// Saves the creation: to the first empty slot the first time (the oldest slot is freed when all
 	/// are full), to that same slot afterwards.
 	/// </summary>
-	public virtual void SaveCreation()
+	protected virtual void SaveCreation()
 	{
 		StickerGameCreationData.CreationAsXML = CreationToXML();
 

@@ -132,7 +132,7 @@ public class CoreUtilitiesTests
         EngineHost.Reset();
         ConfigurationManager configuration = ConfigurationManager.Instance;
 
-        Assert.False(configuration.GetBoolValue("FreePlayMode", true));
+        Assert.True(configuration.GetBoolValue("FreePlayMode", false));
         Assert.Equal(1.2f, configuration.GetFloatValue("ShootToBlow_BubbleSpeed_2", 1f), 3);
         Assert.Equal(3, configuration.GetIntValue("ScreamToBurst_NumberOfChains_2", 0));
         ArrayList rewardOrder = configuration.GetObjectValue("FrankieSteinRewardOrder", null) as ArrayList;
