@@ -424,10 +424,10 @@ public class ActivityFlowTests
         }
         StepManager.Instance.GoToNextStep();
 
-        Assert.Equal(new[] { "ColoringStep/Hair", "SelectionStep/Hair", "ColoringStep/Hair", "SelectionStep/Shirt", "SelectionStep/Skirt", "SelectionStep/Shoes", "SelectionStep/Acc", "ShootToBlowStep/", "PhotoTakingStep/", "JudgingEvaluationStep/" }, steps);
+        Assert.Equal(new[] { "ColoringStep/Hair", "SelectionStep/Hair", "ColoringStep/Hair", "SelectionStep/Shirt", "SelectionStep/Skirt", "SelectionStep/Shoes", "SelectionStep/Acc", "ShootToBlowStep/ShootToBlow", "JudgingEvaluationStep/Judging", "PhotoTakingStep/Photo" }, steps);
         Assert.Equal("MainMenu", FlowManager.Instance.CurrentViewNode.Name);
         Assert.Equal("GO_TO_MAIN_MENU", FlowManager.Instance.PreviousActionKey);
-        Assert.Equal("JUDGING_EVALUATION_STEP", FlowManager.Instance.FromViewKey);
+        Assert.Equal("PHOTO_TAKING_STEP", FlowManager.Instance.FromViewKey);
         Assert.Equal("SUCCESS", FlowManager.Instance.CurrentView.Parameters[StepManager.STEP_ACTIVITIES_END_FLOW_EVENT_KEY]);
     }
 

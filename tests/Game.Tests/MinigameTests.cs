@@ -506,16 +506,17 @@ public class MinigameTests
 		Start();
 		// The second challenge level: a 60 second round, two chains of three hits per bubble, no
 		// tutorial.
-		RequestManager.Instance.CompleteNextChallengeLevel("ClawdeenWolf");
-		RequestManager.Instance.CompleteNextChallengeLevel("ClawdeenWolf");
-		LoadFlowAtStep(GameEnums.eCharacter.CLAWDEEN_WOLF, "ClawdeenWolfGameFlow", "SliceToFillStep", "SLICE_TO_FILL_STEP", MakeCharacterItem<SliceToFillStepComponent>("SliceToFill"));
-		// The flow's step names no component type, so the view is opened with one that does.
+		RequestManager.Instance.CompleteNextChallengeLevel("LagoonaBlue");
+		RequestManager.Instance.CompleteNextChallengeLevel("LagoonaBlue");
+		LoadFlowAtStep(GameEnums.eCharacter.LAGOONA_BLUE, "LagoonaBlueGameFlow", "SliceToFillStep", "SLICE_TO_FILL_STEP", MakeCharacterItem<SliceToFillStepComponent>("SliceToFill"));
+		// The view is opened on a step naming only the character: the flow's own step also places the
+		// background, which this scene does not build.
 		SliceToFillStep step = new SliceToFillStep(Xml("<SliceToFill componentType=\"SliceToFill\" sceneLayout=\"minigame\"><StepObjects><StepObject name=\"Character\" primaryComponent=\"true\" activeOnStart=\"true\" anchorId=\"Minigame\"/></StepObjects></SliceToFill>"));
 		FlowManager.Instance.RegisterView("SLICE_TO_FILL_STEP", MakeSliceToFillTemplate());
 		Assert.True(FlowManager.Instance.TriggerAction("GO_TO_SLICE_TO_FILL_STEP", new Dictionary<string, object> { { "STEP", step }, { "STEP_NAVIGATION_KEY", "NEXT_STEP" } }));
 		EngineHost.RunFrames(3);
 		SliceToFillStepView view = (SliceToFillStepView)FlowManager.Instance.CurrentView;
-		Assert.Equal(2, GenericFunctions.GetDifficultyForActivity(GameEnums.eActivities.SLICE_TO_FILL, RequestManager.Instance.GetNextChallengeLevel("ClawdeenWolf")));
+		Assert.Equal(2, GenericFunctions.GetDifficultyForActivity(GameEnums.eActivities.SLICE_TO_FILL, RequestManager.Instance.GetNextChallengeLevel("LagoonaBlue")));
 		RequestBubble bubble = view.GetComponentInChildren<RequestBubble>(true);
 		SliceableObject good = view.GetComponentsInChildren<SliceableObject>(true)[0];
 		SliceableObject bad = view.GetComponentsInChildren<SliceableObject>(true)[1];
