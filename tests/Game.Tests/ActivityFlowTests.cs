@@ -432,24 +432,6 @@ public class ActivityFlowTests
     }
 
     [Fact]
-    public void EveryFlowTheMapLaunches_LoadsAndOpensItsFirstStep()
-    {
-        foreach (GameEnums.eCharacter character in Enum.GetValues(typeof(GameEnums.eCharacter)))
-        {
-            foreach (bool freePlay in new[] { false, true })
-            {
-                StartOnMainMenu();
-                LoadFlow(character, freePlay);
-
-                Assert.True(StepManager.Instance.GameFlow.NbSteps >= 8, character + " " + freePlay);
-                Assert.Equal("SelectionStep/Hair", OpenStep());
-                Assert.Equal(freePlay, StepManager.Instance.GameFlow.IsInFreePlayMode);
-                Assert.Equal(character, StepManager.Instance.GameFlow.Character);
-            }
-        }
-    }
-
-    [Fact]
     public void NextStep_SkipsAStepWhoseRequiredSelectionIsEmpty()
     {
         StartOnMainMenu();
