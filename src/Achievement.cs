@@ -51,14 +51,6 @@ public class Achievement
         get { return m_Name; }
     }
 
-    /// <summary>
-    /// The achievement type (character asset name) this achievement belongs to.
-    /// </summary>
-    public string AchievementType
-    {
-        get { return m_AchievementType; }
-    }
-
     public List<AchievementRequirement> Requirements
     {
         get { return m_Requirements; }

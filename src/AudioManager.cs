@@ -102,7 +102,6 @@ public class AudioManager : MonoBehaviour
 	public float SFXVolume
 	{
 		get { return m_SFXVolume; }
-		set { m_SFXVolume = Mathf.Clamp01(value); }
 	}
 
 	/// <summary>

@@ -68,17 +68,6 @@ public class BackgroundStepItem : StepItem
 	}
 
 	/// <summary>
-	/// The mentor of the request bubble at that index reacts to the bubble bursting.
-	/// </summary>
-	public virtual void PlayMentorBubbleBurstReaction(int indexOfMentor)
-	{
-		if (!m_IsOutside && m_BackgroundController != null)
-		{
-			m_BackgroundController.PlayMentorBubbleBurstReaction(indexOfMentor);
-		}
-	}
-
-	/// <summary>
 	/// The mentor of the request at that index reacts to the judged item: pleased when the request
 	/// was met, disappointed otherwise.
 	/// </summary>

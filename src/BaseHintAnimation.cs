@@ -24,10 +24,6 @@ public class BaseHintAnimation : MonoBehaviour
 	protected float m_Timer = 0f;
 	#endregion
 
-	#region Properties
-	public bool IsShowing { get { return m_IsShowing; } }
-	#endregion
-
 	#region Mono
 	protected virtual void Awake()
 	{

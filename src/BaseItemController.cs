@@ -75,9 +75,6 @@ public class BaseItemController : SubjectObserver
 		get { return m_ScrollData; }
 		set { m_ScrollData = value; }
 	}
-
-	public int SelectedIndex { get { return m_SelectedIndex; } }
-	public ItemContainer TouchedItemContainer { get { return m_TouchedItemContainer; } }
 	#endregion
 
 	#region Mono Methods

@@ -39,10 +39,6 @@ public class BouncyScale : MonoBehaviour
 	protected float m_Elapsed = 0f;
 	#endregion
 
-	#region Properties
-	public bool IsBouncing { get { return m_IsBouncing; } }
-	#endregion
-
 	#region Public Methods
 	/// <summary>
 	/// Puts the object at zero scale, ready to bounce in. The normal scale is the one the object

@@ -52,11 +52,6 @@ public class BudgeAnimatedSprite : BudgeSprite
 			}
 		}
 	}
-
-	public bool IsPlaying
-	{
-		get { return m_IsPlaying; }
-	}
 	#endregion
 
 	#region Unity Methods
@@ -118,14 +113,6 @@ public class BudgeAnimatedSprite : BudgeSprite
 		m_FramesShown = 0;
 		m_IsPlaying = true;
 		ShowFrame(0);
-	}
-
-	/// <summary>
-	/// Stops on the frame shown.
-	/// </summary>
-	public void Stop()
-	{
-		m_IsPlaying = false;
 	}
 	#endregion
 

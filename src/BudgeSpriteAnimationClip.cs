@@ -9,8 +9,6 @@ public class BudgeSpriteAnimationClip
 {
 	#region Fields
 	[SerializeField]
-	protected string m_Name;
-	[SerializeField]
 	protected float m_FramesPerSecond = 30f;
 	[SerializeField]
 	protected bool m_Loop;
@@ -19,11 +17,6 @@ public class BudgeSpriteAnimationClip
 	#endregion
 
 	#region Properties
-	public string Name
-	{
-		get { return m_Name; }
-	}
-
 	public float FramesPerSecond
 	{
 		get { return m_FramesPerSecond; }
@@ -37,20 +30,6 @@ public class BudgeSpriteAnimationClip
 	public List<BudgeSpriteAnimationFrame> Frames
 	{
 		get { return m_Frames; }
-	}
-	#endregion
-
-	#region Constructor
-	public BudgeSpriteAnimationClip()
-	{
-	}
-
-	public BudgeSpriteAnimationClip(string name, float framesPerSecond, bool loop, List<BudgeSpriteAnimationFrame> frames)
-	{
-		m_Name = name;
-		m_FramesPerSecond = framesPerSecond;
-		m_Loop = loop;
-		m_Frames = frames;
 	}
 	#endregion
 }

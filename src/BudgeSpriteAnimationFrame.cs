@@ -39,18 +39,4 @@ public class BudgeSpriteAnimationFrame
 		get { return m_EventInt; }
 	}
 	#endregion
-
-	#region Constructor
-	public BudgeSpriteAnimationFrame()
-	{
-	}
-
-	public BudgeSpriteAnimationFrame(string spriteName, bool triggerEvent = false, string eventInfo = "", int eventInt = 0)
-	{
-		m_SpriteName = spriteName;
-		m_TriggerEvent = triggerEvent;
-		m_EventInfo = eventInfo;
-		m_EventInt = eventInt;
-	}
-	#endregion
 }

@@ -19,7 +19,6 @@ public class BudgeSpriteAtlasData : MonoBehaviour
 	public Material Material
 	{
 		get { return m_Material; }
-		set { m_Material = value; }
 	}
 
 	public List<SpriteData> SpriteDataList

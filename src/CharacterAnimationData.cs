@@ -8,18 +8,12 @@ using UnityEngine;
 public class CharacterAnimationData
 {
 	#region Fields
-	private string m_Id;
 	private string m_AnimationName;
 	private bool m_IsLooping;
 	private float m_CrossFadeTime;
 	#endregion
 
 	#region Properties
-	public string Id
-	{
-		get { return m_Id; }
-	}
-
 	/// <summary>
 	/// The clip name on the character's Animation component.
 	/// </summary>
@@ -46,9 +40,8 @@ public class CharacterAnimationData
 	#endregion
 
 	#region Constructor
-	public CharacterAnimationData(string id, string animationName, bool isLooping, float crossFadeTime)
+	public CharacterAnimationData(string animationName, bool isLooping, float crossFadeTime)
 	{
-		m_Id = id;
 		m_AnimationName = animationName;
 		m_IsLooping = isLooping;
 		m_CrossFadeTime = crossFadeTime;

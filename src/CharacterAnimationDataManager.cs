@@ -133,7 +133,7 @@ public class CharacterAnimationDataManager : MonoBehaviour
 				float.TryParse(crossFadeText, System.Globalization.NumberStyles.Float, System.Globalization.CultureInfo.InvariantCulture, out crossFade);
 			}
 
-			m_AnimationData[id] = new CharacterAnimationData(id, animationName, isLooping, crossFade);
+			m_AnimationData[id] = new CharacterAnimationData(animationName, isLooping, crossFade);
 		}
 	}
 	#endregion

@@ -42,8 +42,6 @@ public class CircularUITimer : MonoBehaviour
 
 	#region Properties
 	public bool IsInitialized { get { return m_IsInitialized; } }
-	public bool IsRunning { get { return m_IsRunning; } }
-	public float TimeLeft { get { return m_TimeLeft; } }
 	#endregion
 
 	#region Public Methods

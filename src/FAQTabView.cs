@@ -20,13 +20,6 @@ public class FAQTabView : SubjectObserver
 	protected int m_OpenAnswerIndex = -1;
 	#endregion
 
-	#region Properties
-	/// <summary>
-	/// Index of the answer shown, -1 when none is.
-	/// </summary>
-	public int OpenAnswerIndex { get { return m_OpenAnswerIndex; } }
-	#endregion
-
 	#region Mono
 	protected override void Start()
 	{

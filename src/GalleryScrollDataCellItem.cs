@@ -10,19 +10,9 @@ public class GalleryScrollDataCellItem : MonoBehaviour
 	protected Renderer m_PhotoRenderer;
 	#endregion
 
-	#region Members
-	protected GalleryItemData m_GalleryItemData;
-	#endregion
-
-	#region Properties
-	public GalleryItemData GalleryItemData { get { return m_GalleryItemData; } }
-	#endregion
-
 	#region Public Methods
 	public virtual void SetGalleryItem(GalleryItemData galleryItemData)
 	{
-		m_GalleryItemData = galleryItemData;
-
 		Renderer photoRenderer = (m_PhotoRenderer != null) ? m_PhotoRenderer : GetComponentInChildren<Renderer>();
 		if (photoRenderer != null && photoRenderer.material != null && galleryItemData != null)
 		{

@@ -58,7 +58,6 @@ public class HintController : MonoBehaviour
 	#endregion
 
 	#region Properties
-	public eHintType HintType { get { return m_HintType; } }
 	public bool IsHinting { get { return m_HintType != eHintType.NONE; } }
 
 	protected Transform Hand { get { return m_Hand != null ? m_Hand.transform : transform; } }

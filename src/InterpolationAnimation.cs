@@ -64,8 +64,6 @@ public class InterpolationAnimation : MonoBehaviour
 		get { return m_IsLocal; }
 		set { m_IsLocal = value; }
 	}
-
-	public bool IsRunning { get { return m_IsRunning; } }
 	#endregion
 
 	#region Factories

@@ -65,16 +65,6 @@ public class ItemContainer : SubjectObserver, ITouchable
 		get { return m_ScrollDataItem; }
 		set { m_ScrollDataItem = value; }
 	}
-
-	public Camera AssignedCamera
-	{
-		get { return m_AssignedCamera; }
-		set
-		{
-			m_AssignedCamera = value;
-			GetTouchableObject().Camera = value;
-		}
-	}
 	#endregion
 
 	#region Mono Methods

@@ -35,10 +35,6 @@ public class LanguageDropdownMenu : SubjectObserver
 	protected bool m_IsOpen = false;
 	#endregion
 
-	#region Properties
-	public bool IsOpen { get { return m_IsOpen; } }
-	#endregion
-
 	#region Mono
 	protected override void Start()
 	{

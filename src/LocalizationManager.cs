@@ -65,14 +65,6 @@ public class LocalizationManager : MonoBehaviour
 	}
 
 	/// <summary>
-	/// The codes of the languages offered, in menu order.
-	/// </summary>
-	public List<string> Languages
-	{
-		get { return new List<string>(m_Languages); }
-	}
-
-	/// <summary>
 	/// The code of the current language. Setting an offered language keeps it across sessions
 	/// and refreshes every LocalizedText; a language not offered is refused.
 	/// </summary>

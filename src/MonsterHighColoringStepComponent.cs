@@ -15,7 +15,6 @@ public class MonsterHighColoringStepComponent : RentaNiaColoringStepComponent
 	#endregion
 
 	#region Fields
-	protected string m_MaskTheme = string.Empty;
 	protected GameObject m_MaskAnchor;
 	/// <summary>
 	/// The mask of the theme, or null when the theme has none.
@@ -31,7 +30,6 @@ public class MonsterHighColoringStepComponent : RentaNiaColoringStepComponent
 	/// </summary>
 	public virtual void SetMask(string theme, GameObject anchor, string character, bool showHint = false)
 	{
-		m_MaskTheme = theme;
 		m_MaskAnchor = anchor;
 		m_MaskTexture = Resources.Load<Texture2D>(MASKS_PATH + character + "/" + ID + "_" + theme);
 

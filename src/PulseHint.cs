@@ -40,10 +40,6 @@ public class PulseHint : MonoBehaviour
 	protected float m_FadeOutStartAlpha = 0f;
 	#endregion
 
-	#region Properties
-	public bool IsPulsing { get { return m_IsPulsing; } }
-	#endregion
-
 	#region Public Methods
 	public void StartPulsing(bool flashOnly = false, bool flashFade = false)
 	{

@@ -29,10 +29,6 @@ public class PulseNextButtonAnimation : MonoBehaviour
 	protected float m_PulseTimer = -1f;
 	#endregion
 
-	#region Properties
-	public bool IsPrompting { get { return m_IsPrompting; } }
-	#endregion
-
 	#region Mono
 	protected void OnEnable()
 	{

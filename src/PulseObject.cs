@@ -30,10 +30,6 @@ public class PulseObject : MonoBehaviour
 	protected float m_PulseTimer = 0f;
 	#endregion
 
-	#region Properties
-	public bool IsPulsing { get { return m_IsPulsing; } }
-	#endregion
-
 	#region Public Methods
 	/// <summary>
 	/// Starts pulsing after the given delay, around the object's current scale.

@@ -59,14 +59,6 @@ public class Request
 		get { return m_ActivityName; }
 	}
 
-	/// <summary>
-	/// The reward of the challenge the request was made for (empty when the challenge has none).
-	/// </summary>
-	public string Reward
-	{
-		get { return m_Reward; }
-	}
-
 	public bool IsCompleted
 	{
 		get { return m_IsCompleted; }

@@ -7,8 +7,6 @@ public class RequestReward
 {
 	#region Fields
 	private readonly string m_Name;
-	private readonly string m_Category;
-	private readonly string m_CategoryPath;
 	private bool m_IsTemporarilyUnlocked = false;
 	#endregion
 
@@ -16,8 +14,6 @@ public class RequestReward
 	public RequestReward(string name, string category, string categoryPath)
 	{
 		m_Name = name;
-		m_Category = category;
-		m_CategoryPath = categoryPath;
 	}
 	#endregion
 

@@ -14,7 +14,6 @@ public class ScrollData : MonoBehaviour
 
 	#region Properties
 	public List<ScrollDataItem> ComponentList { get { return m_ComponentList; } }
-	public bool IsInitialized { get { return m_IsInitialized; } }
 	#endregion
 
 	#region Mono Methods

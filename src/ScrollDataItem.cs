@@ -60,8 +60,6 @@ public class ScrollDataItem : MonoBehaviour
 		}
 	}
 
-	public bool IsPulsing { get { return m_IsPulsing; } }
-
 	/// <summary>
 	/// The object a container shows: m_ToBeDisplayed, else this item's own GameObject.
 	/// </summary>

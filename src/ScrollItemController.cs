@@ -68,7 +68,6 @@ public class ScrollItemController : BaseItemController
 	protected bool m_IsAnimating = false;
 	protected float m_AnimationRemaining = 0f;
 	protected float m_AnimationSpeed = 0f;
-	protected int m_AnimationTarget = 0;
 	protected bool m_NotifyOnArrival = false;
 
 	protected bool m_IsDragLockedToItem = false;
@@ -595,7 +594,7 @@ public class ScrollItemController : BaseItemController
 
 	/// <summary>
 	/// Moves the list at this speed until the item is at the centre point, then, when asked,
-	/// hands it on (ITEM_SNAP). When instant, the item is put there at once.
+	/// hands it on (ITEM_SNAP).
 	/// </summary>
 	public virtual void ScrollTo(float speed, string itemId, bool notifyOnArrival = true, bool isInstant = false)
 	{
@@ -603,15 +602,6 @@ public class ScrollItemController : BaseItemController
 		if (index == -1)
 		{
 			Debug.LogWarning("ScrollTo: no item named " + itemId);
-			return;
-		}
-		if (isInstant)
-		{
-			SnapToItem(index);
-			if (notifyOnArrival)
-			{
-				NotifyObservers(new ScrollEvent(eScrollEvent.ITEM_SNAP, m_ScrollData.m_ComponentList[index]));
-			}
 			return;
 		}
 		ScrollToDataIndex(index, speed, notifyOnArrival);
@@ -642,17 +632,12 @@ public class ScrollItemController : BaseItemController
 		float itemPosition = Along(m_ItemContainers[nearest].transform.position) + DataDirection * steps * ItemSpacing;
 		m_AnimationRemaining = Along(CenterPosition) - itemPosition;
 		m_AnimationSpeed = speed;
-		m_AnimationTarget = dataIndex;
 		m_NotifyOnArrival = notifyOnArrival;
 		m_IsScrolling = false;
 		m_IsAnimating = true;
 
-		if (Mathf.Abs(m_AnimationRemaining) <= ARRIVAL_EPSILON || speed <= 0f)
+		if (Mathf.Abs(m_AnimationRemaining) <= ARRIVAL_EPSILON)
 		{
-			if (speed <= 0f)
-			{
-				ScrollBehaviour.Move(AlongVector(m_AnimationRemaining));
-			}
 			FinishScrollAnimation();
 		}
 	}
@@ -686,14 +671,13 @@ public class ScrollItemController : BaseItemController
 	}
 
 	/// <summary>
-	/// Moves the list by a distance along its axis at this speed, without handing anything on
-	/// unless asked.
+	/// Moves the list by a distance along its axis at this speed, without handing anything on.
 	/// </summary>
-	public virtual void ScrollBy(float distance, float speed, bool notifyOnArrival)
+	public virtual void ScrollBy(float distance, float speed)
 	{
 		m_AnimationRemaining = distance;
 		m_AnimationSpeed = speed;
-		m_NotifyOnArrival = notifyOnArrival;
+		m_NotifyOnArrival = false;
 		m_IsScrolling = false;
 		m_IsAnimating = Mathf.Abs(distance) > ARRIVAL_EPSILON;
 	}

@@ -66,9 +66,7 @@ public class ScrollTouchController : MonoBehaviour, ITouchable
 	}
 
 	public ItemContainer.TouchStates TouchState { get { return m_TouchState; } }
-	public Vector3 StartWorldPosition { get { return m_StartWorldPosition; } }
 	public Vector3 CurrentWorldPosition { get { return m_CurrentWorldPosition; } }
-	public Vector3 PreviousWorldPosition { get { return m_PreviousWorldPosition; } }
 
 	/// <summary>
 	/// World units per second of the last move of the touch.

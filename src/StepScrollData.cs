@@ -28,12 +28,12 @@ public class StepScrollData
 		public Dictionary<string, string> m_Attributes = new Dictionary<string, string>();
 
 		/// <summary>
-		/// The attribute's value, or the default when the item does not set it.
+		/// The attribute's value, or empty when the item does not set it.
 		/// </summary>
-		public string GetAttribute(string name, string defaultValue = "")
+		public string GetAttribute(string name)
 		{
 			string value;
-			return m_Attributes.TryGetValue(name, out value) ? value : defaultValue;
+			return m_Attributes.TryGetValue(name, out value) ? value : string.Empty;
 		}
 	}
 

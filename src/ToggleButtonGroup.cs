@@ -16,15 +16,6 @@ public class ToggleButtonGroup : SubjectObserver
 	protected List<UIToggleButton> m_Buttons = new List<UIToggleButton>();
 	#endregion
 
-	#region Members
-	protected int m_ActiveIndex = -1;
-	#endregion
-
-	#region Properties
-	public int ActiveIndex { get { return m_ActiveIndex; } }
-	public IList<UIToggleButton> Buttons { get { return m_Buttons.AsReadOnly(); } }
-	#endregion
-
 	#region Mono
 	protected override void Start()
 	{
@@ -51,7 +42,6 @@ public class ToggleButtonGroup : SubjectObserver
 	/// </summary>
 	public void SetActiveButton(int index)
 	{
-		m_ActiveIndex = index;
 		for (int i = 0; i < m_Buttons.Count; i++)
 		{
 			if (m_Buttons[i] != null)

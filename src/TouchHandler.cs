@@ -56,7 +56,6 @@ public class TouchHandler
 	public Priority HandlerPriority { get { return m_Priority; } }
 	public int RegistrationOrder { get { return m_RegistrationOrder; } }
 	public bool HoldsTouch { get { return m_HeldTouches.Count > 0; } }
-	public IList<TouchEvent> HeldTouches { get { return m_HeldTouches.AsReadOnly(); } }
 	#endregion
 
 	#region Touch Dispatch

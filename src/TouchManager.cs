@@ -175,7 +175,7 @@ public class TouchManager : MonoBehaviour
 			CancelTouch(fingerId);
 		}
 
-		TouchEvent evt = new TouchEvent(fingerId, position);
+		TouchEvent evt = new TouchEvent(position);
 		m_CurrentTouches[fingerId] = evt;
 
 		foreach (TouchHandler handler in GetOrderedHandlers())

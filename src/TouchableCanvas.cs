@@ -120,8 +120,6 @@ public class TouchableCanvas : SubjectObserver, ITouchable
 		get { return m_BrushMode; }
 		set { m_BrushMode = value; }
 	}
-
-	public TouchableComponent TouchableComponent { get { return m_TouchableComponent; } }
 	#endregion
 
 	#region Mono Methods

@@ -43,9 +43,6 @@ public class TouchableComponent
 	#endregion
 
 	#region Properties
-	public ITouchable Touchable { get { return m_Touchable; } }
-	public bool IsFullScreen { get { return m_IsFullScreen; } }
-	public bool IsRegistered { get { return m_TouchHandler != null; } }
 
 	/// <summary>
 	/// The camera through which touches are tested against the collider. When none is set, the

@@ -14,18 +14,9 @@ public class TrayButtonGroup : MonoBehaviour
 	protected List<GameObject> m_ActiveStates = new List<GameObject>();
 	#endregion
 
-	#region Members
-	protected int m_ActiveIndex = 0;
-	#endregion
-
-	#region Properties
-	public int ActiveIndex { get { return m_ActiveIndex; } }
-	#endregion
-
 	#region Public Methods
 	public virtual void SetActiveButton(int index)
 	{
-		m_ActiveIndex = index;
 		for (int i = 0; i < m_ActiveStates.Count; i++)
 		{
 			if (m_ActiveStates[i] != null)

@@ -35,16 +35,12 @@ public class TrayDataController : MonoBehaviour
 	#region Members
 	protected List<StepScrollData> m_StepScrollDatas = new List<StepScrollData>();
 	protected List<ScrollDataItem> m_CreatedItems = new List<ScrollDataItem>();
-	protected int m_CurrentTabIndex = -1;
-	protected string m_SelectedItemId = string.Empty;
 	#endregion
 
 	#region Properties
 	public ScrollData ScrollData { get { return m_ScrollData; } }
 	public ScrollItemController ScrollItemController { get { return m_ScrollItemController; } }
 	public ScrollTouchController ScrollTouchController { get { return m_ScrollTouchController; } }
-	public int CurrentTabIndex { get { return m_CurrentTabIndex; } }
-	public string SelectedItemId { get { return m_SelectedItemId; } }
 	#endregion
 
 	#region Tray Data
@@ -70,7 +66,6 @@ public class TrayDataController : MonoBehaviour
 			Debug.LogWarning("SetScrollData: no tab " + tabIndex);
 			return;
 		}
-		m_CurrentTabIndex = tabIndex;
 
 		if (m_ScrollData == null)
 		{
@@ -181,11 +176,10 @@ public class TrayDataController : MonoBehaviour
 
 	#region Selection and Highlight
 	/// <summary>
-	/// Remembers the selected item; a hint pulse on it ends with the pulse under way.
+	/// A hint pulse on the selected item ends with the pulse under way.
 	/// </summary>
 	public virtual void OnItemSelected(string itemID)
 	{
-		m_SelectedItemId = itemID;
 		StopPulsingItem(itemID, false);
 	}
 
@@ -354,7 +348,7 @@ public class TrayDataController : MonoBehaviour
 		}
 		float distance = m_ScrollItemController.DataCount * m_ScrollItemController.ItemSpacing;
 		// Against the data direction, so the next items come in.
-		m_ScrollItemController.ScrollBy(-m_ScrollItemController.DataDirection * distance, m_AutoScrollSpeed, false);
+		m_ScrollItemController.ScrollBy(-m_ScrollItemController.DataDirection * distance, m_AutoScrollSpeed);
 	}
 	#endregion
 }

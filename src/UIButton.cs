@@ -64,8 +64,6 @@ public class UIButton : ButtonComponent, ITouchable
 	#endregion
 
 	#region Properties
-	public bool IsEnabled { get { return m_IsEnabled; } }
-
 	/// <summary>
 	/// The sprite shown while the button is enabled and not held down.
 	/// </summary>

@@ -54,8 +54,6 @@ public class UIPanel : MonoBehaviour
 	/// True once the panel sits at its hidden place; false while it moves.
 	/// </summary>
 	public bool IsHidden { get { PlacePanel(); return m_State == ePanelState.HIDDEN; } }
-
-	public ePanelState State { get { PlacePanel(); return m_State; } }
 	#endregion
 
 	#region Mono

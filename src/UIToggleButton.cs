@@ -14,8 +14,6 @@ public class UIToggleButton : UIButton
 	#endregion
 
 	#region Properties
-	public bool IsToggled { get { return m_IsToggled; } }
-
 	protected override string UpSpriteName
 	{
 		get { return m_IsToggled && !string.IsNullOrEmpty(m_ButtonToggledSpriteName) ? m_ButtonToggledSpriteName : m_ButtonUpSpriteName; }

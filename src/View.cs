@@ -48,14 +48,6 @@ public class View : SubjectObserver
     }
 
     /// <summary>
-    /// True once the closing sequence ended.
-    /// </summary>
-    public bool IsClosed
-    {
-        get { return m_IsClosed; }
-    }
-
-    /// <summary>
     /// True while the view is opened and no popup is over it.
     /// </summary>
     public bool HasFocus
@@ -67,10 +59,6 @@ public class View : SubjectObserver
     #region Unity Calls
     protected virtual void Awake()
     {
-        if (m_Parameters == null)
-        {
-            m_Parameters = new Dictionary<string, object>();
-        }
     }
     #endregion
 
@@ -208,11 +196,9 @@ public class View : SubjectObserver
     /// <summary>
     /// Starts a coroutine on this view and returns a handle that can stop it.
     /// </summary>
-    /// <param name="singleton">When true, a still running run of the same iterator method started
-    /// as a singleton is stopped first</param>
-    protected StoppableCoroutine StartStoppableCoroutine(System.Collections.IEnumerator routine, bool singleton = false)
+    protected StoppableCoroutine StartStoppableCoroutine(System.Collections.IEnumerator routine)
     {
-        return TelraTia.Extensions.MonoBehaviourExtensions.StartStoppableCoroutine(this, routine, singleton);
+        return TelraTia.Extensions.MonoBehaviourExtensions.StartStoppableCoroutine(this, routine);
     }
     #endregion
 }

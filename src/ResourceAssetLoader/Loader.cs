@@ -20,14 +20,6 @@ namespace ResourceAssetLoader
 		protected string m_ResourcePath = string.Empty;
 		#endregion
 
-		#region Properties
-		public string ResourcePath
-		{
-			get { return m_ResourcePath; }
-			set { m_ResourcePath = value; }
-		}
-		#endregion
-
 		#region Public Methods
 		/// <summary>
 		/// The asset of that name and type in the folder, or null. A component type is taken from

@@ -5,12 +5,12 @@ using UnityEngine;
 namespace Utilities
 {
 	/// <summary>
-	/// A dictionary edited and serialized as a list of key/value entries: OnBeforeSerialize writes
-	/// the dictionary into the list, OnAfterDeserialize rebuilds the dictionary from it.
+	/// A dictionary edited and serialized as a list of key/value entries: OnAfterDeserialize
+	/// rebuilds the dictionary from the list.
 	/// </summary>
 	[Serializable]
 	public class EditableSerializableDictionary<TKey, TValue, TPair> : Dictionary<TKey, TValue>
-		where TPair : SerializableKeyValuePair<TKey, TValue>, new()
+		where TPair : SerializableKeyValuePair<TKey, TValue>
 	{
 		#region Serialized fields
 		[SerializeField]
@@ -18,22 +18,6 @@ namespace Utilities
 		#endregion
 
 		#region Serialization
-		/// <summary>
-		/// Writes the dictionary's entries into the serialized list.
-		/// </summary>
-		public virtual void OnBeforeSerialize()
-		{
-			m_KeyValuePairList.Clear();
-
-			foreach (KeyValuePair<TKey, TValue> entry in this)
-			{
-				TPair pair = new TPair();
-				pair.Key = entry.Key;
-				pair.Value = entry.Value;
-				m_KeyValuePairList.Add(pair);
-			}
-		}
-
 		/// <summary>
 		/// Rebuilds the dictionary from the serialized list; a repeated key keeps its first entry
 		/// and is reported.

@@ -17,18 +17,6 @@ namespace Utilities
 		protected TValue m_Value;
 		#endregion
 
-		#region Constructors
-		public SerializableKeyValuePair()
-		{
-		}
-
-		public SerializableKeyValuePair(TKey key, TValue value)
-		{
-			m_Key = key;
-			m_Value = value;
-		}
-		#endregion
-
 		#region Properties
 		public TKey Key
 		{
@@ -39,7 +27,6 @@ namespace Utilities
 		public TValue Value
 		{
 			get { return m_Value; }
-			set { m_Value = value; }
 		}
 		#endregion
 

@@ -8,14 +8,10 @@ using UnityEngine;
 public static class NativeMoviePlayer
 {
 	#region Properties
-	/// <summary>True when the player skipped the last movie played.</summary>
-	public static bool LastMovieSkipped { get; private set; }
-	#endregion
-
-	#region Constructors
-	static NativeMoviePlayer()
+	/// <summary>True when the player skipped the last movie played: with no player, a movie always ends unskipped.</summary>
+	public static bool LastMovieSkipped
 	{
-		EngineHost.Resetting += () => LastMovieSkipped = false;
+		get { return false; }
 	}
 	#endregion
 
@@ -26,7 +22,6 @@ public static class NativeMoviePlayer
 	public static void PlayMovie(string moviePath)
 	{
 		Debug.Log("NativeMoviePlayer: no movie player, " + moviePath + " ends at once");
-		LastMovieSkipped = false;
 	}
 	#endregion
 }

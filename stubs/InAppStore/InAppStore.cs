@@ -152,7 +152,7 @@ public class InAppStore : MonoBehaviour
 				}
 			}
 			string productId = (string)entry.Key;
-			m_Products[productId] = new InAppStoreProduct(productId, unlocks);
+			m_Products[productId] = new InAppStoreProduct(unlocks);
 		}
 	}
 	#endregion

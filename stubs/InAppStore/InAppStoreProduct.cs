@@ -8,17 +8,10 @@ using System.Collections.Generic;
 public class InAppStoreProduct
 {
 	#region Fields
-	private readonly string m_ProductId;
 	private readonly List<string> m_ProductNamesToUnlock;
 	#endregion
 
 	#region Properties
-	/// <summary>The store's id of the product.</summary>
-	public string ProductId
-	{
-		get { return m_ProductId; }
-	}
-
 	/// <summary>The products this one unlocks when bought (empty for a single pack).</summary>
 	public List<string> ProductNamesToUnlock
 	{
@@ -27,15 +20,9 @@ public class InAppStoreProduct
 	#endregion
 
 	#region Public Methods
-	public InAppStoreProduct(string productId, List<string> productNamesToUnlock)
+	public InAppStoreProduct(List<string> productNamesToUnlock)
 	{
-		m_ProductId = productId;
 		m_ProductNamesToUnlock = productNamesToUnlock;
-	}
-
-	public override string ToString()
-	{
-		return m_ProductId;
 	}
 	#endregion
 }

@@ -8,7 +8,7 @@ using UnityEngine;
 /// <summary>
 /// Tweens a GameObject's position, rotation or scale over time. A new tween of the same kind on
 /// the same object replaces the one running there (whose oncomplete then never fires). Keys read:
-/// position/rotation/scale, x, y, z, time, speed, islocal, easetype, oncomplete,
+/// position/rotation/scale, x, y, time, speed, islocal, easetype, oncomplete,
 /// oncompletetarget, oncompleteparams; "name" and "yieldatstart" change nothing here.
 /// </summary>
 public class iTween : MonoBehaviour
@@ -169,7 +169,7 @@ public class iTween : MonoBehaviour
 	{
 		m_Kind = kind;
 		m_IsLocal = args.ContainsKey("islocal") && (bool)args["islocal"];
-		m_EaseType = args.ContainsKey("easetype") ? ReadEaseType(args["easetype"]) : DEFAULT_EASE_TYPE;
+		m_EaseType = args.ContainsKey("easetype") ? (EaseType)args["easetype"] : DEFAULT_EASE_TYPE;
 		m_OnComplete = args["oncomplete"] as string;
 		m_OnCompleteTarget = args.ContainsKey("oncompletetarget") ? (GameObject)args["oncompletetarget"] : gameObject;
 		m_OnCompleteParams = args["oncompleteparams"];
@@ -184,10 +184,6 @@ public class iTween : MonoBehaviour
 		if (args.ContainsKey("y"))
 		{
 			m_To.y = Convert.ToSingle(args["y"]);
-		}
-		if (args.ContainsKey("z"))
-		{
-			m_To.z = Convert.ToSingle(args["z"]);
 		}
 
 		if (kind == eTweenKind.ROTATE)
@@ -210,15 +206,6 @@ public class iTween : MonoBehaviour
 		{
 			m_Time = DEFAULT_TIME;
 		}
-	}
-
-	private static EaseType ReadEaseType(object value)
-	{
-		if (value is EaseType)
-		{
-			return (EaseType)value;
-		}
-		return (EaseType)Enum.Parse(typeof(EaseType), value.ToString(), true);
 	}
 
 	private Vector3 ReadCurrent()

@@ -1,19 +1,12 @@
 // Stand-in for the engine's UnityEngine.Animation (legacy animation): clips played, cross-faded and queued by name.
 // Nothing is sampled; a playing state's time runs with Time each frame, it stops at the end of its clip (a clip of
 // unknown length, 0, is done the frame after it starts) and its clip's events are sent to the GameObject.
-using System.Collections;
 using System.Collections.Generic;
 
 namespace UnityEngine
 {
-	/// <summary>How Play treats the other animations.</summary>
-	public enum PlayMode { StopSameLayer = 0, StopAll = 4 }
-
-	/// <summary>When a queued animation starts.</summary>
-	public enum QueueMode { CompleteOthers = 0, PlayNow = 2 }
-
 	/// <summary>Plays named animation clips on a GameObject.</summary>
-	public sealed class Animation : Behaviour, IEnumerable
+	public sealed class Animation : Behaviour
 	{
 		#region Constants
 		private const float DEFAULT_FADE_LENGTH = 0.3f;
@@ -32,9 +25,6 @@ namespace UnityEngine
 			get { return m_Clip; }
 			set { m_Clip = value; }
 		}
-
-		public bool playAutomatically { get; set; } = true;
-		public WrapMode wrapMode { get; set; }
 
 		/// <summary>True while any animation plays or waits in the queue.</summary>
 		public bool isPlaying
@@ -76,43 +66,17 @@ namespace UnityEngine
 			m_States.Add(new AnimationState(this, clip, newName));
 		}
 
-		public void RemoveClip(string clipName)
-		{
-			AnimationState state = FindState(clipName);
-			if (state != null)
-			{
-				m_States.Remove(state);
-			}
-		}
-
-		public void RemoveClip(AnimationClip clip)
-		{
-			OwnStates();
-			m_States.RemoveAll(state => state.m_Clip == clip);
-		}
-
 		/// <summary>The clip added under that name; null when there is none.</summary>
 		public AnimationClip GetClip(string name)
 		{
 			AnimationState state = FindState(name);
 			return state != null ? state.m_Clip : null;
 		}
-
-		public int GetClipCount()
-		{
-			OwnStates();
-			return m_States.Count;
-		}
 		#endregion
 
 		#region Playback
 		/// <summary>Plays the default clip.</summary>
 		public bool Play()
-		{
-			return Play(PlayMode.StopSameLayer);
-		}
-
-		public bool Play(PlayMode mode)
 		{
 			if (m_Clip == null)
 			{
@@ -124,19 +88,14 @@ namespace UnityEngine
 				AddClip(m_Clip, m_Clip.name);
 				state = FindState(m_Clip.name);
 			}
-			return Play(state.m_Name, mode);
+			return Play(state.m_Name);
 		}
 
 		/// <summary>
-		/// Plays the named animation at once and stops the others (of its layer, or all). An animation already playing
-		/// goes on from where it is. False when there is no animation of that name.
+		/// Plays the named animation at once and stops the others. An animation already playing goes on from where
+		/// it is. False when there is no animation of that name.
 		/// </summary>
 		public bool Play(string animation)
-		{
-			return Play(animation, PlayMode.StopSameLayer);
-		}
-
-		public bool Play(string animation, PlayMode mode)
 		{
 			AnimationState state = FindState(animation);
 			if (state == null)
@@ -146,7 +105,7 @@ namespace UnityEngine
 			}
 			foreach (AnimationState other in m_States)
 			{
-				if (other != state && (mode == PlayMode.StopAll || other.layer == state.layer))
+				if (other != state)
 				{
 					StopState(other);
 				}
@@ -154,22 +113,16 @@ namespace UnityEngine
 			m_Queue.Clear();
 			StartState(state);
 			state.m_FadeOutLeft = -1f;
-			state.weight = 1f;
 			return true;
 		}
 
-		/// <summary>Fades the named animation in over 0.3 seconds while the others of its layer fade out.</summary>
+		/// <summary>Fades the named animation in over 0.3 seconds while the others fade out.</summary>
 		public void CrossFade(string animation)
 		{
-			CrossFade(animation, DEFAULT_FADE_LENGTH, PlayMode.StopSameLayer);
+			CrossFade(animation, DEFAULT_FADE_LENGTH);
 		}
 
 		public void CrossFade(string animation, float fadeLength)
-		{
-			CrossFade(animation, fadeLength, PlayMode.StopSameLayer);
-		}
-
-		public void CrossFade(string animation, float fadeLength, PlayMode mode)
 		{
 			AnimationState state = FindState(animation);
 			if (state == null)
@@ -179,7 +132,7 @@ namespace UnityEngine
 			}
 			foreach (AnimationState other in m_States)
 			{
-				if (other != state && other.m_Enabled && (mode == PlayMode.StopAll || other.layer == state.layer))
+				if (other != state && other.m_Enabled)
 				{
 					if (fadeLength <= 0f)
 					{
@@ -188,28 +141,21 @@ namespace UnityEngine
 					else if (other.m_FadeOutLeft < 0f)
 					{
 						other.m_FadeOutLeft = fadeLength;
-						other.m_FadeOutLength = fadeLength;
 					}
 				}
 			}
 			m_Queue.Clear();
 			StartState(state);
 			state.m_FadeOutLeft = -1f;
-			state.weight = 1f;
 		}
 
 		/// <summary>Cross-fades to the named animation once the others have finished (at once when nothing plays).</summary>
 		public AnimationState CrossFadeQueued(string animation)
 		{
-			return CrossFadeQueued(animation, DEFAULT_FADE_LENGTH, QueueMode.CompleteOthers);
+			return CrossFadeQueued(animation, DEFAULT_FADE_LENGTH);
 		}
 
 		public AnimationState CrossFadeQueued(string animation, float fadeLength)
-		{
-			return CrossFadeQueued(animation, fadeLength, QueueMode.CompleteOthers);
-		}
-
-		public AnimationState CrossFadeQueued(string animation, float fadeLength, QueueMode queue)
 		{
 			AnimationState state = FindState(animation);
 			if (state == null)
@@ -217,7 +163,7 @@ namespace UnityEngine
 				Debug.LogWarning("The animation state " + animation + " could not be queued because it couldn't be found!");
 				return null;
 			}
-			if (queue == QueueMode.PlayNow || !isPlaying)
+			if (!isPlaying)
 			{
 				CrossFade(animation, fadeLength);
 			}
@@ -231,12 +177,7 @@ namespace UnityEngine
 		/// <summary>Plays the named animation once the others have finished (at once when nothing plays).</summary>
 		public AnimationState PlayQueued(string animation)
 		{
-			return PlayQueued(animation, QueueMode.CompleteOthers);
-		}
-
-		public AnimationState PlayQueued(string animation, QueueMode queue)
-		{
-			return CrossFadeQueued(animation, 0f, queue);
+			return CrossFadeQueued(animation, 0f);
 		}
 
 		/// <summary>Stops every animation and rewinds it; the queue is emptied.</summary>
@@ -250,46 +191,10 @@ namespace UnityEngine
 			m_Queue.Clear();
 		}
 
-		/// <summary>Stops and rewinds the named animation.</summary>
-		public void Stop(string name)
-		{
-			AnimationState state = FindState(name);
-			if (state != null)
-			{
-				StopState(state);
-			}
-			m_Queue.Remove(name);
-		}
-
 		public bool IsPlaying(string name)
 		{
 			AnimationState state = FindState(name);
 			return state != null && state.m_Enabled;
-		}
-
-		/// <summary>Puts every animation back to its start.</summary>
-		public void Rewind()
-		{
-			OwnStates();
-			foreach (AnimationState state in m_States)
-			{
-				state.m_Time = 0f;
-			}
-		}
-
-		public void Rewind(string name)
-		{
-			AnimationState state = FindState(name);
-			if (state != null)
-			{
-				state.m_Time = 0f;
-			}
-		}
-
-		public IEnumerator GetEnumerator()
-		{
-			OwnStates();
-			return new List<AnimationState>(m_States).GetEnumerator();
 		}
 		#endregion
 
@@ -313,20 +218,13 @@ namespace UnityEngine
 				float length = state.length;
 				WrapMode mode = EffectiveWrapMode(state);
 				SendEvents(state, from, to);
-				if (mode == WrapMode.Loop || mode == WrapMode.PingPong)
+				if (mode == WrapMode.Loop)
 				{
 					state.m_Time = to;
 				}
 				else if ((state.speed >= 0f && to >= length) || (state.speed < 0f && to <= 0f))
 				{
-					if (mode == WrapMode.ClampForever)
-					{
-						state.m_Time = state.speed >= 0f ? length : 0f;
-					}
-					else
-					{
-						StopState(state);
-					}
+					StopState(state);
 				}
 				else
 				{
@@ -338,10 +236,6 @@ namespace UnityEngine
 					if (state.m_FadeOutLeft <= 0f)
 					{
 						StopState(state);
-					}
-					else
-					{
-						state.weight = state.m_FadeOutLength > 0f ? state.m_FadeOutLeft / state.m_FadeOutLength : 0f;
 					}
 				}
 			}
@@ -409,13 +303,11 @@ namespace UnityEngine
 			state.m_Enabled = false;
 			state.m_Time = 0f;
 			state.m_FadeOutLeft = -1f;
-			state.weight = 1f;
 		}
 
 		private WrapMode EffectiveWrapMode(AnimationState state)
 		{
-			WrapMode mode = state.wrapMode != WrapMode.Default ? state.wrapMode : wrapMode;
-			return mode == WrapMode.Default ? WrapMode.Once : mode;
+			return state.wrapMode == WrapMode.Default ? WrapMode.Once : state.wrapMode;
 		}
 
 		/// <summary>Sends the events whose time lies in (from, to], or [from, to) backwards; a loop's events each lap.</summary>
@@ -436,7 +328,7 @@ namespace UnityEngine
 					{
 						if (t > from || (first && t == from))
 						{
-							SendEvent(state, evt);
+							SendEvent(evt);
 						}
 						laps++;
 					}
@@ -447,49 +339,18 @@ namespace UnityEngine
 					: (evt.time < from || (first && evt.time == from)) && evt.time >= to;
 				if (passed)
 				{
-					SendEvent(state, evt);
+					SendEvent(evt);
 				}
 			}
 		}
 
-		private void SendEvent(AnimationState state, AnimationEvent evt)
+		private void SendEvent(AnimationEvent evt)
 		{
 			if (gameObject == null || string.IsNullOrEmpty(evt.functionName))
 			{
 				return;
 			}
-			evt.animationState = state;
-			object parameter = EventParameter(evt);
-			if (parameter != null)
-			{
-				gameObject.SendMessage(evt.functionName, parameter, evt.messageOptions);
-			}
-			else
-			{
-				gameObject.SendMessage(evt.functionName, evt.messageOptions);
-			}
-		}
-
-		/// <summary>The parameter set on the event, if any: string, then object, then float, then int.</summary>
-		private static object EventParameter(AnimationEvent evt)
-		{
-			if (!string.IsNullOrEmpty(evt.stringParameter))
-			{
-				return evt.stringParameter;
-			}
-			if (evt.objectReferenceParameter != null)
-			{
-				return evt.objectReferenceParameter;
-			}
-			if (evt.floatParameter != 0f)
-			{
-				return evt.floatParameter;
-			}
-			if (evt.intParameter != 0)
-			{
-				return evt.intParameter;
-			}
-			return null;
+			gameObject.SendMessage(evt.functionName, SendMessageOptions.RequireReceiver);
 		}
 
 		/// <summary>
@@ -508,8 +369,6 @@ namespace UnityEngine
 					copy.m_Time = state.m_Time;
 					copy.m_StartFrame = state.m_StartFrame;
 					copy.speed = state.speed;
-					copy.weight = state.weight;
-					copy.layer = state.layer;
 					copy.wrapMode = state.wrapMode;
 					m_States[i] = copy;
 				}

@@ -4,7 +4,7 @@ using System.Collections.Generic;
 namespace UnityEngine
 {
 	/// <summary>How an animation behaves when it reaches its end.</summary>
-	public enum WrapMode { Default = 0, Once = 1, Clamp = 1, Loop = 2, PingPong = 4, ClampForever = 8 }
+	public enum WrapMode { Default = 0, Once = 1, Loop = 2 }
 
 	/// <summary>An animation: its length and the events it raises.</summary>
 	public class AnimationClip : Object
@@ -16,20 +16,7 @@ namespace UnityEngine
 		#region Properties
 		/// <summary>Length in seconds; 0 when unknown.</summary>
 		public float length { get; set; }
-		public float frameRate { get; set; } = 60f;
 		public WrapMode wrapMode { get; set; }
-		public bool legacy { get; set; } = true;
-
-		/// <summary>A copy of the clip's events, by time.</summary>
-		public AnimationEvent[] events
-		{
-			get { return m_Events.ToArray(); }
-			set
-			{
-				m_Events = new List<AnimationEvent>(value ?? new AnimationEvent[0]);
-				SortEvents();
-			}
-		}
 		#endregion
 
 		#region Methods

@@ -13,7 +13,6 @@ namespace UnityEngine
 		internal int m_StartFrame = -1;
 		/// <summary>Seconds of fade-out left before the state stops (CrossFade); negative when not fading out.</summary>
 		internal float m_FadeOutLeft = -1f;
-		internal float m_FadeOutLength;
 		#endregion
 
 		#region Constructors
@@ -53,21 +52,6 @@ namespace UnityEngine
 		/// <summary>Current time in the clip, in seconds.</summary>
 		public float time { get { return m_Time; } set { m_Time = value; } }
 
-		/// <summary>Current time over the clip's length.</summary>
-		public float normalizedTime
-		{
-			get { return length > 0f ? m_Time / length : 0f; }
-			set { m_Time = value * length; }
-		}
-
-		public float normalizedSpeed
-		{
-			get { return length > 0f ? speed / length : 0f; }
-			set { speed = value * length; }
-		}
-
-		public float weight { get; set; } = 1f;
-		public int layer { get; set; }
 		public WrapMode wrapMode { get; set; }
 		#endregion
 

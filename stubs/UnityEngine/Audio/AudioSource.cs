@@ -27,12 +27,7 @@ namespace UnityEngine
 
 		public bool loop { get; set; }
 		public bool mute { get; set; }
-		public bool playOnAwake { get; set; } = true;
 		public float volume { get; set; } = 1f;
-		public int priority { get; set; } = 128;
-
-		/// <summary>Playback speed; the clip lasts its length over the pitch.</summary>
-		public float pitch { get; set; } = 1f;
 
 		/// <summary>
 		/// True from Play until the clip's length has passed (for ever when looping), or while a one-shot lasts. A source
@@ -60,7 +55,7 @@ namespace UnityEngine
 				{
 					return m_PausedPosition;
 				}
-				float position = (Time.unscaledTime - m_StartTime) * pitch;
+				float position = Time.unscaledTime - m_StartTime;
 				if (loop && m_Clip.length > 0f)
 				{
 					position %= m_Clip.length;
@@ -70,7 +65,7 @@ namespace UnityEngine
 			set
 			{
 				m_PausedPosition = value;
-				m_StartTime = Time.unscaledTime - (pitch != 0f ? value / pitch : 0f);
+				m_StartTime = Time.unscaledTime - value;
 			}
 		}
 		#endregion
@@ -131,11 +126,6 @@ namespace UnityEngine
 		/// <summary>Plays a clip once over whatever plays, without changing clip.</summary>
 		public void PlayOneShot(AudioClip clip)
 		{
-			PlayOneShot(clip, 1f);
-		}
-
-		public void PlayOneShot(AudioClip clip, float volumeScale)
-		{
 			if (clip == null)
 			{
 				return;
@@ -145,7 +135,7 @@ namespace UnityEngine
 				Debug.LogWarning("Can not play a disabled audio source");
 				return;
 			}
-			m_OneShotEndTimes.Add(Time.unscaledTime + (pitch != 0f ? clip.length / System.Math.Abs(pitch) : clip.length));
+			m_OneShotEndTimes.Add(Time.unscaledTime + clip.length);
 		}
 		#endregion
 
@@ -164,7 +154,7 @@ namespace UnityEngine
 			{
 				return true;
 			}
-			bool playing = (Time.unscaledTime - m_StartTime) * pitch < m_Clip.length;
+			bool playing = Time.unscaledTime - m_StartTime < m_Clip.length;
 			if (!playing)
 			{
 				m_Playing = false;

@@ -26,12 +26,6 @@ namespace UnityEngine
             }
         }
 
-        /// <summary>The folder of the game's data (beside the assembly).</summary>
-        public static string dataPath
-        {
-            get { return AppContext.BaseDirectory.TrimEnd(Path.DirectorySeparatorChar, Path.AltDirectorySeparatorChar); }
-        }
-
         public static bool isPlaying
         {
             get { return true; }

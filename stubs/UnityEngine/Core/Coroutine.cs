@@ -14,7 +14,6 @@ namespace UnityEngine
         #region Fields
         internal readonly MonoBehaviour m_Owner;
         internal readonly IEnumerator m_Routine;
-        internal readonly string m_MethodName;
         /// <summary>The coroutine that yielded this one's enumerator (stopped with it), if any.</summary>
         internal Coroutine m_ImplicitParent;
         /// <summary>The coroutine waiting for this one to finish.</summary>
@@ -26,11 +25,10 @@ namespace UnityEngine
         internal float m_Elapsed;
         #endregion
 
-        internal Coroutine(MonoBehaviour owner, IEnumerator routine, string methodName)
+        internal Coroutine(MonoBehaviour owner, IEnumerator routine)
         {
             m_Owner = owner;
             m_Routine = routine;
-            m_MethodName = methodName;
         }
     }
 
@@ -62,10 +60,6 @@ namespace UnityEngine
     /// <summary>An asynchronous engine operation; here every operation completes at once.</summary>
     public class AsyncOperation : YieldInstruction
     {
-        public bool isDone
-        {
-            get { return true; }
-        }
 
         public float progress
         {

@@ -11,13 +11,12 @@ namespace UnityEngine
     internal static class EngineLoop
     {
         #region Nested types
-        /// <summary>A pending Invoke / InvokeRepeating.</summary>
+        /// <summary>A pending Invoke.</summary>
         private sealed class InvokeEntry
         {
             public MonoBehaviour m_Owner;
             public string m_MethodName;
             public float m_DueTime;
-            public float m_RepeatRate;
             public bool m_Cancelled;
         }
 
@@ -320,7 +319,7 @@ namespace UnityEngine
                     IEnumerator routine = CallLifeCycle(behaviour, "Start") as IEnumerator;
                     if (routine != null)
                     {
-                        StartCoroutine(behaviour, routine, null);
+                        StartCoroutine(behaviour, routine);
                     }
                 }
             }
@@ -431,21 +430,16 @@ namespace UnityEngine
             return false;
         }
 
-        internal static object CallMethodReturning(MonoBehaviour behaviour, string methodName, object value)
+        internal static object CallMethodReturning(MonoBehaviour behaviour, string methodName)
         {
-            MethodInfo method = value != null ? FindMethod(behaviour.GetType(), methodName, 1) : null;
-            if (method != null)
-            {
-                return Call(behaviour, method, new object[] { value });
-            }
-            method = FindMethod(behaviour.GetType(), methodName, 0);
+            MethodInfo method = FindMethod(behaviour.GetType(), methodName, 0);
             return method == null ? null : Call(behaviour, method, null);
         }
         #endregion
 
         #region Coroutines
         /// <summary>Starts a coroutine and runs it to its first yield; null (and an error) on an inactive object.</summary>
-        internal static Coroutine StartCoroutine(MonoBehaviour owner, IEnumerator routine, string methodName)
+        internal static Coroutine StartCoroutine(MonoBehaviour owner, IEnumerator routine)
         {
             if (routine == null)
             {
@@ -457,7 +451,7 @@ namespace UnityEngine
                 Debug.LogError("Coroutine couldn't be started because the the game object '" + owner.name + "' is inactive!");
                 return null;
             }
-            Coroutine coroutine = new Coroutine(owner, routine, methodName);
+            Coroutine coroutine = new Coroutine(owner, routine);
             s_Coroutines.Add(coroutine);
             Step(coroutine);
             return coroutine;
@@ -513,7 +507,7 @@ namespace UnityEngine
             }
             else if (yielded is IEnumerator)
             {
-                Coroutine child = new Coroutine(coroutine.m_Owner, (IEnumerator)yielded, null);
+                Coroutine child = new Coroutine(coroutine.m_Owner, (IEnumerator)yielded);
                 child.m_ImplicitParent = coroutine;
                 child.m_Waiter = coroutine;
                 coroutine.m_Wait = CoroutineWait.Child;
@@ -603,13 +597,12 @@ namespace UnityEngine
         #endregion
 
         #region Invoke
-        internal static void AddInvoke(MonoBehaviour owner, string methodName, float delay, float repeatRate)
+        internal static void AddInvoke(MonoBehaviour owner, string methodName, float delay)
         {
             InvokeEntry entry = new InvokeEntry();
             entry.m_Owner = owner;
             entry.m_MethodName = methodName;
             entry.m_DueTime = Time.time + delay;
-            entry.m_RepeatRate = repeatRate;
             s_Invokes.Add(entry);
         }
 
@@ -625,18 +618,6 @@ namespace UnityEngine
             }
         }
 
-        internal static bool IsInvoking(MonoBehaviour owner, string methodName)
-        {
-            foreach (InvokeEntry entry in s_Invokes)
-            {
-                if (entry.m_Owner == (object)owner && (methodName == null || entry.m_MethodName == methodName))
-                {
-                    return true;
-                }
-            }
-            return false;
-        }
-
         private static void RunInvokes()
         {
             foreach (InvokeEntry entry in s_Invokes.ToArray())
@@ -650,14 +631,7 @@ namespace UnityEngine
                     s_Invokes.Remove(entry);
                     continue;
                 }
-                if (entry.m_RepeatRate > 0f)
-                {
-                    entry.m_DueTime += entry.m_RepeatRate;
-                }
-                else
-                {
-                    s_Invokes.Remove(entry);
-                }
+                s_Invokes.Remove(entry);
                 MethodInfo method = FindMethod(entry.m_Owner.GetType(), entry.m_MethodName, 0);
                 if (method == null)
                 {

@@ -16,8 +16,6 @@ namespace UnityEngine
         #endregion
 
         #region Constructors
-        public GameObject() : this("New Game Object") { }
-
         public GameObject(string name) : this(name, true) { }
 
         public GameObject(string name, params Type[] components) : this(name, true)
@@ -80,7 +78,6 @@ namespace UnityEngine
                 return parent == null || parent.gameObject.activeInHierarchy;
             }
         }
-
         #endregion
 
         #region Activation
@@ -144,12 +141,9 @@ namespace UnityEngine
             }
             foreach (RequireComponent require in componentType.GetCustomAttributes(typeof(RequireComponent), true))
             {
-                foreach (Type required in new Type[] { require.m_Type0, require.m_Type1, require.m_Type2 })
+                if (require.m_Type0 != null && GetComponent(require.m_Type0) == null)
                 {
-                    if (required != null && GetComponent(required) == null)
-                    {
-                        AddComponent(required);
-                    }
+                    AddComponent(require.m_Type0);
                 }
             }
             Component component = (Component)Activator.CreateInstance(componentType, true);
@@ -183,19 +177,6 @@ namespace UnityEngine
             return null;
         }
 
-        /// <summary>The component whose class has this name.</summary>
-        public Component GetComponent(string type)
-        {
-            foreach (Component component in m_Components)
-            {
-                if (component.GetType().Name == type)
-                {
-                    return component;
-                }
-            }
-            return null;
-        }
-
         public T[] GetComponents<T>()
         {
             List<T> result = new List<T>();
@@ -204,19 +185,6 @@ namespace UnityEngine
                 if (component is T)
                 {
                     result.Add((T)(object)component);
-                }
-            }
-            return result.ToArray();
-        }
-
-        public Component[] GetComponents(Type type)
-        {
-            List<Component> result = new List<Component>();
-            foreach (Component component in m_Components)
-            {
-                if (type.IsInstanceOfType(component))
-                {
-                    result.Add(component);
                 }
             }
             return result.ToArray();
@@ -234,17 +202,6 @@ namespace UnityEngine
             return found.Length > 0 ? found[0] : default(T);
         }
 
-        public Component GetComponentInChildren(Type type)
-        {
-            return GetComponentInChildren(type, false);
-        }
-
-        public Component GetComponentInChildren(Type type, bool includeInactive)
-        {
-            Component[] found = GetComponentsInChildren(type, includeInactive);
-            return found.Length > 0 ? found[0] : null;
-        }
-
         public T[] GetComponentsInChildren<T>()
         {
             return GetComponentsInChildren<T>(false);
@@ -255,18 +212,6 @@ namespace UnityEngine
             List<T> result = new List<T>();
             CollectInChildren(this, includeInactive, result);
             return result.ToArray();
-        }
-
-        public Component[] GetComponentsInChildren(Type type)
-        {
-            return GetComponentsInChildren(type, false);
-        }
-
-        public Component[] GetComponentsInChildren(Type type, bool includeInactive)
-        {
-            List<Component> all = new List<Component>();
-            CollectInChildren(this, includeInactive, all);
-            return all.FindAll(c => type.IsInstanceOfType(c)).ToArray();
         }
 
         private static void CollectInChildren<T>(GameObject go, bool includeInactive, List<T> result)
@@ -288,17 +233,12 @@ namespace UnityEngine
             }
         }
 
+        /// <summary>This object's component or the nearest active parent's.</summary>
         public T GetComponentInParent<T>()
-        {
-            return GetComponentInParent<T>(false);
-        }
-
-        /// <summary>This object's component or the nearest parent's (active ones unless includeInactive).</summary>
-        public T GetComponentInParent<T>(bool includeInactive)
         {
             for (Transform t = transform; t != null; t = t.m_Parent)
             {
-                if (includeInactive || t.gameObject.activeInHierarchy)
+                if (t.gameObject.activeInHierarchy)
                 {
                     T found = t.gameObject.GetComponent<T>();
                     if (found != null)
@@ -309,23 +249,6 @@ namespace UnityEngine
             }
             return default(T);
         }
-
-        public Component GetComponentInParent(Type type)
-        {
-            for (Transform t = transform; t != null; t = t.m_Parent)
-            {
-                if (t.gameObject.activeInHierarchy)
-                {
-                    Component component = t.gameObject.GetComponent(type);
-                    if (component != null)
-                    {
-                        return component;
-                    }
-                }
-            }
-            return null;
-        }
-
         #endregion
 
         #region Tags and messages
@@ -333,7 +256,6 @@ namespace UnityEngine
         {
             return m_Tag == tag;
         }
-
 
         public void SendMessage(string methodName, SendMessageOptions options)
         {

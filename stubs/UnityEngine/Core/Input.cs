@@ -18,9 +18,7 @@ namespace UnityEngine
     {
         public int fingerId { get; set; }
         public Vector2 position { get; set; }
-        public Vector2 deltaPosition { get; set; }
         public float deltaTime { get; set; }
-        public int tapCount { get; set; }
         public TouchPhase phase { get; set; }
     }
 
@@ -42,11 +40,6 @@ namespace UnityEngine
         public static int touchCount
         {
             get { return s_Touches.Length; }
-        }
-
-        public static Touch[] touches
-        {
-            get { return (Touch[])s_Touches.Clone(); }
         }
 
         public static Touch GetTouch(int index)
@@ -79,10 +72,6 @@ namespace UnityEngine
         #endregion
 
         #region Keys
-        public static bool GetKey(KeyCode key)
-        {
-            return s_KeysHeld.Contains(key);
-        }
 
         public static bool GetKeyDown(KeyCode key)
         {

@@ -202,16 +202,6 @@ namespace UnityEngine
         #endregion
 
         #region Find
-        public static T FindObjectOfType<T>() where T : Object
-        {
-            return (T)FindObjectOfType(typeof(T));
-        }
-
-        public static Object FindObjectOfType(Type type)
-        {
-            Object[] found = FindObjectsOfType(type);
-            return found.Length > 0 ? found[0] : null;
-        }
 
         public static T[] FindObjectsOfType<T>() where T : Object
         {

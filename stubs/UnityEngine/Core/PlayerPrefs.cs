@@ -22,11 +22,6 @@ namespace UnityEngine
             Values[key] = value;
         }
 
-        public static void SetFloat(string key, float value)
-        {
-            Values[key] = value;
-        }
-
         public static void SetString(string key, string value)
         {
             Values[key] = value;
@@ -41,12 +36,6 @@ namespace UnityEngine
             return Values.TryGetValue(key, out value) && value is int ? (int)value : defaultValue;
         }
 
-        public static float GetFloat(string key, float defaultValue = 0f)
-        {
-            object value;
-            return Values.TryGetValue(key, out value) && value is float ? (float)value : defaultValue;
-        }
-
         public static string GetString(string key, string defaultValue = "")
         {
             object value;
@@ -59,17 +48,7 @@ namespace UnityEngine
         }
         #endregion
 
-        #region Removal and saving
-        public static void DeleteKey(string key)
-        {
-            Values.Remove(key);
-        }
-
-        public static void DeleteAll()
-        {
-            Values.Clear();
-        }
-
+        #region Saving
         /// <summary>Writes every value to the file (one "type key value" line each, escaped).</summary>
         public static void Save()
         {

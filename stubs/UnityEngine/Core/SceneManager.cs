@@ -24,17 +24,6 @@ namespace UnityEngine.SceneManagement
             }
             s_PendingScene = sceneName;
         }
-
-        /// <summary>Loads the scene of this build index (the order the scenes were registered in).</summary>
-        public static void LoadScene(int sceneBuildIndex)
-        {
-            if (sceneBuildIndex < 0 || sceneBuildIndex >= s_SceneNames.Count)
-            {
-                Debug.LogError("Scene with build index " + sceneBuildIndex + " couldn't be loaded because it has not been added to the build settings.");
-                return;
-            }
-            LoadScene(s_SceneNames[sceneBuildIndex]);
-        }
         #endregion
 
         #region Engine side

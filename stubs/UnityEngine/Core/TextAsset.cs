@@ -34,12 +34,6 @@ namespace UnityEngine
                 return Encoding.UTF8.GetString(m_Bytes, start, m_Bytes.Length - start);
             }
         }
-
-        /// <summary>The raw file bytes.</summary>
-        public byte[] bytes
-        {
-            get { return m_Bytes; }
-        }
         #endregion
 
         public override string ToString()

@@ -4,13 +4,6 @@ using System.Collections.Generic;
 
 namespace UnityEngine
 {
-    /// <summary>Coordinate space of Translate and Rotate.</summary>
-    public enum Space
-    {
-        World = 0,
-        Self = 1
-    }
-
     /// <summary>Position, rotation and scale of a GameObject, and its place in the hierarchy.</summary>
     public class Transform : Component, IEnumerable
     {
@@ -52,7 +45,6 @@ namespace UnityEngine
             get { return m_LocalRotation.eulerAngles; }
             set { localRotation = Quaternion.Euler(value); }
         }
-
         #endregion
 
         #region World values
@@ -89,24 +81,6 @@ namespace UnityEngine
         public Vector3 up
         {
             get { return rotation * Vector3.up; }
-            set { rotation = Quaternion.FromToRotation(Vector3.up, value); }
-        }
-
-        public Vector3 forward
-        {
-            get { return rotation * Vector3.forward; }
-            set { rotation = Quaternion.FromToRotation(Vector3.forward, value); }
-        }
-
-
-        /// <summary>Local space to world space: the parents' TRS matrices times this one's.</summary>
-        public Matrix4x4 localToWorldMatrix
-        {
-            get
-            {
-                Matrix4x4 local = Matrix4x4.TRS(m_LocalPosition, m_LocalRotation, m_LocalScale);
-                return m_Parent == null ? local : m_Parent.localToWorldMatrix * local;
-            }
         }
         #endregion
 
@@ -229,86 +203,10 @@ namespace UnityEngine
             return new Vector3(Divide(unrotated.x, m_LocalScale.x), Divide(unrotated.y, m_LocalScale.y), Divide(unrotated.z, m_LocalScale.z));
         }
 
-        /// <summary>Local direction to world direction (rotation only).</summary>
-        public Vector3 TransformDirection(Vector3 direction)
-        {
-            return rotation * direction;
-        }
-
         private static float Divide(float value, float by)
         {
             return by == 0f ? 0f : value / by;
         }
-        #endregion
-
-        #region Moving
-        public void Translate(Vector3 translation)
-        {
-            Translate(translation, Space.Self);
-        }
-
-        public void Translate(Vector3 translation, Space relativeTo)
-        {
-            position += relativeTo == Space.World ? translation : TransformDirection(translation);
-        }
-
-        public void Translate(float x, float y, float z)
-        {
-            Translate(new Vector3(x, y, z), Space.Self);
-        }
-
-        public void Translate(float x, float y, float z, Space relativeTo)
-        {
-            Translate(new Vector3(x, y, z), relativeTo);
-        }
-
-        public void Rotate(Vector3 eulers)
-        {
-            Rotate(eulers, Space.Self);
-        }
-
-        /// <summary>Rotates by Euler angles (degrees) about the local or world axes.</summary>
-        public void Rotate(Vector3 eulers, Space relativeTo)
-        {
-            Quaternion delta = Quaternion.Euler(eulers);
-            if (relativeTo == Space.Self)
-            {
-                localRotation = m_LocalRotation * delta;
-            }
-            else
-            {
-                rotation = delta * rotation;
-            }
-        }
-
-        public void Rotate(float xAngle, float yAngle, float zAngle)
-        {
-            Rotate(new Vector3(xAngle, yAngle, zAngle), Space.Self);
-        }
-
-        public void Rotate(float xAngle, float yAngle, float zAngle, Space relativeTo)
-        {
-            Rotate(new Vector3(xAngle, yAngle, zAngle), relativeTo);
-        }
-
-        public void Rotate(Vector3 axis, float angle)
-        {
-            Rotate(axis, angle, Space.Self);
-        }
-
-        public void Rotate(Vector3 axis, float angle, Space relativeTo)
-        {
-            Quaternion delta = Quaternion.AngleAxis(angle, axis);
-            if (relativeTo == Space.Self)
-            {
-                localRotation = m_LocalRotation * delta;
-            }
-            else
-            {
-                rotation = delta * rotation;
-            }
-        }
-
         #endregion
     }
 }

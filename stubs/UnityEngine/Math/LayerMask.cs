@@ -34,25 +34,6 @@ namespace UnityEngine
 			return -1;
 		}
 
-		/// <summary>The name of a layer number, or an empty string when it has none.</summary>
-		public static string LayerToName(int layer)
-		{
-			foreach (KeyValuePair<string, int> pair in s_Layers)
-				if (pair.Value == layer) return pair.Key;
-			return "";
-		}
-
-		public static int GetMask(params string[] layerNames)
-		{
-			int mask = 0;
-			foreach (string name in layerNames)
-			{
-				int layer = NameToLayer(name);
-				if (layer != -1) mask |= 1 << layer;
-			}
-			return mask;
-		}
-
 		public static implicit operator int(LayerMask mask) { return mask.m_Mask; }
 		public static implicit operator LayerMask(int intVal) { LayerMask mask; mask.m_Mask = intVal; return mask; }
 		#endregion

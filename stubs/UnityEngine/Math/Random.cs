@@ -10,11 +10,6 @@ namespace UnityEngine
 		private static System.Random s_Random = new System.Random();
 		#endregion
 
-		#region Seeding
-		/// <summary>Restarts the sequence from a seed.</summary>
-		public static void InitState(int seed) { s_Random = new System.Random(seed); }
-		#endregion
-
 		#region Values
 		/// <summary>A float in [0, 1], both ends included.</summary>
 		public static float value { get { return (float)(s_Random.Next(0, 16777217) / 16777216.0); } }
@@ -39,9 +34,6 @@ namespace UnityEngine
 				return new Vector2((float)(Math.Cos(angle) * radius), (float)(Math.Sin(angle) * radius));
 			}
 		}
-
-		/// <summary>A random point inside or on the sphere of radius 1.</summary>
-		public static Vector3 insideUnitSphere { get { return onUnitSphere * (float)Math.Pow(value, 1.0 / 3.0); } }
 
 		/// <summary>A random point on the sphere of radius 1.</summary>
 		public static Vector3 onUnitSphere

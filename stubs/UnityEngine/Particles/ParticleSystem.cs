@@ -15,20 +15,24 @@ namespace UnityEngine
 			public Vector3 velocity { get; set; }
 			/// <summary>Rotation in degrees.</summary>
 			public float rotation { get; set; }
-			public float angularVelocity { get; set; }
-			public float size { get; set; }
 			public Color color { get; set; }
 			/// <summary>Seconds of life left.</summary>
 			public float lifetime { get; set; }
-			public float startLifetime { get; set; }
 		}
+		#endregion
+
+		#region Constants
+		/// <summary>Seconds a particle lives.</summary>
+		private const float START_LIFETIME = 5f;
+		private const float START_SPEED = 5f;
+		/// <summary>Particles emitted per second while playing.</summary>
+		private const float EMISSION_RATE = 10f;
+		private const int MAX_PARTICLES = 1000;
 		#endregion
 
 		#region Fields
 		private List<Particle> m_Particles = new List<Particle>();
 		private bool m_Playing;
-		private bool m_Paused;
-		private bool m_Emitting;
 		private float m_Time;
 		private float m_EmitAccumulator;
 		private int m_StartFrame = -1;
@@ -37,52 +41,18 @@ namespace UnityEngine
 		#region Properties
 		/// <summary>Length of one emission cycle in seconds.</summary>
 		public float duration { get; set; } = 5f;
-		public bool loop { get; set; } = true;
-		public bool playOnAwake { get; set; } = true;
-		public float startDelay { get; set; }
-		public float startLifetime { get; set; } = 5f;
-		public float startSpeed { get; set; } = 5f;
-		public float startSize { get; set; } = 1f;
-		/// <summary>Start rotation in degrees.</summary>
-		public float startRotation { get; set; }
 		public Color startColor { get; set; } = Color.white;
-		public float gravityModifier { get; set; }
-		/// <summary>Particles emitted per second while playing.</summary>
-		public float emissionRate { get; set; } = 10f;
-		public int maxParticles { get; set; } = 1000;
-		public float playbackSpeed { get; set; } = 1f;
-
-		/// <summary>Seconds into the current emission cycle.</summary>
-		public float time { get { return m_Time; } set { m_Time = value; } }
-
-		public int particleCount { get { return m_Particles.Count; } }
-
-		/// <summary>True from Play until Stop, or until a non-looping cycle ended and its particles died.</summary>
-		public bool isPlaying { get { return m_Playing && !m_Paused; } }
-		public bool isPaused { get { return m_Paused; } }
-		public bool isStopped { get { return !m_Playing && !m_Paused && m_Particles.Count == 0; } }
-		public bool isEmitting { get { return m_Emitting && !m_Paused; } }
 		#endregion
 
 		#region Playback
 		/// <summary>Starts emitting (this system and the ones below it).</summary>
 		public void Play()
 		{
-			Play(true);
-		}
-
-		public void Play(bool withChildren)
-		{
-			foreach (ParticleSystem system in Systems(withChildren))
+			foreach (ParticleSystem system in GetComponentsInChildren<ParticleSystem>(true))
 			{
-				if (!system.m_Paused)
-				{
-					system.m_Time = 0f;
-					system.m_EmitAccumulator = 0f;
-				}
+				system.m_Time = 0f;
+				system.m_EmitAccumulator = 0f;
 				system.m_Playing = true;
-				system.m_Paused = false;
-				system.m_Emitting = true;
 				system.m_StartFrame = Time.frameCount;
 			}
 		}
@@ -90,71 +60,25 @@ namespace UnityEngine
 		/// <summary>Stops emitting; particles alive go on until they die.</summary>
 		public void Stop()
 		{
-			Stop(true);
-		}
-
-		public void Stop(bool withChildren)
-		{
-			foreach (ParticleSystem system in Systems(withChildren))
+			foreach (ParticleSystem system in GetComponentsInChildren<ParticleSystem>(true))
 			{
 				system.m_Playing = false;
-				system.m_Paused = false;
-				system.m_Emitting = false;
-			}
-		}
-
-		public void Pause()
-		{
-			Pause(true);
-		}
-
-		public void Pause(bool withChildren)
-		{
-			foreach (ParticleSystem system in Systems(withChildren))
-			{
-				if (system.m_Playing)
-				{
-					system.m_Paused = true;
-				}
 			}
 		}
 
 		/// <summary>Removes every particle.</summary>
 		public void Clear()
 		{
-			Clear(true);
-		}
-
-		public void Clear(bool withChildren)
-		{
-			foreach (ParticleSystem system in Systems(withChildren))
+			foreach (ParticleSystem system in GetComponentsInChildren<ParticleSystem>(true))
 			{
 				system.m_Particles.Clear();
 			}
 		}
 
-		public bool IsAlive()
-		{
-			return IsAlive(true);
-		}
-
-		/// <summary>True while emitting or while particles remain.</summary>
-		public bool IsAlive(bool withChildren)
-		{
-			foreach (ParticleSystem system in Systems(withChildren))
-			{
-				if (system.m_Playing || system.m_Particles.Count > 0)
-				{
-					return true;
-				}
-			}
-			return false;
-		}
-
 		/// <summary>Emits count particles at once.</summary>
-		public void Emit(int count)
+		private void Emit(int count)
 		{
-			for (int i = 0; i < count && m_Particles.Count < maxParticles; i++)
+			for (int i = 0; i < count && m_Particles.Count < MAX_PARTICLES; i++)
 			{
 				m_Particles.Add(NewParticle());
 			}
@@ -185,7 +109,7 @@ namespace UnityEngine
 			{
 				return;
 			}
-			int count = System.Math.Min(System.Math.Min(size, particles.Length), maxParticles);
+			int count = System.Math.Min(System.Math.Min(size, particles.Length), MAX_PARTICLES);
 			for (int i = 0; i < count; i++)
 			{
 				m_Particles.Add(particles[i]);
@@ -196,16 +120,10 @@ namespace UnityEngine
 		#region Frame
 		/// <summary>
 		/// One simulation step, called by the engine loop after Update: particles age, move and die; while playing,
-		/// new ones are emitted at emissionRate (not in the frame Play was called) until the cycle ends (it restarts
-		/// when looping).
+		/// new ones are emitted at EMISSION_RATE (not in the frame Play was called), the cycle restarting each duration.
 		/// </summary>
-		internal void Advance(float deltaTime)
+		internal void Advance(float dt)
 		{
-			if (m_Paused)
-			{
-				return;
-			}
-			float dt = deltaTime * playbackSpeed;
 			for (int i = m_Particles.Count - 1; i >= 0; i--)
 			{
 				Particle p = m_Particles[i];
@@ -215,9 +133,7 @@ namespace UnityEngine
 					m_Particles.RemoveAt(i);
 					continue;
 				}
-				p.velocity += Physics.gravity * gravityModifier * dt;
 				p.position += p.velocity * dt;
-				p.rotation += p.angularVelocity * dt;
 				m_Particles[i] = p;
 			}
 			if (!m_Playing || m_StartFrame == Time.frameCount)
@@ -226,50 +142,27 @@ namespace UnityEngine
 			}
 			float previous = m_Time;
 			m_Time += dt;
-			if (m_Emitting && m_Time > startDelay)
+			m_EmitAccumulator += EMISSION_RATE * (m_Time - previous);
+			// The small allowance keeps float rounding from dropping a particle that is due.
+			int count = (int)(m_EmitAccumulator + 1E-04f);
+			m_EmitAccumulator -= count;
+			Emit(count);
+			if (m_Time >= duration)
 			{
-				m_EmitAccumulator += emissionRate * (m_Time - System.Math.Max(previous, startDelay));
-				// The small allowance keeps float rounding from dropping a particle that is due.
-				int count = (int)(m_EmitAccumulator + 1E-04f);
-				m_EmitAccumulator -= count;
-				Emit(count);
-			}
-			if (m_Time >= duration + startDelay)
-			{
-				if (loop)
-				{
-					m_Time -= duration;
-				}
-				else
-				{
-					m_Emitting = false;
-					if (m_Particles.Count == 0)
-					{
-						m_Playing = false;
-					}
-				}
+				m_Time -= duration;
 			}
 		}
 		#endregion
 
 		#region Helpers
-		/// <summary>This system, and the systems below it when withChildren.</summary>
-		private ParticleSystem[] Systems(bool withChildren)
-		{
-			return withChildren ? GetComponentsInChildren<ParticleSystem>(true) : new[] { this };
-		}
-
 		/// <summary>A new particle at the system's position, moving outwards in a random direction.</summary>
 		private Particle NewParticle()
 		{
 			Particle p = new Particle();
 			p.position = transform.position;
-			p.velocity = Random.onUnitSphere * startSpeed;
-			p.rotation = startRotation;
-			p.size = startSize;
+			p.velocity = Random.onUnitSphere * START_SPEED;
 			p.color = startColor;
-			p.lifetime = startLifetime;
-			p.startLifetime = startLifetime;
+			p.lifetime = START_LIFETIME;
 			return p;
 		}
 		#endregion

@@ -16,8 +16,6 @@ namespace UnityEngine
 			set { m_Enabled = value; }
 		}
 
-		public bool isTrigger { get; set; }
-
 		/// <summary>The world-space box around the shape.</summary>
 		public Bounds bounds
 		{
@@ -30,12 +28,6 @@ namespace UnityEngine
 		internal virtual Bounds LocalBounds()
 		{
 			return new Bounds(Vector3.zero, Vector3.zero);
-		}
-
-		/// <summary>The point of the shape's bounds nearest to position.</summary>
-		public Vector3 ClosestPointOnBounds(Vector3 position)
-		{
-			return bounds.ClosestPoint(position);
 		}
 		#endregion
 	}

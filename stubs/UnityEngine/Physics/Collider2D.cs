@@ -11,8 +11,6 @@ namespace UnityEngine
 		/// <summary>Offset of the shape in the object's own space.</summary>
 		public Vector2 offset { get; set; }
 
-		public bool isTrigger { get; set; }
-
 		/// <summary>The world-space box around the shape (no depth).</summary>
 		public Bounds bounds
 		{

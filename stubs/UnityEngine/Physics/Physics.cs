@@ -4,17 +4,13 @@ namespace UnityEngine
 	/// <summary>3D physics settings.</summary>
 	public static class Physics
 	{
-		#region Constants
-		public const int DefaultRaycastLayers = -5;
-		#endregion
-
 		#region Fields
 		private static readonly Vector3 DEFAULT_GRAVITY = new Vector3(0f, -9.81f, 0f);
 		private static Vector3 s_Gravity = DEFAULT_GRAVITY;
 		#endregion
 
 		#region Properties
-		/// <summary>Gravity applied to 3D bodies (and to particles through their gravity modifier).</summary>
+		/// <summary>Gravity applied to 3D bodies.</summary>
 		public static Vector3 gravity
 		{
 			get { return s_Gravity; }

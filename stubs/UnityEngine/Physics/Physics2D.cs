@@ -1,4 +1,4 @@
-// Stand-in for the engine's UnityEngine.Physics2D: the 2D settings and the queries (ray cast, box cast, point overlap)
+// Stand-in for the engine's UnityEngine.Physics2D: the 2D settings and the queries (box cast, point overlap)
 // computed over the enabled 2D colliders on active objects. No bodies are simulated.
 using System.Collections.Generic;
 
@@ -10,7 +10,6 @@ namespace UnityEngine
 		#region Constants
 		/// <summary>Every layer but "Ignore Raycast".</summary>
 		public const int DefaultRaycastLayers = -5;
-		public const int AllLayers = -1;
 		#endregion
 
 		#region Fields
@@ -28,34 +27,8 @@ namespace UnityEngine
 		#endregion
 
 		#region Queries
-		/// <summary>The first collider a ray from origin along direction meets within distance.</summary>
-		public static RaycastHit2D Raycast(Vector2 origin, Vector2 direction)
-		{
-			return Raycast(origin, direction, Mathf.Infinity, DefaultRaycastLayers);
-		}
-
-		public static RaycastHit2D Raycast(Vector2 origin, Vector2 direction, float distance)
-		{
-			return Raycast(origin, direction, distance, DefaultRaycastLayers);
-		}
-
-		public static RaycastHit2D Raycast(Vector2 origin, Vector2 direction, float distance, int layerMask)
-		{
-			return Cast(new[] { origin }, origin, direction, distance, layerMask);
-		}
-
 		/// <summary>The first collider a box (size, rotated by angle degrees) swept from origin along direction meets.</summary>
 		public static RaycastHit2D BoxCast(Vector2 origin, Vector2 size, float angle, Vector2 direction)
-		{
-			return BoxCast(origin, size, angle, direction, Mathf.Infinity, DefaultRaycastLayers);
-		}
-
-		public static RaycastHit2D BoxCast(Vector2 origin, Vector2 size, float angle, Vector2 direction, float distance)
-		{
-			return BoxCast(origin, size, angle, direction, distance, DefaultRaycastLayers);
-		}
-
-		public static RaycastHit2D BoxCast(Vector2 origin, Vector2 size, float angle, Vector2 direction, float distance, int layerMask)
 		{
 			Quaternion rotation = Quaternion.Euler(0f, 0f, angle);
 			Vector2 half = size * 0.5f;
@@ -66,46 +39,29 @@ namespace UnityEngine
 				origin + (Vector2)(rotation * new Vector3(half.x, half.y, 0f)),
 				origin + (Vector2)(rotation * new Vector3(-half.x, half.y, 0f)),
 			};
-			return Cast(box, origin, direction, distance, layerMask);
+			return Cast(box, direction);
 		}
 
 		/// <summary>The first enabled collider containing the point; null when none does.</summary>
 		public static Collider2D OverlapPoint(Vector2 point)
 		{
-			return OverlapPoint(point, DefaultRaycastLayers);
-		}
-
-		public static Collider2D OverlapPoint(Vector2 point, int layerMask)
-		{
-			Collider2D[] all = OverlapPointAll(point, layerMask);
-			return all.Length > 0 ? all[0] : null;
-		}
-
-		public static Collider2D[] OverlapPointAll(Vector2 point)
-		{
-			return OverlapPointAll(point, DefaultRaycastLayers);
-		}
-
-		public static Collider2D[] OverlapPointAll(Vector2 point, int layerMask)
-		{
-			List<Collider2D> result = new List<Collider2D>();
 			foreach (Collider2D collider in Collider2D.AllEnabled())
 			{
-				if (InMask(collider, layerMask) && collider.OverlapPoint(point))
+				if (InMask(collider) && collider.OverlapPoint(point))
 				{
-					result.Add(collider);
+					return collider;
 				}
 			}
-			return result.ToArray();
+			return null;
 		}
 		#endregion
 
 		#region Sweep
 		/// <summary>
-		/// Sweeps a convex shape (its world corners) along direction and returns the nearest collider it meets, by the
+		/// Sweeps a convex shape (its world corners) along direction, without end, and returns the nearest collider it meets, by the
 		/// separating-axis test on moving shapes. A shape that starts inside a collider hits it at distance 0.
 		/// </summary>
-		private static RaycastHit2D Cast(Vector2[] shape, Vector2 origin, Vector2 direction, float distance, int layerMask)
+		private static RaycastHit2D Cast(Vector2[] shape, Vector2 direction)
 		{
 			RaycastHit2D best = new RaycastHit2D();
 			Vector2 dir = direction.normalized;
@@ -116,7 +72,7 @@ namespace UnityEngine
 			float bestDistance = float.PositiveInfinity;
 			foreach (Collider2D collider in Collider2D.AllEnabled())
 			{
-				if (!InMask(collider, layerMask))
+				if (!InMask(collider))
 				{
 					continue;
 				}
@@ -126,24 +82,18 @@ namespace UnityEngine
 					continue;
 				}
 				float enter;
-				Vector2 normal;
-				if (!SweepHit(shape, target, dir, distance, out enter, out normal) || enter >= bestDistance)
+				if (!SweepHit(shape, target, dir, out enter) || enter >= bestDistance)
 				{
 					continue;
 				}
 				bestDistance = enter;
-				Vector2 centroid = origin + dir * enter;
 				best.collider = collider;
 				best.distance = enter;
-				best.fraction = float.IsInfinity(distance) || distance <= 0f ? 0f : enter / distance;
-				best.normal = normal;
-				best.centroid = centroid;
-				best.point = ClosestPointOnOutline(target, centroid);
 			}
 			return best;
 		}
 
-		private static bool SweepHit(Vector2[] shape, Vector2[] target, Vector2 dir, float maxDistance, out float enter, out Vector2 normal)
+		private static bool SweepHit(Vector2[] shape, Vector2[] target, Vector2 dir, out float enter)
 		{
 			List<Vector2> axes = new List<Vector2>();
 			AddEdgeNormals(shape, axes);
@@ -151,7 +101,6 @@ namespace UnityEngine
 			axes.Add(new Vector2(-dir.y, dir.x));
 			float tEnter = float.NegativeInfinity;
 			float tExit = float.PositiveInfinity;
-			normal = -dir;
 			foreach (Vector2 axis in axes)
 			{
 				float aMin, aMax, bMin, bMax;
@@ -169,22 +118,11 @@ namespace UnityEngine
 				}
 				float t1 = (bMin - aMax) / speed;
 				float t2 = (bMax - aMin) / speed;
-				float axisEnter = Mathf.Min(t1, t2);
-				float axisExit = Mathf.Max(t1, t2);
-				if (axisEnter > tEnter)
-				{
-					tEnter = axisEnter;
-					normal = speed > 0f ? -axis : axis;
-				}
-				tExit = Mathf.Min(tExit, axisExit);
+				tEnter = Mathf.Max(tEnter, Mathf.Min(t1, t2));
+				tExit = Mathf.Min(tExit, Mathf.Max(t1, t2));
 			}
-			if (tEnter < 0f)
-			{
-				tEnter = 0f;
-				normal = -dir;
-			}
-			enter = tEnter;
-			return tEnter <= tExit && tEnter <= maxDistance;
+			enter = Mathf.Max(tEnter, 0f);
+			return enter <= tExit;
 		}
 
 		private static void AddEdgeNormals(Vector2[] polygon, List<Vector2> axes)
@@ -212,30 +150,9 @@ namespace UnityEngine
 			}
 		}
 
-		private static Vector2 ClosestPointOnOutline(Vector2[] polygon, Vector2 point)
+		private static bool InMask(Collider2D collider)
 		{
-			Vector2 best = polygon[0];
-			float bestSqr = float.PositiveInfinity;
-			for (int i = 0; i < polygon.Length; i++)
-			{
-				Vector2 a = polygon[i];
-				Vector2 b = polygon[(i + 1) % polygon.Length];
-				Vector2 ab = b - a;
-				float t = ab.sqrMagnitude > 0f ? Mathf.Clamp01(Vector2.Dot(point - a, ab) / ab.sqrMagnitude) : 0f;
-				Vector2 candidate = a + ab * t;
-				float sqr = (candidate - point).sqrMagnitude;
-				if (sqr < bestSqr)
-				{
-					bestSqr = sqr;
-					best = candidate;
-				}
-			}
-			return best;
-		}
-
-		private static bool InMask(Collider2D collider, int layerMask)
-		{
-			return (layerMask & (1 << collider.gameObject.layer)) != 0;
+			return (DefaultRaycastLayers & (1 << collider.gameObject.layer)) != 0;
 		}
 		#endregion
 

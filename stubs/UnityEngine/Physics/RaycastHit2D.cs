@@ -6,17 +6,8 @@ namespace UnityEngine
 	{
 		#region Properties
 		public Collider2D collider { get; internal set; }
-		public Transform transform { get { return collider != null ? collider.transform : null; } }
-		/// <summary>World point of contact.</summary>
-		public Vector2 point { get; internal set; }
-		/// <summary>Surface normal at the contact.</summary>
-		public Vector2 normal { get; internal set; }
 		/// <summary>Distance travelled along the cast to the contact.</summary>
 		public float distance { get; internal set; }
-		/// <summary>Distance over the cast's length.</summary>
-		public float fraction { get; internal set; }
-		/// <summary>Where the cast shape's centre was at the contact.</summary>
-		public Vector2 centroid { get; internal set; }
 		#endregion
 
 		#region Operators

@@ -16,17 +16,10 @@ namespace UnityEngine
 		private const string MAIN_CAMERA_TAG = "MainCamera";
 		#endregion
 
-		#region Fields
-		private float m_Aspect;
-		private bool m_AspectSet;
-		#endregion
-
 		#region Properties
 		public bool orthographic { get; set; }
 		public float orthographicSize { get; set; } = 5f;
 		public float fieldOfView { get; set; } = 60f;
-		public float nearClipPlane { get; set; } = 0.3f;
-		public float farClipPlane { get; set; } = 1000f;
 		public float depth { get; set; }
 		public int cullingMask { get; set; } = -1;
 		public CameraClearFlags clearFlags { get; set; } = CameraClearFlags.Skybox;
@@ -39,16 +32,8 @@ namespace UnityEngine
 		/// <summary>Height of what the camera renders to, in pixels: the target texture's, else the screen's.</summary>
 		public int pixelHeight { get { return targetTexture != null ? targetTexture.height : Screen.height; } }
 
-		/// <summary>Width over height: the target's unless set.</summary>
-		public float aspect
-		{
-			get { return m_AspectSet ? m_Aspect : (pixelHeight != 0 ? (float)pixelWidth / pixelHeight : 1f); }
-			set
-			{
-				m_Aspect = value;
-				m_AspectSet = true;
-			}
-		}
+		/// <summary>Width over height of the render target.</summary>
+		public float aspect { get { return pixelHeight != 0 ? (float)pixelWidth / pixelHeight : 1f; } }
 
 		/// <summary>The first enabled camera tagged MainCamera, else the first enabled camera; null when there is none.</summary>
 		public static Camera main
@@ -84,16 +69,9 @@ namespace UnityEngine
 				return enabledCameras.ToArray();
 			}
 		}
-
-		public static int allCamerasCount { get { return allCameras.Length; } }
 		#endregion
 
 		#region Methods
-		/// <summary>Goes back to the aspect of the render target.</summary>
-		public void ResetAspect()
-		{
-			m_AspectSet = false;
-		}
 
 		/// <summary>
 		/// Renders into targetTexture: nothing is drawn, the image is only cleared as clearFlags say; then the camera's
@@ -159,26 +137,10 @@ namespace UnityEngine
 			return transform.position + transform.rotation * local;
 		}
 
-		/// <summary>The screen point (pixels, origin bottom-left) of a world point; z is its distance in front of the camera.</summary>
-		public Vector3 WorldToScreenPoint(Vector3 position)
-		{
-			Vector3 local = Quaternion.Inverse(transform.rotation) * (position - transform.position);
-			Vector2 half = HalfExtentsAt(local.z);
-			float nx = half.x != 0f ? local.x / half.x : 0f;
-			float ny = half.y != 0f ? local.y / half.y : 0f;
-			return new Vector3((nx + 1f) * 0.5f * pixelWidth, (ny + 1f) * 0.5f * pixelHeight, local.z);
-		}
-
 		/// <summary>The world point under a viewport point (0..1, origin bottom-left), position.z in front of the camera.</summary>
 		public Vector3 ViewportToWorldPoint(Vector3 position)
 		{
 			return ScreenToWorldPoint(new Vector3(position.x * pixelWidth, position.y * pixelHeight, position.z));
-		}
-
-		public Vector3 WorldToViewportPoint(Vector3 position)
-		{
-			Vector3 screen = WorldToScreenPoint(position);
-			return new Vector3(pixelWidth != 0 ? screen.x / pixelWidth : 0f, pixelHeight != 0 ? screen.y / pixelHeight : 0f, screen.z);
 		}
 
 		/// <summary>Half the width and height of the view, in world units, at a distance in front of the camera.</summary>

@@ -52,7 +52,6 @@ namespace UnityEngine
 					target.WritePixel(x, y, copy[y * w + x]);
 				}
 			}
-			target.IncrementUpdateCount();
 		}
 		#endregion
 	}

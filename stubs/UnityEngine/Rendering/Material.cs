@@ -3,7 +3,7 @@ using System.Collections.Generic;
 
 namespace UnityEngine
 {
-	/// <summary>A shader with its property values (colours, floats, vectors, textures).</summary>
+	/// <summary>A shader with its property values (colours, floats, textures).</summary>
 	public class Material : Object
 	{
 		#region Constants
@@ -15,12 +15,9 @@ namespace UnityEngine
 		private Shader m_Shader;
 		private Dictionary<string, float> m_Floats = new Dictionary<string, float>();
 		private Dictionary<string, Color> m_Colors = new Dictionary<string, Color>();
-		private Dictionary<string, Vector4> m_Vectors = new Dictionary<string, Vector4>();
 		private Dictionary<string, Texture> m_Textures = new Dictionary<string, Texture>();
 		private Dictionary<string, Vector2> m_TextureOffsets = new Dictionary<string, Vector2>();
 		private Dictionary<string, Vector2> m_TextureScales = new Dictionary<string, Vector2>();
-		private HashSet<string> m_Keywords = new HashSet<string>();
-		private int m_RenderQueue = -1;
 
 		/// <summary>The renderer this material was copied for by Renderer.material, if any.</summary>
 		internal Renderer m_InstanceOwner;
@@ -72,19 +69,6 @@ namespace UnityEngine
 			get { return GetTextureScale(MAIN_TEXTURE); }
 			set { SetTextureScale(MAIN_TEXTURE, value); }
 		}
-
-		/// <summary>Draw order; -1 means the shader's own.</summary>
-		public int renderQueue
-		{
-			get { return m_RenderQueue < 0 ? 2000 : m_RenderQueue; }
-			set { m_RenderQueue = value; }
-		}
-
-		public string[] shaderKeywords
-		{
-			get { return new List<string>(m_Keywords).ToArray(); }
-			set { m_Keywords = new HashSet<string>(value ?? new string[0]); }
-		}
 		#endregion
 
 		#region Properties by name
@@ -95,33 +79,19 @@ namespace UnityEngine
 			{
 				return false;
 			}
-			return m_Floats.ContainsKey(propertyName) || m_Colors.ContainsKey(propertyName) || m_Vectors.ContainsKey(propertyName)
+			return m_Floats.ContainsKey(propertyName) || m_Colors.ContainsKey(propertyName)
 				|| m_Textures.ContainsKey(propertyName) || propertyName == MAIN_TEXTURE;
 		}
 
 		public void SetFloat(string propertyName, float value) { m_Floats[propertyName] = value; }
 		public float GetFloat(string propertyName) { float v; return m_Floats.TryGetValue(propertyName, out v) ? v : 0f; }
-		public void SetInt(string propertyName, int value) { SetFloat(propertyName, value); }
-		public int GetInt(string propertyName) { return (int)GetFloat(propertyName); }
 
 		public void SetColor(string propertyName, Color value) { m_Colors[propertyName] = value; }
 		public Color GetColor(string propertyName)
 		{
 			Color c;
 			if (m_Colors.TryGetValue(propertyName, out c)) return c;
-			Vector4 v;
-			if (m_Vectors.TryGetValue(propertyName, out v)) return v;
 			return Color.clear;
-		}
-
-		public void SetVector(string propertyName, Vector4 value) { m_Vectors[propertyName] = value; }
-		public Vector4 GetVector(string propertyName)
-		{
-			Vector4 v;
-			if (m_Vectors.TryGetValue(propertyName, out v)) return v;
-			Color c;
-			if (m_Colors.TryGetValue(propertyName, out c)) return c;
-			return Vector4.zero;
 		}
 
 		public void SetTexture(string propertyName, Texture value) { m_Textures[propertyName] = value; }
@@ -131,16 +101,6 @@ namespace UnityEngine
 		public Vector2 GetTextureOffset(string propertyName) { Vector2 v; return m_TextureOffsets.TryGetValue(propertyName, out v) ? v : Vector2.zero; }
 		public void SetTextureScale(string propertyName, Vector2 scale) { m_TextureScales[propertyName] = scale; }
 		public Vector2 GetTextureScale(string propertyName) { Vector2 v; return m_TextureScales.TryGetValue(propertyName, out v) ? v : Vector2.one; }
-
-		public void EnableKeyword(string keyword) { m_Keywords.Add(keyword); }
-		public void DisableKeyword(string keyword) { m_Keywords.Remove(keyword); }
-		public bool IsKeywordEnabled(string keyword) { return m_Keywords.Contains(keyword); }
-
-		/// <summary>Takes the shader and every property value of another material.</summary>
-		public void CopyPropertiesFromMaterial(Material mat)
-		{
-			CopyFrom(mat);
-		}
 		#endregion
 
 		#region Copying
@@ -155,12 +115,9 @@ namespace UnityEngine
 			m_Shader = source.m_Shader;
 			m_Floats = new Dictionary<string, float>(source.m_Floats);
 			m_Colors = new Dictionary<string, Color>(source.m_Colors);
-			m_Vectors = new Dictionary<string, Vector4>(source.m_Vectors);
 			m_Textures = new Dictionary<string, Texture>(source.m_Textures);
 			m_TextureOffsets = new Dictionary<string, Vector2>(source.m_TextureOffsets);
 			m_TextureScales = new Dictionary<string, Vector2>(source.m_TextureScales);
-			m_Keywords = new HashSet<string>(source.m_Keywords);
-			m_RenderQueue = source.m_RenderQueue;
 		}
 		#endregion
 	}

@@ -35,21 +35,8 @@ namespace UnityEngine
 			set { s_Active = value; }
 		}
 
-		public override int width
-		{
-			get { return m_Width; }
-			set { m_Width = value; Release(); }
-		}
-
-		public override int height
-		{
-			get { return m_Height; }
-			set { m_Height = value; Release(); }
-		}
-
 		public int depth { get; set; }
 		public RenderTextureFormat format { get; set; }
-		public int antiAliasing { get; set; } = 1;
 		#endregion
 
 		#region Methods
@@ -64,18 +51,6 @@ namespace UnityEngine
 			return true;
 		}
 
-		public bool IsCreated()
-		{
-			return m_Created;
-		}
-
-		/// <summary>Frees the pixel buffer; the next use creates a blank one.</summary>
-		public void Release()
-		{
-			m_Pixels = null;
-			m_Created = false;
-		}
-
 		/// <summary>Sets every pixel to one colour, as a camera clear does.</summary>
 		internal void Clear(Color color)
 		{
@@ -84,7 +59,6 @@ namespace UnityEngine
 			{
 				m_Pixels[i] = color;
 			}
-			IncrementUpdateCount();
 		}
 
 		internal Color ReadPixel(int x, int y)
@@ -109,16 +83,6 @@ namespace UnityEngine
 		#endregion
 
 		#region Temporary textures
-		/// <summary>A render texture from the pool of temporary ones, or a new one.</summary>
-		public static RenderTexture GetTemporary(int width, int height)
-		{
-			return GetTemporary(width, height, 0, RenderTextureFormat.Default);
-		}
-
-		public static RenderTexture GetTemporary(int width, int height, int depthBuffer)
-		{
-			return GetTemporary(width, height, depthBuffer, RenderTextureFormat.Default);
-		}
 
 		public static RenderTexture GetTemporary(int width, int height, int depthBuffer, RenderTextureFormat format)
 		{

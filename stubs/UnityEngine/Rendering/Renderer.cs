@@ -1,5 +1,5 @@
-// Stand-in for the engine's UnityEngine.Renderer: what makes an object visible; here only state (materials, enabled,
-// sorting) and the world bounds computed from the transform and the shape's size. Nothing is drawn.
+// Stand-in for the engine's UnityEngine.Renderer: what makes an object visible; here only state (material, enabled)
+// and the world bounds computed from the transform and the shape's size. Nothing is drawn.
 namespace UnityEngine
 {
 	/// <summary>Base of the components that draw something.</summary>
@@ -17,10 +17,6 @@ namespace UnityEngine
 			set { m_Enabled = value; }
 		}
 
-		public int sortingOrder { get; set; }
-		public string sortingLayerName { get; set; } = "Default";
-		public bool receiveShadows { get; set; } = true;
-
 		/// <summary>The first material, shared with other renderers using it.</summary>
 		public Material sharedMaterial
 		{
@@ -33,12 +29,6 @@ namespace UnityEngine
 				}
 				m_Materials[0] = value;
 			}
-		}
-
-		public Material[] sharedMaterials
-		{
-			get { return (Material[])m_Materials.Clone(); }
-			set { m_Materials = value != null ? (Material[])value.Clone() : new Material[0]; }
 		}
 
 		/// <summary>This renderer's own first material: a shared one is copied on first read, as the engine does.</summary>
@@ -54,23 +44,6 @@ namespace UnityEngine
 				return m_Materials[0];
 			}
 			set { sharedMaterial = value; }
-		}
-
-		/// <summary>This renderer's own materials, each copied on first read.</summary>
-		public Material[] materials
-		{
-			get
-			{
-				for (int i = 0; i < m_Materials.Length; i++)
-				{
-					if (m_Materials[i] != null)
-					{
-						m_Materials[i] = OwnCopy(m_Materials[i]);
-					}
-				}
-				return (Material[])m_Materials.Clone();
-			}
-			set { sharedMaterials = value; }
 		}
 
 		/// <summary>The box around what is drawn, in world space.</summary>

@@ -33,12 +33,6 @@ namespace UnityEngine
 			}
 			return shader;
 		}
-
-		/// <summary>A number standing for a property name, the same for the same name.</summary>
-		public static int PropertyToID(string name)
-		{
-			return name == null ? 0 : name.GetHashCode();
-		}
 		#endregion
 	}
 }

@@ -36,12 +36,6 @@ namespace UnityEngine
 
 		#region Properties
 		public Texture2D texture { get { return m_Texture; } }
-		public Rect rect { get { return m_Rect; } }
-		public Rect textureRect { get { return m_Rect; } }
-		public float pixelsPerUnit { get { return m_PixelsPerUnit; } }
-
-		/// <summary>The pivot in pixels from the rectangle's bottom-left corner.</summary>
-		public Vector2 pivot { get { return new Vector2(m_Pivot.x * m_Rect.width, m_Pivot.y * m_Rect.height); } }
 
 		/// <summary>The box around the sprite in its own space (world units), centred as the pivot sets.</summary>
 		public Bounds bounds

@@ -11,7 +11,6 @@ namespace UnityEngine
 		#region Fields
 		private Color[] m_Pixels;
 		private TextureFormat m_Format;
-		private bool m_MipChain;
 		#endregion
 
 		#region Constructors
@@ -22,7 +21,6 @@ namespace UnityEngine
 			m_Width = width;
 			m_Height = height;
 			m_Format = textureFormat;
-			m_MipChain = mipChain;
 			m_Pixels = new Color[width * height];
 			// A new texture holds no picture yet: blank (transparent black, opaque where the format has no alpha).
 			Color blank = Quantize(Color.clear);
@@ -39,10 +37,6 @@ namespace UnityEngine
 
 		#region Properties
 		public TextureFormat format { get { return m_Format; } }
-		public int mipmapCount { get { return m_MipChain ? 1 + (int)Math.Floor(Math.Log(Math.Max(Math.Max(m_Width, m_Height), 1), 2)) : 1; } }
-		public override int width { get { return m_Width; } set { throw new NotSupportedException("Texture2D.width is read-only; use Resize."); } }
-		public override int height { get { return m_Height; } set { throw new NotSupportedException("Texture2D.height is read-only; use Resize."); } }
-		public bool isReadable { get { return true; } }
 		#endregion
 
 		#region Pixels
@@ -76,22 +70,6 @@ namespace UnityEngine
 			return (Color[])m_Pixels.Clone();
 		}
 
-		public Color[] GetPixels(int miplevel)
-		{
-			return GetPixels();
-		}
-
-		public Color[] GetPixels(int x, int y, int blockWidth, int blockHeight)
-		{
-			CheckBlock(x, y, blockWidth, blockHeight);
-			Color[] block = new Color[blockWidth * blockHeight];
-			for (int row = 0; row < blockHeight; row++)
-			{
-				Array.Copy(m_Pixels, (y + row) * m_Width + x, block, row * blockWidth, blockWidth);
-			}
-			return block;
-		}
-
 		public void SetPixel(int x, int y, Color color)
 		{
 			if (x < 0 || y < 0 || x >= m_Width || y >= m_Height)
@@ -104,11 +82,6 @@ namespace UnityEngine
 		public void SetPixels(Color[] colors)
 		{
 			SetPixels(0, 0, m_Width, m_Height, colors);
-		}
-
-		public void SetPixels(Color[] colors, int miplevel)
-		{
-			SetPixels(colors);
 		}
 
 		public void SetPixels(int x, int y, int blockWidth, int blockHeight, Color[] colors)
@@ -137,36 +110,9 @@ namespace UnityEngine
 			}
 		}
 
-		/// <summary>Marks the pixel changes as done; nothing is uploaded anywhere.</summary>
+		/// <summary>The pixels already live in memory: nothing is uploaded anywhere.</summary>
 		public void Apply()
 		{
-			Apply(true, false);
-		}
-
-		public void Apply(bool updateMipmaps)
-		{
-			Apply(updateMipmaps, false);
-		}
-
-		public void Apply(bool updateMipmaps, bool makeNoLongerReadable)
-		{
-			IncrementUpdateCount();
-		}
-
-		/// <summary>Changes the size; the pixels become undefined (here cleared).</summary>
-		public bool Resize(int width, int height)
-		{
-			m_Width = width;
-			m_Height = height;
-			m_Pixels = new Color[width * height];
-			return true;
-		}
-
-		public bool Resize(int width, int height, TextureFormat format, bool hasMipMap)
-		{
-			m_Format = format;
-			m_MipChain = hasMipMap;
-			return Resize(width, height);
 		}
 
 		/// <summary>
@@ -257,50 +203,16 @@ namespace UnityEngine
 					m_Pixels[y * m_Width + x] = new Color(p.R / 255f, p.G / 255f, p.B / 255f, png.HasAlphaChannel ? p.A / 255f : 1f);
 				}
 			}
-			IncrementUpdateCount();
 			return true;
-		}
-
-		/// <summary>The pixels as raw bytes of the texture's format, rows bottom to top.</summary>
-		public byte[] GetRawTextureData()
-		{
-			int channels = ChannelCount(m_Format);
-			byte[] data = new byte[m_Pixels.Length * channels];
-			for (int i = 0; i < m_Pixels.Length; i++)
-			{
-				Color c = m_Pixels[i];
-				switch (m_Format)
-				{
-					case TextureFormat.Alpha8:
-						data[i] = ToByte(c.a);
-						break;
-					case TextureFormat.RGB24:
-						data[i * 3] = ToByte(c.r); data[i * 3 + 1] = ToByte(c.g); data[i * 3 + 2] = ToByte(c.b);
-						break;
-					case TextureFormat.ARGB32:
-						data[i * 4] = ToByte(c.a); data[i * 4 + 1] = ToByte(c.r); data[i * 4 + 2] = ToByte(c.g); data[i * 4 + 3] = ToByte(c.b);
-						break;
-					case TextureFormat.BGRA32:
-						data[i * 4] = ToByte(c.b); data[i * 4 + 1] = ToByte(c.g); data[i * 4 + 2] = ToByte(c.r); data[i * 4 + 3] = ToByte(c.a);
-						break;
-					default:
-						data[i * 4] = ToByte(c.r); data[i * 4 + 1] = ToByte(c.g); data[i * 4 + 2] = ToByte(c.b); data[i * 4 + 3] = ToByte(c.a);
-						break;
-				}
-			}
-			return data;
 		}
 		#endregion
 
 		#region Helpers
-		private int WrapCoordinate(int value, int size)
+		/// <summary>The coordinate wrapped into 0..size-1, the texture repeating.</summary>
+		private static int WrapCoordinate(int value, int size)
 		{
-			if (wrapMode == TextureWrapMode.Repeat)
-			{
-				value %= size;
-				return value < 0 ? value + size : value;
-			}
-			return value < 0 ? 0 : (value >= size ? size - 1 : value);
+			value %= size;
+			return value < 0 ? value + size : value;
 		}
 
 		private void CheckBlock(int x, int y, int blockWidth, int blockHeight)
@@ -314,35 +226,17 @@ namespace UnityEngine
 		/// <summary>The colour as the texture's format stores it: 8-bit channels, alpha 1 where there is none.</summary>
 		private Color Quantize(Color c)
 		{
-			if (m_Format == TextureFormat.RGBAFloat)
-			{
-				return c;
-			}
 			Color q = new Color(ToByte(c.r) / 255f, ToByte(c.g) / 255f, ToByte(c.b) / 255f, ToByte(c.a) / 255f);
 			if (!HasAlpha(m_Format))
 			{
 				q.a = 1f;
-			}
-			if (m_Format == TextureFormat.Alpha8)
-			{
-				q.r = 1f; q.g = 1f; q.b = 1f;
 			}
 			return q;
 		}
 
 		private static bool HasAlpha(TextureFormat format)
 		{
-			return format != TextureFormat.RGB24 && format != TextureFormat.RGB565;
-		}
-
-		private static int ChannelCount(TextureFormat format)
-		{
-			switch (format)
-			{
-				case TextureFormat.Alpha8: return 1;
-				case TextureFormat.RGB24: return 3;
-				default: return 4;
-			}
+			return format != TextureFormat.RGB24;
 		}
 
 		private static byte ToByte(float value)
