@@ -21,11 +21,6 @@ namespace UnityEngine
         }
 
         /// <summary>A pending Destroy.</summary>
-        private sealed class DestroyEntry
-        {
-            public Object m_Target;
-            public float m_DueTime;
-        }
         #endregion
 
         #region Fields
@@ -33,7 +28,7 @@ namespace UnityEngine
         private static readonly List<MonoBehaviour> s_Behaviours = new List<MonoBehaviour>();
         private static readonly List<Coroutine> s_Coroutines = new List<Coroutine>();
         private static readonly List<InvokeEntry> s_Invokes = new List<InvokeEntry>();
-        private static readonly List<DestroyEntry> s_DestroyQueue = new List<DestroyEntry>();
+        private static readonly List<Object> s_DestroyQueue = new List<Object>();
         private static readonly Dictionary<string, MethodInfo> s_MethodCache = new Dictionary<string, MethodInfo>();
         #endregion
 
@@ -172,12 +167,9 @@ namespace UnityEngine
         #endregion
 
         #region Destroying
-        internal static void QueueDestroy(Object target, float delay)
+        internal static void QueueDestroy(Object target)
         {
-            DestroyEntry entry = new DestroyEntry();
-            entry.m_Target = target;
-            entry.m_DueTime = Time.time + delay;
-            s_DestroyQueue.Add(entry);
+            s_DestroyQueue.Add(target);
         }
 
         /// <summary>Destroys at once: a GameObject with its children and components (OnDisable, OnDestroy), a component, or an asset.</summary>
@@ -293,13 +285,10 @@ namespace UnityEngine
 
         private static void ProcessDestroyQueue()
         {
-            foreach (DestroyEntry entry in s_DestroyQueue.ToArray())
+            foreach (Object target in s_DestroyQueue.ToArray())
             {
-                if (entry.m_DueTime <= Time.time)
-                {
-                    s_DestroyQueue.Remove(entry);
-                    DestroyNow(entry.m_Target);
-                }
+                s_DestroyQueue.Remove(target);
+                DestroyNow(target);
             }
         }
         #endregion

@@ -105,27 +105,12 @@ namespace UnityEngine
         #region Instantiate
         public static Object Instantiate(Object original)
         {
-            return ObjectCopier.Instantiate(original, null, false, false, default(Vector3), default(Quaternion));
+            return ObjectCopier.Instantiate(original, null);
         }
 
         public static Object Instantiate(Object original, Transform parent)
         {
-            return ObjectCopier.Instantiate(original, parent, false, false, default(Vector3), default(Quaternion));
-        }
-
-        public static Object Instantiate(Object original, Transform parent, bool instantiateInWorldSpace)
-        {
-            return ObjectCopier.Instantiate(original, parent, instantiateInWorldSpace, false, default(Vector3), default(Quaternion));
-        }
-
-        public static Object Instantiate(Object original, Vector3 position, Quaternion rotation)
-        {
-            return ObjectCopier.Instantiate(original, null, true, true, position, rotation);
-        }
-
-        public static Object Instantiate(Object original, Vector3 position, Quaternion rotation, Transform parent)
-        {
-            return ObjectCopier.Instantiate(original, parent, true, true, position, rotation);
+            return ObjectCopier.Instantiate(original, parent);
         }
 
         public static T Instantiate<T>(T original) where T : Object
@@ -137,46 +122,21 @@ namespace UnityEngine
         {
             return (T)Instantiate((Object)original, parent);
         }
-
-        public static T Instantiate<T>(T original, Transform parent, bool worldPositionStays) where T : Object
-        {
-            return (T)Instantiate((Object)original, parent, worldPositionStays);
-        }
-
-        public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation) where T : Object
-        {
-            return (T)Instantiate((Object)original, position, rotation);
-        }
-
-        public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation, Transform parent) where T : Object
-        {
-            return (T)Instantiate((Object)original, position, rotation, parent);
-        }
         #endregion
 
         #region Destroy
-        /// <summary>Destroys the object at the end of the frame (or t seconds later).</summary>
+        /// <summary>Destroys the object at the end of the frame.</summary>
         public static void Destroy(Object obj)
-        {
-            Destroy(obj, 0f);
-        }
-
-        public static void Destroy(Object obj, float t)
         {
             if (IsNullOrDestroyed(obj))
             {
                 return;
             }
-            EngineLoop.QueueDestroy(obj, t);
+            EngineLoop.QueueDestroy(obj);
         }
 
         /// <summary>Destroys the object at once.</summary>
         public static void DestroyImmediate(Object obj)
-        {
-            DestroyImmediate(obj, false);
-        }
-
-        public static void DestroyImmediate(Object obj, bool allowDestroyingAssets)
         {
             if (IsNullOrDestroyed(obj))
             {

@@ -16,8 +16,11 @@ namespace UnityEngine
         #endregion
 
         #region Instantiate
-        /// <summary>Copies the original (a GameObject, a component's GameObject, or an asset) and places the copy.</summary>
-        internal static Object Instantiate(Object original, Transform parent, bool worldSpace, bool hasPose, Vector3 position, Quaternion rotation)
+        /// <summary>
+        /// Copies the original (a GameObject, a component's GameObject, or an asset). A copy under a parent keeps the
+        /// original's local pose; one without takes the original's world pose.
+        /// </summary>
+        internal static Object Instantiate(Object original, Transform parent)
         {
             if (original == null)
             {
@@ -54,12 +57,7 @@ namespace UnityEngine
                 cloneTransform.m_Parent = parent;
                 parent.m_Children.Add(cloneTransform);
             }
-            if (hasPose)
-            {
-                cloneTransform.position = position;
-                cloneTransform.rotation = rotation;
-            }
-            else if (parent == null || worldSpace)
+            else
             {
                 cloneTransform.position = sourceTransform.position;
                 cloneTransform.rotation = sourceTransform.rotation;

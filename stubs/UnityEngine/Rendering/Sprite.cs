@@ -5,38 +5,29 @@ namespace UnityEngine
 	public sealed class Sprite : Object
 	{
 		#region Fields
-		private Texture2D m_Texture;
 		private Rect m_Rect;
 		private Vector2 m_Pivot;
 		private float m_PixelsPerUnit;
 		#endregion
 
 		#region Construction
-		private Sprite(Texture2D texture, Rect rect, Vector2 pivot, float pixelsPerUnit)
+		private Sprite(Rect rect, Vector2 pivot, float pixelsPerUnit)
 		{
-			m_Texture = texture;
 			m_Rect = rect;
 			m_Pivot = pivot;
 			m_PixelsPerUnit = pixelsPerUnit;
 		}
 
 		/// <summary>A sprite of a rectangle of the texture; pivot is normalised (0.5, 0.5 = centre).</summary>
-		public static Sprite Create(Texture2D texture, Rect rect, Vector2 pivot)
-		{
-			return Create(texture, rect, pivot, 100f);
-		}
-
 		public static Sprite Create(Texture2D texture, Rect rect, Vector2 pivot, float pixelsPerUnit)
 		{
-			Sprite sprite = new Sprite(texture, rect, pivot, pixelsPerUnit);
+			Sprite sprite = new Sprite(rect, pivot, pixelsPerUnit);
 			sprite.name = texture != null ? texture.name : string.Empty;
 			return sprite;
 		}
 		#endregion
 
 		#region Properties
-		public Texture2D texture { get { return m_Texture; } }
-
 		/// <summary>The box around the sprite in its own space (world units), centred as the pivot sets.</summary>
 		public Bounds bounds
 		{

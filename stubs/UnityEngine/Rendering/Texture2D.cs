@@ -121,11 +121,6 @@ namespace UnityEngine
 		/// </summary>
 		public void ReadPixels(Rect source, int destX, int destY)
 		{
-			ReadPixels(source, destX, destY, true);
-		}
-
-		public void ReadPixels(Rect source, int destX, int destY, bool recalculateMipMaps)
-		{
 			RenderTexture target = RenderTexture.active;
 			int w = (int)source.width;
 			int h = (int)source.height;
@@ -167,11 +162,6 @@ namespace UnityEngine
 
 		/// <summary>Replaces size and pixels with the PNG image in data. False when data is not an image.</summary>
 		public bool LoadImage(byte[] data)
-		{
-			return LoadImage(data, false);
-		}
-
-		public bool LoadImage(byte[] data, bool markNonReadable)
 		{
 			if (data == null || data.Length == 0)
 			{
