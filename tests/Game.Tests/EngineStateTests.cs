@@ -2,6 +2,7 @@ using System.Collections.Generic;
 using System.Reflection;
 using UnityEngine;
 using Xunit;
+using static TestSupport;
 
 /// <summary>
 /// The game's own scripts on the engine stand-in's state-keeping parts: the photo flash drawn through the camera's
@@ -11,20 +12,6 @@ using Xunit;
 public class EngineStateTests
 {
     #region Helpers
-    /// <summary>Sets an inspector field the way a scene would.</summary>
-    private static void SetField(object target, string name, object value)
-    {
-        for (System.Type type = target.GetType(); type != null; type = type.BaseType)
-        {
-            FieldInfo field = type.GetField(name, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly);
-            if (field != null)
-            {
-                field.SetValue(target, value);
-                return;
-            }
-        }
-        throw new System.MissingFieldException(target.GetType().Name, name);
-    }
 
     /// <summary>An orthographic camera tagged MainCamera, as the scenes hold (half height 384 on a 1024x768 screen).</summary>
     private static Camera CreateMainCamera(Vector3 position)

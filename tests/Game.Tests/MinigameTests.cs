@@ -3,6 +3,7 @@ using System.Reflection;
 using SlicingMinigameEngine;
 using UnityEngine;
 using Xunit;
+using static TestSupport;
 
 /// <summary>
 /// The minigames of the activity steps: slice-to-fill, shoot-to-blow and scratch-to-catch,
@@ -23,25 +24,6 @@ public class MinigameTests
 			base.OnNotify(subject, args);
 			Notifications.Add(args);
 		}
-	}
-
-	/// <summary>
-	/// Sets a serialized field, as the scene would.
-	/// </summary>
-	private static void SetField(object target, string name, object value)
-	{
-		System.Type type = target.GetType();
-		while (type != null)
-		{
-			FieldInfo field = type.GetField(name, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly);
-			if (field != null)
-			{
-				field.SetValue(target, value);
-				return;
-			}
-			type = type.BaseType;
-		}
-		throw new System.ArgumentException("No field " + name);
 	}
 
 	private static Transform MakePoint(string name, Vector3 position, Transform parent = null)
@@ -272,18 +254,6 @@ public class MinigameTests
 		Assert.Equal(stepType, StepManager.Instance.GetCurrentStep().GetType().Name);
 	}
 
-	private static Animation MakeAnimation(string name, Transform parent, params string[] clips)
-	{
-		GameObject animationObject = new GameObject(name);
-		animationObject.transform.SetParent(parent, false);
-		Animation animation = animationObject.AddComponent<Animation>();
-		foreach (string clip in clips)
-		{
-			animation.AddClip(new AnimationClip { name = clip, length = 0.2f }, clip);
-		}
-		return animation;
-	}
-
 	/// <summary>
 	/// A chain (or the lock chain) of a request bubble, with its clips and burst particles.
 	/// </summary>
@@ -418,13 +388,6 @@ public class MinigameTests
 		Mono.Xml.SecurityParser parser = new Mono.Xml.SecurityParser();
 		parser.LoadXml(xml);
 		return parser.ToXml();
-	}
-
-	private static T AddChild<T>(string name, Transform parent) where T : Component
-	{
-		GameObject child = new GameObject(name);
-		child.transform.SetParent(parent, false);
-		return child.AddComponent<T>();
 	}
 
 	/// <summary>
@@ -641,7 +604,6 @@ public class MinigameTests
 		Assert.False(good.gameObject.activeSelf);
 	}
 	#endregion
-
 
 	#region Zoom
 	[Fact]

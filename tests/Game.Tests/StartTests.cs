@@ -3,6 +3,7 @@ using System.IO;
 using System.Reflection;
 using UnityEngine;
 using Xunit;
+using static TestSupport;
 
 /// <summary>
 /// The start: the start-up gate, the launcher the "Scenes/AppLauncher" scene holds, and the map's
@@ -59,23 +60,6 @@ public class StartTests
 		template.SetActive(false);
 		template.AddComponent<T>();
 		FlowManager.Instance.RegisterView(viewKey, template);
-	}
-
-	/// <summary>
-	/// Sets a serialized field, as the scene would.
-	/// </summary>
-	private static void SetField(object target, string name, object value)
-	{
-		for (Type type = target.GetType(); type != null; type = type.BaseType)
-		{
-			FieldInfo field = type.GetField(name, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly);
-			if (field != null)
-			{
-				field.SetValue(target, value);
-				return;
-			}
-		}
-		throw new ArgumentException("No field " + name);
 	}
 
 	private static T Child<T>(GameObject parent, string name) where T : Component

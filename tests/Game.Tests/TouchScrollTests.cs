@@ -2,6 +2,7 @@ using System.Collections.Generic;
 using System.Reflection;
 using UnityEngine;
 using Xunit;
+using static TestSupport;
 
 /// <summary>
 /// Touch, scrollers and trays: colouring a canvas, scrolling and snapping a list, a tray's items
@@ -72,25 +73,6 @@ public class TouchScrollTests
 		}
 		EngineHost.SetMouse(ToScreen(to.x, to.y), false);
 		EngineHost.RunFrame();
-	}
-
-	/// <summary>
-	/// Sets a serialized field, as the scene would.
-	/// </summary>
-	private static void SetField(object target, string name, object value)
-	{
-		System.Type type = target.GetType();
-		while (type != null)
-		{
-			FieldInfo field = type.GetField(name, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly);
-			if (field != null)
-			{
-				field.SetValue(target, value);
-				return;
-			}
-			type = type.BaseType;
-		}
-		throw new System.ArgumentException("No field " + name);
 	}
 
 	private static ColoringStepScrollDataItem MakePastille(string id, string color, string brushType, string brushScale)

@@ -3,6 +3,7 @@ using System.Reflection;
 using System.Security;
 using UnityEngine;
 using Xunit;
+using static TestSupport;
 
 /// <summary>
 /// UI kit, popups and parents' screens: a button firing, the pause popup, the parents' gate, the
@@ -83,25 +84,6 @@ public class UiKitTests
 		GameObject textObject = new GameObject(name);
 		textObject.transform.parent = parent;
 		return textObject.AddComponent<TextMesh>();
-	}
-
-	/// <summary>
-	/// Sets a serialized field, as the scene would.
-	/// </summary>
-	private static void SetField(object target, string name, object value)
-	{
-		System.Type type = target.GetType();
-		while (type != null)
-		{
-			FieldInfo field = type.GetField(name, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly);
-			if (field != null)
-			{
-				field.SetValue(target, value);
-				return;
-			}
-			type = type.BaseType;
-		}
-		throw new System.ArgumentException("No field " + name);
 	}
 
 	/// <summary>
