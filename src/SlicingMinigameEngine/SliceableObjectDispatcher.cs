@@ -223,9 +223,13 @@ namespace SlicingMinigameEngine
             return m_ScenarioObjects[scenario].Exists(IsAvailable);
         }
 
+        /// <summary>
+        /// An object can be thrown once it is put away: a sliced one stays out while it waits,
+        /// hidden, for its explosion effect.
+        /// </summary>
         protected bool IsAvailable(SliceableObject sliceableObject)
         {
-            return !sliceableObject.IsSpawned && !m_DeprecatedTypes.Contains(sliceableObject.ObjectType);
+            return !sliceableObject.gameObject.activeSelf && !m_DeprecatedTypes.Contains(sliceableObject.ObjectType);
         }
 
         protected bool IsAnyObjectInPlay()

@@ -167,9 +167,9 @@ public class MinigameTests
 		return controller;
 	}
 
-	private static void RunUntil(System.Func<bool> condition)
+	private static void RunUntil(System.Func<bool> condition, int frames = 200)
 	{
-		for (int i = 0; i < 200 && !condition(); i++)
+		for (int i = 0; i < frames && !condition(); i++)
 		{
 			EngineHost.RunFrame();
 		}
@@ -391,10 +391,11 @@ public class MinigameTests
 	}
 
 	/// <summary>
-	/// The slice-to-fill step view as its prefab holds it: Bloodgood's request bubble, the
-	/// request panel, the dispatcher with one scenario throwing a green bubble (its explosion
-	/// sends particles to the request bubble) and a bad one, the bubble generator (it sets the
-	/// bubbles' gravity), the slicing trail, the mind-reading timer, the tutorial and the zoom.
+	/// The slice-to-fill step view as its prefab holds it: Bloodgood's and Cleo's request
+	/// bubbles, the request panel, the dispatcher with one scenario throwing a green and a blue
+	/// bubble (their explosions send particles to the request bubbles) and a bad one, the bubble
+	/// generator (it sets the bubbles' gravity), the slicing trail, the mind-reading timer, the
+	/// tutorial and the zoom.
 	/// </summary>
 	private static GameObject MakeSliceToFillTemplate()
 	{
@@ -410,26 +411,34 @@ public class MinigameTests
 		SetField(view, "m_NextButton", nextButton);
 
 		RequestBubbleController controller = AddChild<RequestBubbleController>("RequestBubbleController", viewObject.transform);
-		RequestBubbleContainer container = AddChild<RequestBubbleContainer>("Mentor", viewObject.transform);
-		SetField(container, "m_Mentor", GameEnums.eMentor.HEADMISTRESS_BLOODGOOD);
-		RequestBubble bubble = MakeRequestBubble(GameEnums.eMentor.HEADMISTRESS_BLOODGOOD, controller.transform);
-		SetField(controller, "m_RequestBubbles", new List<RequestBubble> { bubble });
-		SetField(controller, "m_CenterRevealAnchors", new List<Transform> { MakePoint("Center", Vector3.zero, viewObject.transform) });
-		SetField(controller, "m_BubbleContainers", new List<RequestBubbleContainer> { container });
-		SetField(view, "m_RequestBubbleController", controller);
-
 		RequestBubblePanel panel = AddChild<RequestBubblePanel>("RequestPanel", viewObject.transform);
 		SetField(panel, "m_RequestBubbleController", controller);
-		SetField(panel, "m_SlotItems", new List<BudgeSprite> { AddChild<BudgeSprite>("Slot", panel.transform) });
+		GameObject scenario = new GameObject("Trio");
+		List<RequestBubble> bubbles = new List<RequestBubble>();
+		List<RequestBubbleContainer> containers = new List<RequestBubbleContainer>();
+		List<BudgeSprite> slots = new List<BudgeSprite>();
+		foreach (GameEnums.eMentor mentor in new[] { GameEnums.eMentor.HEADMISTRESS_BLOODGOOD, GameEnums.eMentor.CLEO_DE_NILE })
+		{
+			RequestBubbleContainer container = AddChild<RequestBubbleContainer>("Mentor" + mentor, viewObject.transform);
+			SetField(container, "m_Mentor", mentor);
+			containers.Add(container);
+			bubbles.Add(MakeRequestBubble(mentor, controller.transform));
+			slots.Add(AddChild<BudgeSprite>("Slot" + mentor, panel.transform));
+			float x = -300f * (bubbles.Count - 1);
+			string colour = GenericFunctions.MentorToBubbleColor(mentor);
+			SliceableObject good = MakeBubble(colour, colour, scenario.transform, x, MakePoint(colour + "Peek", new Vector3(x, 200f, 0f), viewObject.transform));
+			good.ExplosionFX = AddChild<ParticleSystem>("Explosion", good.transform);
+			good.ExplosionFX.gameObject.AddComponent<SliceToFillParticleController>();
+		}
+		SetField(controller, "m_RequestBubbles", bubbles);
+		SetField(controller, "m_CenterRevealAnchors", new List<Transform> { MakePoint("Center", Vector3.zero, viewObject.transform), MakePoint("Center2", Vector3.zero, viewObject.transform) });
+		SetField(controller, "m_BubbleContainers", containers);
+		SetField(view, "m_RequestBubbleController", controller);
+		SetField(panel, "m_SlotItems", slots);
 		SetField(view, "m_RequestPanel", panel);
 
 		SliceToFillDispatcher dispatcher = AddChild<SliceToFillDispatcher>("Dispatcher", viewObject.transform);
-		GameObject scenario = new GameObject("Pair");
 		scenario.transform.parent = dispatcher.transform;
-		SliceableObject good = MakeBubble("BubbleGreen", GameConstants.BUBBLE_GREEN_NAME, scenario.transform, 0f, MakePoint("GoodPeek", new Vector3(0f, 200f, 0f), viewObject.transform));
-		ParticleSystem explosion = AddChild<ParticleSystem>("Explosion", good.transform);
-		explosion.gameObject.AddComponent<SliceToFillParticleController>();
-		good.ExplosionFX = explosion;
 		MakeBubble("BubbleBad", "BAD", scenario.transform, 300f, MakePoint("BadPeek", new Vector3(300f, 200f, 0f), viewObject.transform));
 		SetField(dispatcher, "m_Scenarios", new List<SliceableObjectDispatcher.sControlledDispatchingScenario> { Scenario(scenario, 1f) });
 		TrailObject trail = MakeTrail();
@@ -464,7 +473,7 @@ public class MinigameTests
 
 	#region Slice to fill step
 	[Fact]
-	public void SliceToFillStep_ScenarioIsThrown_AGoodSliceFillsTheRequest_ABadOneDoesNot_AndTheTimerEndsTheRound()
+	public void SliceToFillStep_ScenarioIsThrown_GoodSlicesFillEveryRequestBubble_ABadOneDoesNot_ThenTheRoundEndsAndNextGoesToJudging()
 	{
 		Start();
 		// The second challenge level: a 60 second round, two chains of three hits per bubble, no
@@ -480,43 +489,56 @@ public class MinigameTests
 		EngineHost.RunFrames(3);
 		SliceToFillStepView view = (SliceToFillStepView)FlowManager.Instance.CurrentView;
 		Assert.Equal(2, GenericFunctions.GetDifficultyForActivity(GameEnums.eActivities.SLICE_TO_FILL, RequestManager.Instance.GetNextChallengeLevel("LagoonaBlue")));
-		RequestBubble bubble = view.GetComponentInChildren<RequestBubble>(true);
-		SliceableObject good = view.GetComponentsInChildren<SliceableObject>(true)[0];
-		SliceableObject bad = view.GetComponentsInChildren<SliceableObject>(true)[1];
+		RequestBubble[] bubbles = view.GetComponentsInChildren<RequestBubble>(true);
+		SliceableObject[] thrown = view.GetComponentsInChildren<SliceableObject>(true);
+		SliceableObject green = thrown[0], blue = thrown[1], bad = thrown[2];
+		GameObject timer = view.GetComponentInChildren<CircularUITimer>(true).gameObject;
 
-		// The intro: the bubble's line and chains are shown, the game zooms in and the scenario
+		// The intro: the bubbles' lines and chains are shown, the game zooms in and the scenario
 		// is thrown.
-		RunUntil(() => good.IsSpawned);
-		Assert.True(bad.IsSpawned);
-		Assert.Equal(RequestBubble.eBubbleState.MENTOR_LOCKED_WTIH_LINE, bubble.BubbleState);
-		Assert.Equal(2, bubble.NumberOfChainsLeft);
+		RunUntil(() => green.IsSpawned);
+		Assert.True(blue.IsSpawned && bad.IsSpawned);
+		Assert.Equal(RequestBubble.eBubbleState.MENTOR_LOCKED_WTIH_LINE, bubbles[1].BubbleState);
+		Assert.Equal(2, bubbles[0].NumberOfChainsLeft);
 
+		// Good slices send their particles to their bubbles, a hit each: three break a chain.
+		// The first slice starts the timer; a sliced bubble is thrown again once its particles land.
 		for (int i = 0; i < 3; i++)
 		{
-			RunUntilPeak(good);
-			SwipeAt(good.transform.position);
-			RunUntil(() => good.IsSpawned);
+			RunUntilPeak(green);
+			SwipeAt(green.transform.position);
+			SwipeAt(blue.transform.position);
+			Assert.True(timer.activeSelf);
+			RunUntil(() => green.IsSpawned && blue.IsSpawned, 400);
 		}
-		Assert.Equal(1, bubble.NumberOfChainsLeft);
+		Assert.Equal(1, bubbles[0].NumberOfChainsLeft);
+		Assert.Equal(1, bubbles[1].NumberOfChainsLeft);
 
-		// A bad slice bursts the good bubble away without filling, and play stops for a moment.
+		// A bad slice bursts the good bubbles away without filling, and play stops for a moment.
 		RunUntilPeak(bad);
 		SwipeAt(bad.transform.position);
-		Assert.False(good.IsSpawned);
-		Assert.False(bad.IsSpawned);
-		Assert.Equal(1, bubble.NumberOfChainsLeft);
+		Assert.False(green.IsSpawned || blue.IsSpawned || bad.IsSpawned);
 		EngineHost.RunFrames(30);
-		Assert.False(good.IsSpawned);
-		RunUntil(() => good.IsSpawned);
+		Assert.False(green.IsSpawned || blue.IsSpawned || bad.IsSpawned);
+		Assert.Equal(2, bubbles[0].NumberOfChainsLeft + bubbles[1].NumberOfChainsLeft);
 
-		// The round ends with the timer, started by the first slice.
-		EngineHost.RunFrames(60, 1f);
-		Assert.False(good.IsSpawned);
-		Assert.False(bad.IsSpawned);
-		Assert.False(view.GetComponentInChildren<CircularUITimer>(true).gameObject.activeSelf);
-		EngineHost.RunFrames(60);
-		Assert.False(good.IsSpawned);
-		Assert.Equal(1, bubble.NumberOfChainsLeft);
+		// Three more good slices of each reveal both bubbles before the timer is up: the round
+		// ends and Next goes on to the judging.
+		for (int i = 0; i < 3; i++)
+		{
+			RunUntil(() => green.IsSpawned && blue.IsSpawned, 400);
+			RunUntilPeak(green);
+			SwipeAt(green.transform.position);
+			SwipeAt(blue.transform.position);
+		}
+		UIButton next = view.GetComponentInChildren<UIButton>(true);
+		RunUntil(() => next.gameObject.activeSelf, 400);
+		Assert.Equal(0, bubbles[0].NumberOfChainsLeft + bubbles[1].NumberOfChainsLeft);
+		Assert.False(green.IsSpawned || blue.IsSpawned || bad.IsSpawned);
+		Assert.False(timer.activeSelf);
+		SwipeAt(next.transform.position);
+		EngineHost.RunFrames(3);
+		Assert.IsType<JudgingEvaluationStep>(StepManager.Instance.GetCurrentStep());
 	}
 
 	#endregion
