@@ -9,7 +9,7 @@ namespace Utilities
 	/// rebuilds the dictionary from the list.
 	/// </summary>
 	[Serializable]
-	public class EditableSerializableDictionary<TKey, TValue, TPair> : Dictionary<TKey, TValue>
+	public class EditableSerializableDictionary<TKey, TValue, TPair> : Dictionary<TKey, TValue>, ISerializationCallbackReceiver
 		where TPair : SerializableKeyValuePair<TKey, TValue>
 	{
 		#region Serialized fields
@@ -18,6 +18,13 @@ namespace Utilities
 		#endregion
 
 		#region Serialization
+		/// <summary>
+		/// The edited list is what is serialized, as it stands: the dictionary is only rebuilt from it.
+		/// </summary>
+		public void OnBeforeSerialize()
+		{
+		}
+
 		/// <summary>
 		/// Rebuilds the dictionary from the serialized list; a repeated key keeps its first entry
 		/// and is reported.

@@ -180,7 +180,10 @@ namespace UnityEngine
             return IsEngineType(type) && type.IsValueType || type.IsDefined(typeof(SerializableAttribute), false);
         }
 
-        /// <summary>A copy of a field value: engine objects remapped into the copied tree, collections and serializable classes copied deep.</summary>
+        /// <summary>
+        /// A copy of a field value: engine objects remapped into the copied tree, collections and serializable classes copied
+        /// deep; a copied serializable value is then told it was deserialized.
+        /// </summary>
         private static object CopyValue(object value, Dictionary<object, object> copies, bool engineState, int depth)
         {
             if (value == null)
@@ -253,6 +256,10 @@ namespace UnityEngine
                         field.SetValue(objectCopy, field.GetValue(value));
                     }
                 }
+            }
+            if (objectCopy is ISerializationCallbackReceiver)
+            {
+                ((ISerializationCallbackReceiver)objectCopy).OnAfterDeserialize();
             }
             return objectCopy;
         }
