@@ -2,12 +2,14 @@ using System.Collections.Generic;
 using System.Reflection;
 using System.Security;
 using UnityEngine;
+using TelraTia.Extensions;
 using Xunit;
 using static TestSupport;
 
 /// <summary>
 /// UI kit, popups and parents' screens: a button firing, the pause popup, the parents' gate, the
-/// rate prompt, the multiple-choice popup and the intro video, then the rules they rest on.
+/// rate prompt, the multiple-choice popup, the intro video and the gallery, then the rules they
+/// rest on.
 /// </summary>
 public class UiKitTests
 {
@@ -316,6 +318,83 @@ public class UiKitTests
 
 		Assert.Equal("MAIN_MENU", FlowManager.Instance.CurrentViewNode.Key);
 		Assert.Equal("CHARTBOOST_INTRO_VIDEO", FlowManager.Instance.FromViewKey);
+	}
+
+	[Fact]
+	public void Gallery_ShowsEachCharactersCover_RevealsTheNewOneOnce_SelectsThePlayedFlowsPhoto_AndGoesBack()
+	{
+		EngineHost.Reset();
+		typeof(GalleryItemManager).GetField("m_Instance", BindingFlags.Static | BindingFlags.NonPublic).SetValue(null, null);
+		MakeCamera();
+		// Frankie's photo was seen before; the flow just played took Draculaura's.
+		string[] photoIds = { "FrankieStein_MonsterHigh_0", "Draculaura_MonsterHigh_0" };
+		foreach (string photoId in photoIds)
+		{
+			GalleryItemManager.Instance.AddToGallery(new Texture2D(2, 2), new Dictionary<string, object> { { GalleryItemData.PHOTO_ID_PARAM, photoId } });
+		}
+		GalleryItemManager.Instance.GetGalleryItem(0).HasBeenRevealed = true;
+		GalleryItemManager.Instance.SaveLastUsedCharacter(GameEnums.eCharacter.DRACULAURA, photoIds[1]);
+
+		// The view as its prefab holds it: a page per character, each page's covers prefab with one
+		// cover (photo, shadows, pulse and reveal), and the back button.
+		GhoulleryView template = MakeTemplate<GhoulleryView>("Ghoullery");
+		GameObject prefabs = new GameObject("Prefabs");
+		prefabs.SetActive(false);
+		List<GalleryPage> pages = new List<GalleryPage>();
+		foreach (GameEnums.eCharacter character in System.Enum.GetValues(typeof(GameEnums.eCharacter)))
+		{
+			GalleryPage page = AddChild<GalleryPage>(character.ToString(), template.transform);
+			page.transform.position = new Vector3(pages.Count * 200f - 400f, 0f, 0f);
+			pages.Add(page);
+			GameObject covers = new GameObject(character + "Covers");
+			covers.transform.parent = prefabs.transform;
+			GalleryMagazineCover cover = MakeButton<GalleryMagazineCover>("Cover", covers.transform, Vector2.zero);
+			MeshRenderer photo = AddChild<MeshRenderer>("Photo", cover.transform);
+			photo.material = new Material(Shader.Find("Unlit/Transparent"));
+			SetField(cover, "m_PhotoRenderer", photo);
+			SetField(cover, "m_PulseObject", cover.gameObject.AddComponent<PulseObject>());
+			AddChild<MeshRenderer>("MissingPhotoShadow", AddChild<MeshRenderer>("MissingPhotoShadowAnchor", cover.transform).transform);
+			MakeAnimation("Reveal", cover.transform, "Hide", "Reveal").gameObject.AddComponent<GhoulleryReveal>();
+			EngineHost.RegisterResource("Prefabs/Ghoullery/" + character.ToString().EnumToAssetName() + "MagazineCovers", covers);
+		}
+		SetField(template, "m_GalleryPages", pages.ToArray());
+		SetField(template, "m_BackButton", MakeButton<UIButton>("Back", template.transform, new Vector2(400f, 300f)));
+		FlowManager.Init();
+		FlowManager.Instance.RegisterView("GHOULLERY", template.gameObject);
+		FlowManager.Instance.RegisterView("MAGAZINE_COVER_POPUP", MakeTemplate<View>("MagazineCoverPopup").gameObject);
+		OpenPlainView("MAIN_MENU", "GO_TO_MAIN_MENU");
+		OpenPlainView("SELECTION_STEP", "GO_TO_SELECTION_STEP");
+
+		// The played flow ends on the gallery: its photo opens in the popup.
+		Assert.True(FlowManager.Instance.TriggerAction("GO_TO_GHOULLERY_LOOP_COMPLETED"));
+		EngineHost.RunFrame();
+		Assert.Equal("MAGAZINE_COVER_POPUP", FlowManager.Instance.CurrentViewNode.Key);
+		Assert.Equal(1, FlowManager.Instance.CurrentView.Parameters[GalleryItemData.GALLERY_ITEM_DATA_INDEX_PARAM]);
+		FlowManager.Instance.TriggerAction("CLOSE");
+		EngineHost.RunFrame();
+
+		// Under it each photo is on its character's page, and only the new one is being revealed.
+		GalleryMagazineCover[] shown = FlowManager.Instance.CurrentView.GetComponentsInChildren<GalleryMagazineCover>();
+		for (int i = 0; i < photoIds.Length; i++)
+		{
+			Assert.Equal(photoIds[i], shown[i].PhotoId);
+			Assert.Equal(pages[i].name, shown[i].GetComponentInParent<GalleryPage>().name);
+			Assert.NotNull(shown[i].transform.Find("Photo").GetComponent<MeshRenderer>().material.mainTexture);
+			Assert.Equal(i == 1, shown[i].GetComponentInChildren<Animation>().IsPlaying("Reveal"));
+		}
+
+		Tap(new Vector2(400f, 300f), new Vector2(400f, 300f));
+		Assert.Equal("MAIN_MENU", FlowManager.Instance.CurrentViewNode.Key);
+
+		// From the main menu nothing is revealed again and no popup opens; the newest photo, not
+		// viewed yet, pulses, and a tapped cover opens its popup.
+		Assert.True(FlowManager.Instance.TriggerAction("GO_TO_GHOULLERY"));
+		EngineHost.RunFrames(3);
+		shown = Assert.IsType<GhoulleryView>(FlowManager.Instance.CurrentView).GetComponentsInChildren<GalleryMagazineCover>();
+		Assert.All(shown, cover => Assert.False(cover.GetComponentInChildren<Animation>().IsPlaying("Reveal")));
+		Assert.True(shown[1].transform.localScale.x > 1f);
+		Tap(new Vector2(-400f, 0f), new Vector2(-400f, 0f));
+		Assert.Equal(0, FlowManager.Instance.CurrentView.Parameters[GalleryItemData.GALLERY_ITEM_DATA_INDEX_PARAM]);
 	}
 	#endregion
 
