@@ -42,6 +42,8 @@ public class GhoulleryView : View
     {
         base.OnViewOpened();
 
+        bool isFromPlayedFlow = FlowManager.Instance.PreviousActionKey == GameConstants.LOOP_COMPLETED_GHOULLERY;
+
         foreach (GalleryPage page in m_GalleryPages)
         {
             // Each call reveals the next new cover of the page, the newest first.
@@ -49,14 +51,16 @@ public class GhoulleryView : View
             {
             }
 
-            if (FlowManager.Instance.PreviousActionKey == GameConstants.LOOP_COMPLETED_GHOULLERY)
-            {
-                page.AutoSelectCharacterPhoto();
-            }
-            else
+            if (!isFromPlayedFlow)
             {
                 page.StartHintOnMostRecentPhoto();
             }
+        }
+
+        if (isFromPlayedFlow)
+        {
+            // The played flow ended on the white flash: it fades out, then the flow's photo opens.
+            PhotoshootPayoffManager.Instance.PlayGhoulleryPayoffSequence(AutoSelectCharacterPhoto);
         }
     }
 
@@ -67,6 +71,16 @@ public class GhoulleryView : View
         foreach (GalleryPage page in m_GalleryPages)
         {
             page.Unload();
+        }
+    }
+    #endregion
+
+    #region Private functions
+    private void AutoSelectCharacterPhoto()
+    {
+        foreach (GalleryPage page in m_GalleryPages)
+        {
+            page.AutoSelectCharacterPhoto();
         }
     }
     #endregion

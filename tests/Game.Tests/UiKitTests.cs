@@ -364,16 +364,19 @@ public class UiKitTests
 		FlowManager.Instance.RegisterView("MAGAZINE_COVER_POPUP", MakeTemplate<View>("MagazineCoverPopup").gameObject);
 		OpenPlainView("MAIN_MENU", "GO_TO_MAIN_MENU");
 		OpenPlainView("SELECTION_STEP", "GO_TO_SELECTION_STEP");
+		GameObject flash = new GameObject("FadeToWhite");
+		flash.SetActive(false);
+		flash.AddComponent<Flash>();
+		EngineHost.RegisterResource("Prefabs/PhotoshootPayoff/FadeToWhite", flash);
+		PhotoshootPayoffManager.Instance.FadeFlashIn(null, true);
+		EngineHost.RunFrames(40);
 
-		// The played flow ends on the gallery: its photo opens in the popup.
+		// The played flow ends on the gallery, on the white flash: once it fades out, the flow's
+		// photo opens in the popup.
 		Assert.True(FlowManager.Instance.TriggerAction("GO_TO_GHOULLERY_LOOP_COMPLETED"));
 		EngineHost.RunFrame();
-		Assert.Equal("MAGAZINE_COVER_POPUP", FlowManager.Instance.CurrentViewNode.Key);
-		Assert.Equal(1, FlowManager.Instance.CurrentView.Parameters[GalleryItemData.GALLERY_ITEM_DATA_INDEX_PARAM]);
-		FlowManager.Instance.TriggerAction("CLOSE");
-		EngineHost.RunFrame();
-
-		// Under it each photo is on its character's page, and only the new one is being revealed.
+		Assert.Equal("GHOULLERY", FlowManager.Instance.CurrentViewNode.Key);
+		// Each photo is on its character's page, and only the new one is being revealed.
 		GalleryMagazineCover[] shown = FlowManager.Instance.CurrentView.GetComponentsInChildren<GalleryMagazineCover>();
 		for (int i = 0; i < photoIds.Length; i++)
 		{
@@ -382,6 +385,12 @@ public class UiKitTests
 			Assert.NotNull(shown[i].transform.Find("Photo").GetComponent<MeshRenderer>().material.mainTexture);
 			Assert.Equal(i == 1, shown[i].GetComponentInChildren<Animation>().IsPlaying("Reveal"));
 		}
+
+		EngineHost.RunFrames(40);
+		Assert.Equal("MAGAZINE_COVER_POPUP", FlowManager.Instance.CurrentViewNode.Key);
+		Assert.Equal(1, FlowManager.Instance.CurrentView.Parameters[GalleryItemData.GALLERY_ITEM_DATA_INDEX_PARAM]);
+		FlowManager.Instance.TriggerAction("CLOSE");
+		EngineHost.RunFrame();
 
 		Tap(new Vector2(400f, 300f), new Vector2(400f, 300f));
 		Assert.Equal("MAIN_MENU", FlowManager.Instance.CurrentViewNode.Key);
