@@ -15,6 +15,9 @@ public class PausePanel : SidePanel
 	[SerializeField]
 	protected UIButton m_HomeButton;
 
+	[SerializeField]
+	protected UIButton m_PreviousButton;
+
     [SerializeField]
     protected UIButton m_VoiceOverButton;
     
@@ -42,12 +45,27 @@ public class PausePanel : SidePanel
 	}
 	#endregion
 	
+	public override void Awake()
+	{
+		base.Awake();
+
+		// A step without a previous one shows no previous button, and the panel opens by that
+		// much less.
+		if(m_PreviousButton != null && StepManager.Instance.GetPreviousStep() == null)
+		{
+			m_PreviousButton.gameObject.SetActive(false);
+			m_OpenedPosition += (Vector2)NO_PREVIOUS_OFFSET;
+		}
+	}
+
 	// Use this for initialization
 	protected override void Start () 
 	{
 		base.Start();
 
-		if(m_Overlay != null)
+		// The pause popup opens its panel before the panel's first frame: the overlay it showed
+		// then stays.
+		if(m_Overlay != null && m_State == eState.CLOSED)
 		{
 			m_Overlay.SetActive(false);	
 		}
@@ -74,14 +92,19 @@ public class PausePanel : SidePanel
 	{
 		base.OnNotify (subject, args);
 
-		// Only the home button raises START_CLOSING; the base class has already handled the open
-		// button and touch blocker.
+		// The home and previous buttons raise START_CLOSING; the base class has already handled
+		// the open button and touch blocker. The overlay covers the screen while the panel is open.
 		if(m_HomeButton != null && m_HomeButton.IsFired(subject, args))
 		{
 			IsHomeButtonPressed = true;
 			OnNavigationButtonClicked();
 		}
-		else if(m_TouchBlocker != null && m_TouchBlocker.IsFired(subject, args))
+		else if(m_PreviousButton != null && m_PreviousButton.IsFired(subject, args))
+		{
+			IsPreviousButtonPressed = true;
+			OnNavigationButtonClicked();
+		}
+		else if(m_Overlay != null && subject is UIButton && ((UIButton)subject).gameObject == m_Overlay && ((UIButton)subject).IsFired(subject, args))
 		{
 			NotifyObservers(ePanelEvent.SCREEN_TAPPED);
 		}

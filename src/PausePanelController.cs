@@ -9,6 +9,7 @@ public class PausePanelController : MonoBehaviour
 	#region CONSTANTS
 	private const string PAUSE_PANEL_PREFAB_PATH = "Prefabs/GameScene/";
 	private const string PAUSE_PANEL_PREFAB_NAME = "PauseButtonContainer";
+	private const string PAUSE_POPUP_ACTION = "GO_TO_PAUSE_POPUP";
 	/// <summary>
 	/// Default time in seconds for both slide directions; the two properties can change each one
 	/// separately.
@@ -144,6 +145,13 @@ public class PausePanelController : MonoBehaviour
 				m_LocalizedText.Add(text);
 			}
 
+			// The container's button is the pause button the step shows: it opens the pause popup.
+			UIButton pauseButton = m_PausePanelContainer.GetComponentInChildren<UIButton>(true);
+			if (null != pauseButton)
+			{
+				pauseButton.ButtonFiredResponse += OpenPausePopup;
+			}
+
 			init = true;
 		}
 
@@ -151,6 +159,14 @@ public class PausePanelController : MonoBehaviour
 		HideImmediately();
 
 		return init;
+	}
+
+	/// <summary>
+	/// Opens the pause popup over the current step.
+	/// </summary>
+	void OpenPausePopup()
+	{
+		FlowManager.Instance.TriggerAction(PAUSE_POPUP_ACTION);
 	}
 
 	/// <summary>

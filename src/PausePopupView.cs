@@ -69,7 +69,8 @@ public class PausePopupView : View
 
 		// Incase we were stuck on an animation, the animation script is no longer required
 		// thus we can safely destroy the pause panel controller to allow unloading of the scene
-		Destroy(PausePanelController.Instance.gameObject);
+		// (at once: the step closing right after hides the pause button through a new one)
+		DestroyImmediate(PausePanelController.Instance.gameObject);
 	}
 
 	/// <summary>

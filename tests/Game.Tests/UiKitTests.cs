@@ -81,6 +81,27 @@ public class UiKitTests
 		return template.AddComponent<T>();
 	}
 
+	/// <summary>
+	/// A new start of the game on a new device, with the plain singletons RequestManager and
+	/// CharacterProgressionManager built anew and initialized as AppLauncher does.
+	/// </summary>
+	private static void StartGame()
+	{
+		EngineHost.Reset();
+		foreach (System.Type type in new[] { typeof(RequestManager), typeof(CharacterProgressionManager) })
+		{
+			FieldInfo instance = type.GetField("m_Instance", BindingFlags.Static | BindingFlags.NonPublic);
+			// RequestManager's finalizer clears m_Instance: a dropped one must not clear the next.
+			if (instance.GetValue(null) != null)
+			{
+				System.GC.SuppressFinalize(instance.GetValue(null));
+			}
+			instance.SetValue(null, null);
+		}
+		RequestManager.Instance.Initialize();
+		CharacterProgressionManager.Instance.Initialize();
+	}
+
 	private static TextMesh MakeText(string name, Transform parent)
 	{
 		GameObject textObject = new GameObject(name);
@@ -170,45 +191,106 @@ public class UiKitTests
 		Assert.Equal(ButtonComponent.ButtonState.DISABLED, button.State);
 	}
 
-	[Theory]
-	[InlineData("tap", null)]
-	[InlineData("home", "QUIT_STEP")]
-	[InlineData("previous", "PREVIOUS_STEP")]
-	public void PausePopup_PausesThenResumes_OrGoesHomeOrBack(string exit, string navigation)
+	[Fact]
+	public void PauseButton_PausesTheStep_ATapResumes_PreviousGoesBack_VoiceOverToggles_HomeEndsTheFlow()
 	{
-		EngineHost.Reset();
+		StartGame();
+		MakeCamera();
 		OpenPlainView("MAIN_MENU", "GO_TO_MAIN_MENU");
-		View step = OpenPlainView("SELECTION_STEP", "GO_TO_SELECTION_STEP");
+		foreach (string key in new[] { "SELECTION_STEP", "COLORING_STEP" })
+		{
+			// The step view with its scene layout (anchors of the flow's step objects) and next button.
+			StepView stepView = MakeTemplate<StepView>(key);
+			GameObject layout = new GameObject("default");
+			layout.transform.parent = stepView.transform;
+			new GameObject("Center").transform.parent = layout.transform;
+			new GameObject("Background").transform.parent = layout.transform;
+			SetField(stepView, "m_NextButton", MakeButton<UIButton>("Next", stepView.transform, new Vector2(400f, -300f)));
+			FlowManager.Instance.RegisterView(key, stepView.gameObject);
+		}
+		// The flow's character (with its hair component) and background.
+		foreach (string itemId in new[] { "Character", "Background" })
+		{
+			StepItem item = new GameObject(itemId).AddComponent<StepItem>();
+			SetField(item, "m_ItemID", itemId);
+			StepManager.Instance.PersistentObjects[itemId] = item;
+		}
+		Transform character = StepManager.Instance.PersistentObjects["Character"].transform;
+		MakeAnimation("Model", character, "IdleNormal");
+		character.gameObject.AddComponent<Character>();
+		SetField(AddChild<StepComponent>("Hair", character), "m_ID", "Hair");
 
+		// The pause button's container, an active prefab (kept under an inactive holder).
+		GameObject container = new GameObject("PauseButtonContainer");
+		container.transform.parent = new GameObject("Prefabs").transform;
+		container.transform.parent.gameObject.SetActive(false);
+		MakeButton<UIButton>("Pause", container.transform, new Vector2(-450f, 330f));
+		EngineHost.RegisterResource("Prefabs/GameScene/PauseButtonContainer", container);
+
+		// The pause popup: its panel slides in from the right with the home, previous and
+		// voice-over buttons, over an overlay covering the screen.
 		PausePopupView popup = MakeTemplate<PausePopupView>("PausePopup");
-		GameObject panelObject = new GameObject("Panel");
-		panelObject.transform.parent = popup.transform;
-		PausePanel panel = panelObject.AddComponent<PausePanel>();
-		UIButton touchBlocker = MakeButton<UIButton>("TouchBlocker", popup.transform, new Vector2(0f, -300f));
-		UIButton home = MakeButton<UIButton>("Home", panelObject.transform, new Vector2(-400f, 300f));
-		SetField(panel, "m_TouchBlocker", touchBlocker);
+		PausePanel panel = AddChild<PausePanel>("Panel", popup.transform);
+		panel.transform.localPosition = new Vector3(700f, 0f, 0f);
+		UIButton overlay = MakeButton<UIButton>("Overlay", popup.transform, Vector2.zero);
+		overlay.transform.localPosition = new Vector3(0f, 0f, 5f);
+		overlay.GetComponent<BoxCollider>().size = new Vector3(1024f, 768f, 1f);
+		UIButton home = MakeButton<UIButton>("Home", panel.transform, new Vector2(700f, 250f));
+		UIButton previous = MakeButton<UIButton>("Previous", panel.transform, new Vector2(625f, 250f));
+		UIButton voiceOver = MakeButton<UIButton>("VoiceOver", panel.transform, new Vector2(775f, 250f));
+		SetField(panel, "m_ClosedPosition", new Vector2(700f, 0f));
+		SetField(panel, "m_OpenedPosition", new Vector2(300f, 0f));
+		SetField(panel, "m_Overlay", overlay.gameObject);
 		SetField(panel, "m_HomeButton", home);
-		SetField(panel, "m_SubjectsList", new List<Subject> { touchBlocker, home });
+		SetField(panel, "m_PreviousButton", previous);
+		SetField(panel, "m_VoiceOverButton", voiceOver);
+		SetField(panel, "m_SubjectsList", new List<Subject> { overlay, home, previous, voiceOver });
 		SetField(popup, "m_PausePanel", panel);
+		SetField(popup, "m_VoiceOverButton", voiceOver);
+		SetField(popup, "m_SubjectsList", new List<Subject> { voiceOver });
 		FlowManager.Instance.RegisterView("PAUSE_POPUP", popup.gameObject);
 
-		Assert.True(FlowManager.Instance.TriggerAction("GO_TO_PAUSE_POPUP"));
-		EngineHost.RunFrames(30);
-		View openPopup = FlowManager.Instance.CurrentView;
-		Assert.IsType<PausePopupView>(openPopup);
-		Assert.True(openPopup.IsOpened);
+		// The hair is picked on the first step; the second is the hair colouring.
+		StepManager.Instance.LoadGameFlow("FrankieSteinGameFlow", new Dictionary<string, object> { { "CharacterType", GameEnums.eCharacter.FRANKIE_STEIN }, { "SelectedLocation", GameEnums.eLocation.MONSTER_HIGH }, { "FreePlayMode", false } });
+		EngineHost.RunFrames(20);
+		StepManager.Instance.GoToNextStep(new Dictionary<string, object> { { "Hair", new List<string> { "Hair2" } } });
+		EngineHost.RunFrames(20);
+		View coloring = FlowManager.Instance.CurrentView;
+		Assert.Equal("COLORING_STEP", FlowManager.Instance.CurrentViewNode.Key);
+
+		// The pause button pauses and opens the panel; a tap anywhere closes it and play resumes.
+		Tap(new Vector2(-450f, 330f), new Vector2(-450f, 330f));
+		EngineHost.RunFrames(20);
+		Assert.IsType<PausePopupView>(FlowManager.Instance.CurrentView);
 		Assert.True(PauseManager.Instance.IsPaused);
-
-		PausePanel openPanel = openPopup.GetComponentInChildren<PausePanel>();
-		openPanel.IsPreviousButtonPressed = exit == "previous";
-		UIButton[] buttons = openPopup.GetComponentsInChildren<UIButton>(true);
-		System.Array.Find(buttons, b => b.name == (exit == "home" ? "Home" : "TouchBlocker")).OnButtonFire();
-		EngineHost.RunFrames(30);
-
-		Assert.Same(step, FlowManager.Instance.CurrentView);
-		Assert.True(openPopup == null);
+		Assert.Equal(300f, FlowManager.Instance.CurrentView.GetComponentInChildren<PausePanel>().transform.localPosition.x, 3);
+		Tap(new Vector2(-100f, -200f), new Vector2(-100f, -200f));
+		EngineHost.RunFrames(20);
+		Assert.Same(coloring, FlowManager.Instance.CurrentView);
 		Assert.False(PauseManager.Instance.IsPaused);
-		Assert.Equal(navigation, step.Parameters.ContainsKey("STEP_NAVIGATION_KEY") ? (string)step.Parameters["STEP_NAVIGATION_KEY"] : null);
+
+		// The previous button goes back to the hair step.
+		Tap(new Vector2(-450f, 330f), new Vector2(-450f, 330f));
+		EngineHost.RunFrames(20);
+		Tap(new Vector2(225f, 250f), new Vector2(225f, 250f));
+		EngineHost.RunFrames(40);
+		Assert.Equal("SELECTION_STEP", FlowManager.Instance.CurrentViewNode.Key);
+		Assert.Equal(0, StepManager.Instance.CurrentStepIndex);
+		Assert.False(PauseManager.Instance.IsPaused);
+
+		// On the first step there is no previous button; the voice-over button turns the
+		// voice-over off, and home ends the flow on the main menu.
+		Tap(new Vector2(-450f, 330f), new Vector2(-450f, 330f));
+		EngineHost.RunFrames(20);
+		PausePanel openPanel = FlowManager.Instance.CurrentView.GetComponentInChildren<PausePanel>();
+		Assert.Equal(375f, openPanel.transform.localPosition.x, 3);
+		Assert.DoesNotContain(openPanel.GetComponentsInChildren<UIButton>(), b => b.name == "Previous");
+		Tap(new Vector2(450f, 250f), new Vector2(450f, 250f));
+		Assert.False(AudioManager.Instance.IsVOEnabled);
+		Tap(new Vector2(375f, 250f), new Vector2(375f, 250f));
+		EngineHost.RunFrames(40);
+		Assert.Equal("MAIN_MENU", FlowManager.Instance.CurrentViewNode.Key);
+		Assert.False(PauseManager.Instance.IsPaused);
 	}
 
 	[Fact]
