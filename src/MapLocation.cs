@@ -374,6 +374,7 @@ public class MapLocation : MonoBehaviour
 		{
 			if(freePlayMode)
 			{
+				m_LocationButton.ButtonFiredResponse -= LocationButtonFire;
 				m_LocationButton.ButtonFiredResponse += LocationButtonFire;
 			} 
 			else

@@ -39,14 +39,19 @@ public class StartTests
 	}
 
 	/// <summary>
-	/// Starts the game with the launcher, the splash, main menu and selection step views given in
-	/// place of their prefabs, and runs its first frame.
+	/// Starts the game with the launcher, the splash, main menu (a plain view, or the one built as
+	/// its prefab holds it) and selection step views given in place of their prefabs, and runs its
+	/// first frame.
 	/// </summary>
-	private static void StartAtTheMainMenu()
+	private static void StartAtTheMainMenu(bool builtMainMenu = false)
 	{
 		Start();
 		RegisterView<CustomVideoView>("SPLASH");
 		RegisterView<View>("MAIN_MENU");
+		if (builtMainMenu)
+		{
+			FlowManager.Instance.RegisterView("MAIN_MENU", MakeMainMenu().gameObject);
+		}
 		RegisterView<View>("SELECTION_STEP");
 		new GameObject("AppLauncher", typeof(AppLauncher));
 		EngineHost.RunFrame();
@@ -61,36 +66,6 @@ public class StartTests
 		template.SetActive(false);
 		template.AddComponent<T>();
 		FlowManager.Instance.RegisterView(viewKey, template);
-	}
-
-	private static T Child<T>(GameObject parent, string name) where T : Component
-	{
-		GameObject child = new GameObject(name);
-		child.transform.parent = parent.transform;
-		return child.AddComponent<T>();
-	}
-
-	/// <summary>
-	/// A map location as the main menu's map holds it: button, info panel, arrow and dot.
-	/// </summary>
-	private static MapLocation Location(GameEnums.eLocation place)
-	{
-		GameObject locationObject = new GameObject(place.ToString());
-		MapLocation location = locationObject.AddComponent<MapLocation>();
-
-		MapLocationButton button = Child<BoxCollider>(locationObject, "Button").gameObject.AddComponent<MapLocationButton>();
-		SetField(button, "m_BouncyScale", button.gameObject.AddComponent<BouncyScale>());
-		MapInfoPanel panel = Child<MapInfoPanel>(locationObject, "InfoPanel");
-		SetField(panel, "m_BounceUp", Child<BouncyScale>(panel.gameObject, "Up"));
-		SetField(panel, "m_BounceDown", Child<BouncyScale>(panel.gameObject, "Down"));
-
-		SetField(location, "m_Location", place);
-		SetField(location, "m_LocationButton", button);
-		SetField(location, "m_InfoPanel", panel);
-		SetField(location, "m_Arrow", Child<BouncyScale>(locationObject, "Arrow"));
-		SetField(location, "m_Dot", Child<BouncyScale>(locationObject, "Dot"));
-		SetField(location, "m_VenueLocationRewards", new MapLocationReward[0]);
-		return location;
 	}
 
 	/// <summary>
@@ -325,6 +300,30 @@ public class StartTests
 			Assert.Equal(character != GameEnums.eCharacter.FRANKIE_STEIN, stamps.transform.Find("Lock").gameObject.activeSelf);
 			Assert.Equal(character == GameEnums.eCharacter.LAGOONA_BLUE, stamps.transform.Find("Stamp0/Icon").gameObject.activeSelf);
 		}
+	}
+
+	[Fact]
+	public void ChoosingALocation_AfterTheMapOpensAgain_LaunchesTheFlowOnce()
+	{
+		StartAtTheMainMenu(true);
+		MakeCamera();
+		Vector2 character = new Vector2(0f, -100f);
+		Vector2 location = new Vector2(0f, 100f);
+		Vector2 closeMap = new Vector2(400f, -300f);
+
+		// The map opens from the character, closes, and opens again.
+		Tap(character, character);
+		EngineHost.RunFrames(60);
+		Tap(closeMap, closeMap);
+		EngineHost.RunFrames(30);
+		Tap(character, character);
+		EngineHost.RunFrames(60);
+
+		Tap(location, location);
+		Assert.Equal("DraculauraGameFlow", StepManager.Instance.GameFlow.GameFlowName);
+		Assert.Equal("SELECTION_STEP", FlowManager.Instance.CurrentViewNode.Key);
+		// Launched once: the step was reached from the main menu, not opened again over itself.
+		Assert.Equal("MAIN_MENU", FlowManager.Instance.FromViewKey);
 	}
 	#endregion
 

@@ -38,20 +38,6 @@ public class TouchScrollTests
 		public void OnTrayItemSelected(string trayName, ScrollDataItem dataItem) { Events.Add("selected " + trayName + " " + dataItem.ItemId); }
 	}
 
-	/// <summary>
-	/// An orthographic camera showing one world unit per screen pixel, world (0,0) at the screen
-	/// centre (512, 384).
-	/// </summary>
-	private static Camera MakeCamera()
-	{
-		GameObject cameraObject = new GameObject("GUICamera");
-		Camera camera = cameraObject.AddComponent<Camera>();
-		camera.orthographic = true;
-		camera.orthographicSize = 384f;
-		cameraObject.transform.position = new Vector3(0f, 0f, -10f);
-		return camera;
-	}
-
 	private static Vector3 ToScreen(float worldX, float worldY)
 	{
 		return new Vector3(worldX + 512f, worldY + 384f, 0f);

@@ -34,43 +34,6 @@ public class UiKitTests
 	}
 
 	/// <summary>
-	/// An orthographic camera showing one world unit per screen pixel, world (0,0) at the screen
-	/// centre (512, 384).
-	/// </summary>
-	private static Camera MakeCamera()
-	{
-		GameObject cameraObject = new GameObject("GUICamera");
-		Camera camera = cameraObject.AddComponent<Camera>();
-		camera.orthographic = true;
-		camera.orthographicSize = 384f;
-		cameraObject.transform.position = new Vector3(0f, 0f, -10f);
-		return camera;
-	}
-
-	/// <summary>
-	/// Presses the mouse at a world point and releases it at another, a frame each.
-	/// </summary>
-	private static void Tap(Vector2 down, Vector2 up)
-	{
-		EngineHost.SetMouse(new Vector3(down.x + 512f, down.y + 384f, 0f), true);
-		EngineHost.RunFrame();
-		EngineHost.SetMouse(new Vector3(up.x + 512f, up.y + 384f, 0f), false);
-		EngineHost.RunFrame();
-	}
-
-	/// <summary>
-	/// A button of the given type with a 100 x 100 collider at a world point.
-	/// </summary>
-	private static T MakeButton<T>(string name, Transform parent, Vector2 position) where T : UIButton
-	{
-		GameObject buttonObject = new GameObject(name);
-		buttonObject.transform.parent = parent;
-		buttonObject.transform.position = new Vector3(position.x, position.y, 0f);
-		buttonObject.AddComponent<BoxCollider>().size = new Vector3(100f, 100f, 1f);
-		return buttonObject.AddComponent<T>();
-	}
-
-	/// <summary>
 	/// An inactive GameObject holding the component, as a view prefab: set its fields, then hand
 	/// it to FlowManager.RegisterView.
 	/// </summary>
