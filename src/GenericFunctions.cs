@@ -1,5 +1,6 @@
 using System;
 using System.Collections;
+using System.Collections.Generic;
 using System.Globalization;
 using FTD.Utilities;
 using UnityEngine;
@@ -28,6 +29,11 @@ public static class GenericFunctions
 	/// Flow action opening the popup that tells the player the internet cannot be reached.
 	/// </summary>
 	private const string INTERNET_UNREACHABLE_POPUP_ACTION = "GO_TO_INTERNET_UNREACHABLE_POPUP";
+
+	/// <summary>
+	/// Key of that popup's message in the localized strings.
+	/// </summary>
+	private const string INTERNET_UNREACHABLE_MESSAGE_KEY = "INTERNET_UNREACHABLE_MSG";
 	#endregion
 
 	#region Renderer fades
@@ -224,11 +230,14 @@ public static class GenericFunctions
 
 	#region Popups
 	/// <summary>
-	/// Opens the popup telling the player the internet cannot be reached.
+	/// Opens the popup telling the player, in the current language, that the internet cannot be
+	/// reached.
 	/// </summary>
 	public static void ShowInternetUnreachablePopup()
 	{
-		FlowManager.Instance.TriggerAction(INTERNET_UNREACHABLE_POPUP_ACTION);
+		Dictionary<string, object> parameters = new Dictionary<string, object>();
+		parameters.Add(DialogView.MESSAGE_KEY, LocalizationManager.Instance.GetLocalizedString(INTERNET_UNREACHABLE_MESSAGE_KEY));
+		FlowManager.Instance.TriggerAction(INTERNET_UNREACHABLE_POPUP_ACTION, parameters);
 	}
 
 	/// <summary>

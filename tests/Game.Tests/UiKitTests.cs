@@ -8,8 +8,8 @@ using static TestSupport;
 
 /// <summary>
 /// UI kit, popups and parents' screens: a button firing, the pause popup, the parents' gate, the
-/// rate prompt, the multiple-choice popup, the intro video and the gallery, then the rules they
-/// rest on.
+/// rate prompt, the multiple-choice popup, the intro video, the gallery and the no-internet popup,
+/// then the rules they rest on.
 /// </summary>
 public class UiKitTests
 {
@@ -449,6 +449,41 @@ public class UiKitTests
 		Assert.True(shown[1].transform.localScale.x > 1f);
 		Tap(new Vector2(-400f, 0f), new Vector2(-400f, 0f));
 		Assert.Equal(0, FlowManager.Instance.CurrentView.Parameters[GalleryItemData.GALLERY_ITEM_DATA_INDEX_PARAM]);
+	}
+
+	[Fact]
+	public void PrivacyButton_WithoutInternet_ShowsTheUnreachablePopup_WhoseButtonClosesIt()
+	{
+		EngineHost.Reset();
+		MakeCamera();
+		// The saved progress the main menu reads, loaded as the launcher does.
+		CharacterProgressionManager.Instance.Initialize();
+		FlowManager.Init();
+		FlowManager.Instance.RegisterView("MAIN_MENU", MakeMainMenu().gameObject);
+		CustomDialogView popup = MakeTemplate<CustomDialogView>("InternetUnreachablePopup");
+		SetField(popup, "m_SingleMessage", MakeText("Message", popup.transform));
+		UIButton ok = MakeButton<UIButton>("Ok", popup.transform, new Vector2(0f, 250f));
+		TextMesh okLabel = MakeText("OkLabel", ok.transform);
+		okLabel.text = "OK";
+		SetField(popup, "m_YesButton", okLabel);
+		SetField(popup, "m_YesUIButton", ok);
+		SetField(popup, "m_SingleMessageShadows", new TextMesh[0]);
+		SetField(popup, "m_YesButtonShadows", new TextMesh[0]);
+		FlowManager.Instance.RegisterView("INTERNET_UNREACHABLE_POPUP", popup.gameObject);
+		FlowManager.Instance.TriggerAction("GO_TO_MAIN_MENU");
+		EngineHost.RunFrame();
+		View mainMenu = FlowManager.Instance.CurrentView;
+
+		Tap(new Vector2(-400f, 300f), new Vector2(-400f, 300f));
+		View shown = Assert.IsType<CustomDialogView>(FlowManager.Instance.CurrentView);
+		TextMesh[] labels = shown.GetComponentsInChildren<TextMesh>(true);
+		Assert.Equal("The internet cannot be reached. Please check your connection.", labels[0].text);
+		Assert.True(labels[0].gameObject.activeSelf);
+		Assert.Equal("OK", labels[1].text);
+
+		Tap(new Vector2(0f, 250f), new Vector2(0f, 250f));
+		Assert.Same(mainMenu, FlowManager.Instance.CurrentView);
+		Assert.True(shown == null);
 	}
 	#endregion
 
