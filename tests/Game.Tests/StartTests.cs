@@ -1,5 +1,4 @@
 using System;
-using System.Collections.Generic;
 using System.IO;
 using System.Reflection;
 using UnityEngine;
@@ -66,99 +65,6 @@ public class StartTests
 		template.SetActive(false);
 		template.AddComponent<T>();
 		FlowManager.Instance.RegisterView(viewKey, template);
-	}
-
-	/// <summary>
-	/// An empty child at x along its parent.
-	/// </summary>
-	private static Transform Point(string name, float x, Transform parent)
-	{
-		Transform point = new GameObject(name).transform;
-		point.SetParent(parent, false);
-		point.localPosition = new Vector3(x, 0f, 0f);
-		return point;
-	}
-
-	/// <summary>
-	/// The main menu view as its prefab holds it: the carousel of the five characters (each with
-	/// its lock) with its touch area, the stamp panel with an entry a character, the map, the
-	/// context in character select, the buttons and the album payoff.
-	/// </summary>
-	private static GameObject MainMenuTemplate()
-	{
-		GameObject root = new GameObject("MAIN_MENU");
-		root.SetActive(false);
-		MainMenuView view = root.AddComponent<MainMenuView>();
-		MainMenuContext context = AddChild<MainMenuContext>("Context", root.transform);
-		AddChild<MainMenuCharacterSelectState>("CharacterSelect", context.transform).m_MainMenuStateId = "CHARACTER_SELECT_STATE";
-		LocationSelectionScreen map = AddChild<LocationSelectionScreen>("Map", root.transform);
-		map.gameObject.AddComponent<MeshRenderer>().material = new Material(Shader.Find("Unlit/Transparent"));
-		SetField(map, "m_MapBackground", map.GetComponent<MeshRenderer>());
-		SetField(map, "m_MapCharacter", AddChild<MapCharacter>("MapCharacter", map.transform));
-		SetField(map.MapCharacter, "m_CharacterSprite", AddChild<BudgeSprite>("Sprite", map.transform));
-		SetField(map, "m_EndStamp", AddChild<EndStamp>("EndStamp", map.transform));
-
-		MainMenuScrollData data = AddChild<MainMenuScrollData>("ScrollData", root.transform);
-		List<MainMenuStampController.LockableCharacterPair> locks = new List<MainMenuStampController.LockableCharacterPair>();
-		foreach (GameEnums.eCharacter character in Enum.GetValues(typeof(GameEnums.eCharacter)))
-		{
-			GhoulSelectionScrollDataItem item = AddChild<GhoulSelectionScrollDataItem>(character.ToString(), data.transform);
-			item.m_ItemId = StepActivitiesEnums.EnumToAssetName(character.ToString());
-			item.m_ToBeDisplayed = Point("Display", 0f, item.transform).gameObject;
-			SetField(item, "m_Character", character);
-			SetField(item, "m_BlurredAnchor", item.m_ToBeDisplayed.transform);
-			foreach (string sprite in new[] { "m_LightSprite", "m_BlurredLightSprite", "m_DarkSprite", "m_BlurredDarkSprite" })
-			{
-				SetField(item, sprite, AddChild<BudgeSprite>(sprite, item.m_ToBeDisplayed.transform));
-			}
-			MainMenuStampController.LockableCharacterPair pair = new MainMenuStampController.LockableCharacterPair { Key = character };
-			SetField(pair, "m_Value", item.gameObject.AddComponent<MainMenuLockableItem>());
-			locks.Add(pair);
-		}
-		MainMenuScrollItemController scroller = AddChild<MainMenuScrollItemController>("Scroller", root.transform);
-		SetField(scroller, "m_ScrollData", data);
-		SetField(scroller, "m_IsLoopable", true);
-		SetField(scroller, "m_ItemContainerSize", new Vector3(100f, 100f, 1f));
-		SetField(scroller, "m_PaddingPerItem", 20f);
-		SetField(scroller, "m_BeginClippingPoint", Point("Begin", -70f, scroller.transform));
-		SetField(scroller, "m_EndClippingPoint", Point("End", 70f, scroller.transform));
-		SetField(scroller, "m_CenterPoint", Point("Center", 0f, scroller.transform));
-		ScrollTouchController touchArea = AddChild<ScrollTouchController>("TouchArea", scroller.transform);
-		touchArea.gameObject.AddComponent<BoxCollider>().size = new Vector3(700f, 200f, 1f);
-		touchArea.transform.localPosition = new Vector3(0f, 0f, 1f);
-		SetField(scroller, "m_ScrollTouchController", touchArea);
-
-		MainMenuStampController stamps = AddChild<MainMenuStampController>("Stamps", root.transform);
-		SetField(stamps, "m_Container", Point("Container", 0f, stamps.transform).gameObject);
-		SetField(stamps, "m_Backplate", AddChild<BudgeSprite>("Backplate", stamps.transform));
-		SetField(stamps, "m_BackplateText", AddChild<TextMesh>("Name", stamps.transform));
-		SetField(stamps, "m_PlayButton", AddChild<BudgeSprite>("Play", stamps.transform));
-		SetField(stamps, "m_Animation", MakeAnimation("Panel", stamps.transform, "in", "quit"));
-		SetField(stamps, "m_LockIcon", Point("Lock", 0f, stamps.transform).gameObject);
-		MainMenuStamp[] stampList = new MainMenuStamp[GameConstants.LOCATION_ORDER.Count];
-		for (int i = 0; i < stampList.Length; i++)
-		{
-			stampList[i] = AddChild<MainMenuStamp>("Stamp" + i, stamps.transform);
-			SetField(stampList[i], "m_LocationIcon", AddChild<BudgeSprite>("Icon", stampList[i].transform));
-		}
-		SetField(stamps, "m_Stamps", stampList);
-		MainMenuStampController.DictionaryOfLockableCharacters lockableCharacters = new MainMenuStampController.DictionaryOfLockableCharacters();
-		SetField(lockableCharacters, "m_KeyValuePairList", locks);
-		SetField(stamps, "m_LockableCharacters", lockableCharacters);
-		MainMenuItemManager manager = root.AddComponent<MainMenuItemManager>();
-		SetField(manager, "m_ScrollItemController", scroller);
-		SetField(manager, "m_StampController", stamps);
-
-		SetField(view, "m_MainMenuContext", context);
-		SetField(view, "m_LocationSelectionScreen", map);
-		SetField(view, "m_ScrollItemController", scroller);
-		SetField(view, "m_StampController", stamps);
-		SetField(view, "m_AlbumCompletePayoffSequence", AddChild<GhoulleryPayoffSequence>("AlbumPayoff", root.transform));
-		foreach (string button in new[] { "m_ParentsNewsButton", "m_PrivacyPolicyButton", "m_CloseMapButton", "m_InfoMenuButton" })
-		{
-			SetField(view, button, AddChild<UIButton>(button, root.transform));
-		}
-		return root;
 	}
 
 	/// <summary>
@@ -263,16 +169,8 @@ public class StartTests
 	[Fact]
 	public void MainMenu_SwipingTheCarouselToEachCharacterShowsItsNamePlateLockAndStamps()
 	{
-		// The splash goes on to the main menu, a copy of its template.
-		Start();
-		RegisterView<CustomVideoView>("SPLASH");
-		FlowManager.Instance.RegisterView("MAIN_MENU", MainMenuTemplate());
-		Camera camera = new GameObject("GUICamera", typeof(Camera)).GetComponent<Camera>();
-		camera.orthographic = true;
-		camera.orthographicSize = 384f;
-		camera.transform.position = new Vector3(0f, 0f, -10f);
-		new GameObject("AppLauncher", typeof(AppLauncher));
-		EngineHost.RunFrame();
+		StartAtTheMainMenu(true);
+		MakeCamera();
 
 		// Lagoona Blue has finished her first location and its stamp payoff has been seen.
 		for (int i = 0; i < CharacterProgressionManager.NUMBER_OF_REWARDS_PER_LOCATION; i++)
@@ -289,10 +187,10 @@ public class StartTests
 		{
 			for (int i = 0; i <= 15; i++)
 			{
-				EngineHost.SetMouse(new Vector3(512f - 10f * i, 384f, 0f), true);
+				EngineHost.SetMouse(new Vector3(512f - 10f * i, 284f, 0f), true);
 				EngineHost.RunFrame();
 			}
-			EngineHost.SetMouse(new Vector3(362f, 384f, 0f), false);
+			EngineHost.SetMouse(new Vector3(362f, 284f, 0f), false);
 			EngineHost.RunFrames(40);
 
 			Assert.Equal(LocalizationManager.Instance.GetLocalizedString("CHAR_NAME_" + character), stamps.transform.Find("Name").GetComponent<TextMesh>().text);
@@ -320,7 +218,7 @@ public class StartTests
 		EngineHost.RunFrames(60);
 
 		Tap(location, location);
-		Assert.Equal("DraculauraGameFlow", StepManager.Instance.GameFlow.GameFlowName);
+		Assert.Equal("FrankieSteinGameFlow", StepManager.Instance.GameFlow.GameFlowName);
 		Assert.Equal("SELECTION_STEP", FlowManager.Instance.CurrentViewNode.Key);
 		// Launched once: the step was reached from the main menu, not opened again over itself.
 		Assert.Equal("MAIN_MENU", FlowManager.Instance.FromViewKey);
