@@ -206,12 +206,12 @@ public class ActivityFlowTests
         Assert.Equal("SELECTION_STEP", FlowManager.Instance.CurrentView.Parameters["FROM"]);
         Assert.False(stepView.HasFocus);
 
-        FlowManager.Instance.TriggerAction("CLOSE", Parameters("MultipleChoiceChosenId", "Hair4"));
+        FlowManager.Instance.TriggerAction("CLOSE", Parameters("MultipleChoiceChosenId", "FrankieSteinHair4"));
 
         Assert.Same(stepView, FlowManager.Instance.CurrentView);
         Assert.True(stepView.HasFocus);
         Assert.Equal("PAUSE_POPUP", stepView.Parameters["FROM"]);
-        Assert.Equal("Hair4", stepView.Parameters["MultipleChoiceChosenId"]);
+        Assert.Equal("FrankieSteinHair4", stepView.Parameters["MultipleChoiceChosenId"]);
         Assert.Equal("PREVIOUS_STEP", stepView.Parameters["STEP_NAVIGATION_KEY"]);
         Assert.Equal("PAUSE_POPUP", FlowManager.Instance.FromViewKey);
         Assert.Equal("CLOSE", FlowManager.Instance.PreviousActionKey);
@@ -314,25 +314,37 @@ public class ActivityFlowTests
     {
         Setup();
         Achievement first = AchievementManager.Instance.FindNextIncompleteAchievement("FrankieStein");
-        Assert.Equal("Hair4", first.Rewards[0].m_RewardName);
-        Assert.True(AchievementManager.Instance.IsReward("Hair4"));
-        Assert.False(AchievementManager.Instance.IsRewardEarned("Hair4"));
+        Assert.Equal("FrankieSteinHair4", first.Rewards[0].m_RewardName);
+        Assert.True(AchievementManager.Instance.IsReward("FrankieSteinHair4"));
+        Assert.False(AchievementManager.Instance.IsRewardEarned("FrankieSteinHair4"));
 
         first.IsCompleted = true;
 
-        Assert.True(AchievementManager.Instance.IsRewardEarned("Hair4"));
-        Assert.Equal("Top4", AchievementManager.Instance.FindNextIncompleteAchievement("FrankieStein").Rewards[0].m_RewardName);
-        Assert.True(AchievementManager.Instance.IsRewardOfAchievement("Top4", AchievementManager.Instance.FindNextIncompleteAchievement("FrankieStein").Name));
+        Assert.True(AchievementManager.Instance.IsRewardEarned("FrankieSteinHair4"));
+        Assert.Equal("FrankieSteinShirt4", AchievementManager.Instance.FindNextIncompleteAchievement("FrankieStein").Rewards[0].m_RewardName);
+        Assert.True(AchievementManager.Instance.IsRewardOfAchievement("FrankieSteinShirt4", AchievementManager.Instance.FindNextIncompleteAchievement("FrankieStein").Name));
         Assert.Null(AchievementManager.Instance.FindNextIncompleteAchievement("Unknown"));
 
         // A restart on the same device reads the completion back.
         EngineHost.Reset(true);
         Assert.True(AchievementManager.Instance.GetAchievements("FrankieStein")[first.Name].IsCompleted);
-        Assert.Equal("Hair4", AchievementManager.Instance.FindNextIncompleteAchievement("Draculaura").Rewards[0].m_RewardName);
+        Assert.Equal("DraculauraHair4", AchievementManager.Instance.FindNextIncompleteAchievement("Draculaura").Rewards[0].m_RewardName);
 
         AchievementManager.Instance.ResetAchievements("FrankieStein");
         EngineHost.Reset(true);
         Assert.Equal(first.Name, AchievementManager.Instance.FindNextIncompleteAchievement("FrankieStein").Name);
+    }
+
+    [Fact]
+    public void ARewardEarnedByOneCharacter_IsEarnedForItAlone()
+    {
+        Setup();
+        AchievementManager.Instance.FindNextIncompleteAchievement("Draculaura").IsCompleted = true;
+
+        Assert.True(AchievementManager.Instance.IsRewardEarned("DraculauraHair4"));
+        Assert.True(AchievementManager.Instance.IsReward("ClawdeenWolfHair4"));
+        Assert.False(AchievementManager.Instance.IsRewardEarned("ClawdeenWolfHair4"));
+        Assert.False(RequestManager.Instance.IsRewardUnlocked("ClawdeenWolfHair4"));
     }
 
     #region Activity flow job
@@ -412,7 +424,7 @@ public class ActivityFlowTests
         Assert.Equal("FrankieStein_Hair4", StepManager.Instance.GameFlow.CurrentAchievement.Name);
 
         List<string> steps = new List<string>();
-        StepManager.Instance.GoToNextStep(Selection("Hair", "Hair2"));
+        StepManager.Instance.GoToNextStep(Selection("Hair", "FrankieSteinHair2"));
         steps.Add(OpenStep());
         StepManager.Instance.GoToPreviousStep();
         Assert.Equal("PREVIOUS_STEP", FlowManager.Instance.CurrentView.Parameters["STEP_NAVIGATION_KEY"]);
@@ -493,9 +505,9 @@ public class ActivityFlowTests
         Step step = StepManager.Instance.GetCurrentStep();
         Achievement achievement = StepManager.Instance.GameFlow.CurrentAchievement;
 
-        step.AddItem("Hair4");
+        step.AddItem("ClawdeenWolfHair4");
         Assert.True(achievement.Requirements[0].IsCompleted);
-        step.RemoveItem("Hair4");
+        step.RemoveItem("ClawdeenWolfHair4");
         Assert.False(achievement.Requirements[0].IsCompleted);
 
         // PhotoTakingStepView completes the achievement; leaving early does not mark it.
@@ -504,7 +516,7 @@ public class ActivityFlowTests
         Assert.False(StepManager.Instance.IsLastAchievementCompleted);
 
         LoadFlow(GameEnums.eCharacter.CLAWDEEN_WOLF);
-        Assert.Equal("ClawdeenWolf_Top4", StepManager.Instance.GameFlow.CurrentAchievement.Name);
+        Assert.Equal("ClawdeenWolf_Shirt4", StepManager.Instance.GameFlow.CurrentAchievement.Name);
         StepManager.Instance.GameFlow.CurrentAchievement.IsCompleted = true;
         while (!StepManager.Instance.IsLastStep())
         {

@@ -136,7 +136,7 @@ public class CoreUtilitiesTests
         Assert.Equal(1.2f, configuration.GetFloatValue("ShootToBlow_BubbleSpeed_2", 1f), 3);
         Assert.Equal(3, configuration.GetIntValue("ScreamToBurst_NumberOfChains_2", 0));
         ArrayList rewardOrder = configuration.GetObjectValue("FrankieSteinRewardOrder", null) as ArrayList;
-        Assert.Equal("Hair4", rewardOrder[0]);
+        Assert.Equal("FrankieSteinHair4", rewardOrder[0]);
 
         Assert.True(configuration.GetBoolValue("NoSuchKey", true));
         Assert.Equal(0.5f, configuration.GetFloatValue("NoSuchKey", 0.5f));

@@ -119,10 +119,10 @@ public class RequestsProgressionTests
 		Start();
 		CharacterProgressionManager progression = CharacterProgressionManager.Instance;
 		progression.Initialize();
-		Achievement last = AchievementOf("Draculaura", "Bottom4");
+		Achievement last = AchievementOf("Draculaura", "Skirt4");
 
 		progression.OnRewardEarned(GameEnums.eCharacter.DRACULAURA, AchievementOf("Draculaura", "Hair4"));
-		progression.OnRewardEarned(GameEnums.eCharacter.DRACULAURA, AchievementOf("Draculaura", "Top4"));
+		progression.OnRewardEarned(GameEnums.eCharacter.DRACULAURA, AchievementOf("Draculaura", "Shirt4"));
 		Assert.Equal(GameEnums.eLocation.MONSTER_HIGH, progression.GetCurrentLocation(GameEnums.eCharacter.DRACULAURA));
 		progression.OnRewardEarned(GameEnums.eCharacter.DRACULAURA, last);
 
@@ -240,7 +240,7 @@ public class RequestsProgressionTests
 		Assert.Null(RequestManager.Instance.GenerateRequest("Generic", "Nobody"));
 		Assert.Null(RequestManager.Instance.GetRequest("Generic_Nobody"));
 		Assert.Equal(-1, RequestManager.Instance.GetNextChallengeLevel("Nobody"));
-		Assert.Empty(RequestManager.Instance.RetrieveAccomplishableItems("Generic_Nobody", "Hair1"));
+		Assert.Empty(RequestManager.Instance.RetrieveAccomplishableItems("Generic_Nobody", "FrankieSteinHair1"));
 	}
 
 	[Fact]
@@ -268,21 +268,21 @@ public class RequestsProgressionTests
 		RequestManager.Instance.UpdateLockedItemInfo();
 		RequestItemCategory hair = RequestManager.Instance.ItemCategories["SpectraVondergeistHair"];
 		hair.InitializeForRequest();
-		Assert.Equal(new[] { "Hair1", "Hair2", "Hair3", "Hair6" }, hair.UnlockedItems);
-		Assert.False(RequestManager.Instance.IsRewardUnlocked("Hair4"));
+		Assert.Equal(new[] { "SpectraVondergeistHair1", "SpectraVondergeistHair2", "SpectraVondergeistHair3", "SpectraVondergeistHair6" }, hair.UnlockedItems);
+		Assert.False(RequestManager.Instance.IsRewardUnlocked("SpectraVondergeistHair4"));
 		Assert.False(RequestManager.Instance.IsRewardUnlocked("NoSuchReward"));
 
 		RequestManager.Instance.UnlockAllRewards();
-		Assert.True(RequestManager.Instance.IsRewardUnlocked("Hair4"));
+		Assert.True(RequestManager.Instance.IsRewardUnlocked("SpectraVondergeistHair4"));
 		RequestManager.Instance.Reset();
-		Assert.False(RequestManager.Instance.IsRewardUnlocked("Hair4"));
+		Assert.False(RequestManager.Instance.IsRewardUnlocked("SpectraVondergeistHair4"));
 
 		AchievementOf("SpectraVondergeist", "Hair4").IsCompleted = true;
 		RequestManager.Instance.Reset();
-		Assert.True(RequestManager.Instance.IsRewardUnlocked("Hair4"));
+		Assert.True(RequestManager.Instance.IsRewardUnlocked("SpectraVondergeistHair4"));
 		RequestManager.Instance.UpdateLockedItemInfo();
 		hair.InitializeForRequest();
-		Assert.Contains("Hair4", hair.UnlockedItems);
+		Assert.Contains("SpectraVondergeistHair4", hair.UnlockedItems);
 	}
 
 	[Fact]
