@@ -70,6 +70,13 @@ public class ScrollItemController : BaseItemController
 	protected float m_AnimationSpeed = 0f;
 	protected bool m_NotifyOnArrival = false;
 
+	/// <summary>
+	/// Set at Start: a snap made before (while the tray is set up with its step) is announced
+	/// then, once its listeners are ready.
+	/// </summary>
+	protected bool m_IsStarted = false;
+	protected bool m_IsSnapAnnouncePending = false;
+
 	protected bool m_IsDragLockedToItem = false;
 	protected int m_TouchStartIndex = 0;
 	protected Vector3 m_TouchStartPosition = Vector3.zero;
@@ -193,6 +200,13 @@ public class ScrollItemController : BaseItemController
 		if (m_ScrollData != null && m_ItemContainers.Count == 0)
 		{
 			ResetScrollController();
+		}
+
+		m_IsStarted = true;
+		if (m_IsSnapAnnouncePending && GetSelectedComponent() != null)
+		{
+			m_IsSnapAnnouncePending = false;
+			NotifyObservers(new ScrollEvent(eScrollEvent.SCROLL_SELECT_ITEM, GetSelectedComponent()));
 		}
 	}
 
@@ -582,14 +596,16 @@ public class ScrollItemController : BaseItemController
 	#endregion
 
 	#region Scroll To / Snap
-	public override ScrollDataItem GetSelectedComponent()
+	/// <summary>
+	/// Makes the data item the selected one where it stands (a tapped tray item), telling no one.
+	/// </summary>
+	public virtual void SelectItem(string itemId)
 	{
-		int index = CurrentDataItemIndex;
-		if (m_ScrollData == null || index < 0 || index >= m_ScrollData.m_ComponentList.Count)
+		int index = GetItemIndexByItemId(itemId);
+		if (index != -1)
 		{
-			return null;
+			m_SelectedIndex = index;
 		}
-		return m_ScrollData.m_ComponentList[index];
 	}
 
 	/// <summary>
@@ -656,7 +672,8 @@ public class ScrollItemController : BaseItemController
 
 	/// <summary>
 	/// Puts the data item at the centre point at once and tells the observers it is selected
-	/// (SCROLL_SELECT_ITEM). An index outside the data is refused with a warning.
+	/// (SCROLL_SELECT_ITEM), at Start for a snap made before. An index outside the data is
+	/// refused with a warning.
 	/// </summary>
 	public override void SnapToItem(int index)
 	{
@@ -667,6 +684,11 @@ public class ScrollItemController : BaseItemController
 		}
 		StopScrolling();
 		InitContainers(index, true);
+		if (!m_IsStarted)
+		{
+			m_IsSnapAnnouncePending = true;
+			return;
+		}
 		NotifyObservers(new ScrollEvent(eScrollEvent.SCROLL_SELECT_ITEM, m_ScrollData.m_ComponentList[index]));
 	}
 

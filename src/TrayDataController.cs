@@ -176,10 +176,15 @@ public class TrayDataController : MonoBehaviour
 
 	#region Selection and Highlight
 	/// <summary>
-	/// A hint pulse on the selected item ends with the pulse under way.
+	/// The item becomes the scroller's selected one, and a hint pulse on it ends with the pulse
+	/// under way.
 	/// </summary>
 	public virtual void OnItemSelected(string itemID)
 	{
+		if (m_ScrollItemController != null)
+		{
+			m_ScrollItemController.SelectItem(itemID);
+		}
 		StopPulsingItem(itemID, false);
 	}
 
