@@ -192,6 +192,25 @@ public class View : SubjectObserver
     }
     #endregion
 
+    #region Observer
+    /// <summary>
+    /// A fired button of the view's subjects whose m_ActionKey is an action of the current node
+    /// triggers that action, with the view's parameters, while the view has the focus. Other keys
+    /// are left to the view.
+    /// </summary>
+    public override void OnNotify(ISubject subject, object args)
+    {
+        base.OnNotify(subject, args);
+
+        UIButton button = subject as UIButton;
+        if (button != null && button.IsFired(subject, args) && m_HasFocus && !string.IsNullOrEmpty(button.m_ActionKey)
+            && FlowManager.Instance.CurrentViewNode.Actions.ContainsKey(button.m_ActionKey))
+        {
+            FlowManager.Instance.TriggerAction(button.m_ActionKey, m_Parameters);
+        }
+    }
+    #endregion
+
     #region Coroutines
     /// <summary>
     /// Starts a coroutine on this view and returns a handle that can stop it.

@@ -201,6 +201,44 @@ public class StartTests
 	}
 
 	[Fact]
+	public void InfoMenu_ItsButtonsTakeTheirFlowActions_AndBackReturnsToTheCharacterItWasOpenedFrom()
+	{
+		StartAtTheMainMenu(true);
+		MakeCamera();
+		// The info menu has no class of its own: its prefab holds a plain view observing its
+		// buttons, the FAQ tab's (a key no action has) and the back button.
+		View infoMenu = MakeTemplate<View>("InfoMenu");
+		UIButton faq = MakeButton<UIButton>("FAQ", infoMenu.transform, new Vector2(0f, 0f));
+		faq.m_ActionKey = "FAQ";
+		UIButton back = MakeButton<UIButton>("Back", infoMenu.transform, new Vector2(400f, 300f));
+		back.m_ActionKey = "GO_TO_MAIN_MENU";
+		SetField(infoMenu, "m_SubjectsList", new System.Collections.Generic.List<Subject> { faq, back });
+		FlowManager.Instance.RegisterView("INFO_MENU", infoMenu.gameObject);
+		EngineHost.RunFrames(2);
+
+		// A swipe to Draculaura, then the info button.
+		for (int i = 0; i <= 15; i++)
+		{
+			EngineHost.SetMouse(new Vector3(512f - 10f * i, 284f, 0f), true);
+			EngineHost.RunFrame();
+		}
+		EngineHost.SetMouse(new Vector3(362f, 284f, 0f), false);
+		EngineHost.RunFrames(40);
+		Tap(new Vector2(400f, 300f), new Vector2(400f, 300f));
+		EngineHost.RunFrames(40);
+		Assert.Equal("INFO_MENU", FlowManager.Instance.CurrentViewNode.Key);
+
+		string log = RunFramesLoggedAfter(() => Tap(Vector2.zero, Vector2.zero));
+		Assert.Equal("INFO_MENU", FlowManager.Instance.CurrentViewNode.Key);
+		Assert.Equal(string.Empty, log);
+
+		Tap(new Vector2(400f, 300f), new Vector2(400f, 300f));
+		EngineHost.RunFrames(40);
+		Assert.Equal("MAIN_MENU", FlowManager.Instance.CurrentViewNode.Key);
+		Assert.Equal(LocalizationManager.Instance.GetLocalizedString("CHAR_NAME_DRACULAURA"), GameObject.Find("Stamps").transform.Find("Name").GetComponent<TextMesh>().text);
+	}
+
+	[Fact]
 	public void ChoosingALocation_AfterTheMapOpensAgain_LaunchesTheFlowOnce()
 	{
 		StartAtTheMainMenu(true);

@@ -34,17 +34,6 @@ public class UiKitTests
 	}
 
 	/// <summary>
-	/// An inactive GameObject holding the component, as a view prefab: set its fields, then hand
-	/// it to FlowManager.RegisterView.
-	/// </summary>
-	private static T MakeTemplate<T>(string name) where T : Component
-	{
-		GameObject template = new GameObject(name);
-		template.SetActive(false);
-		return template.AddComponent<T>();
-	}
-
-	/// <summary>
 	/// A new start of the game on a new device, with the plain singletons RequestManager and
 	/// CharacterProgressionManager built anew and initialized as AppLauncher does.
 	/// </summary>
@@ -375,7 +364,7 @@ public class UiKitTests
 		string[] photoIds = { "FrankieStein_MonsterHigh_0", "Draculaura_MonsterHigh_0" };
 		foreach (string photoId in photoIds)
 		{
-			GalleryItemManager.Instance.AddToGallery(new Texture2D(2, 2), new Dictionary<string, object> { { GalleryItemData.PHOTO_ID_PARAM, photoId } });
+			GalleryItemManager.Instance.AddToGallery(new Texture2D(2, 2), new Dictionary<string, object> { { GalleryItemData.PHOTO_ID_PARAM, photoId }, { GalleryItemData.FULL_RESOLUTION_PARAM, new Texture2D(4, 4) } });
 		}
 		GalleryItemManager.Instance.GetGalleryItem(0).HasBeenRevealed = true;
 		GalleryItemManager.Instance.SaveLastUsedCharacter(GameEnums.eCharacter.DRACULAURA, photoIds[1]);
@@ -406,7 +395,25 @@ public class UiKitTests
 		SetField(template, "m_BackButton", MakeButton<UIButton>("Back", template.transform, new Vector2(400f, 300f)));
 		FlowManager.Init();
 		FlowManager.Instance.RegisterView("GHOULLERY", template.gameObject);
-		FlowManager.Instance.RegisterView("MAGAZINE_COVER_POPUP", MakeTemplate<View>("MagazineCoverPopup").gameObject);
+		// The cover popup as its prefab holds it: one layout with the photo, the names and the icon,
+		// the save button, and the back button (CLOSE) it observes.
+		GhoulleryPopupView popup = MakeTemplate<GhoulleryPopupView>("MagazineCoverPopup");
+		GameObject layout = new GameObject("Layout");
+		layout.transform.parent = popup.transform;
+		SetField(popup, "m_Layouts", new[] { layout });
+		MeshRenderer popupPhoto = AddChild<MeshRenderer>("Photo", layout.transform);
+		popupPhoto.material = new Material(Shader.Find("Unlit/Transparent"));
+		SetField(popup, "m_AlbumPhotoAnchor", popupPhoto);
+		SetField(popup, "m_OffscreenPhotoAnchors", new MeshRenderer[0]);
+		SetField(popup, "m_CharacterName", new[] { MakeText("Name", layout.transform) });
+		SetField(popup, "m_LocationName", new[] { MakeText("Location", layout.transform) });
+		SetField(popup, "m_CharacterIcon", new[] { AddChild<BudgeSprite>("Icon", layout.transform) });
+		SetField(popup, "m_SaveButton", MakeButton<GalleryActionButton>("Save", popup.transform, new Vector2(-400f, -300f)));
+		UIButton popupBack = MakeButton<UIButton>("Back", popup.transform, new Vector2(-400f, 300f));
+		popupBack.m_ActionKey = "CLOSE";
+		SetField(popup, "m_BackButtonPulse", popupBack.gameObject.AddComponent<PulseObject>());
+		SetField(popup, "m_SubjectsList", new List<Subject> { popupBack });
+		FlowManager.Instance.RegisterView("MAGAZINE_COVER_POPUP", popup.gameObject);
 		OpenPlainView("MAIN_MENU", "GO_TO_MAIN_MENU");
 		OpenPlainView("SELECTION_STEP", "GO_TO_SELECTION_STEP");
 		GameObject flash = new GameObject("FadeToWhite");
@@ -434,14 +441,18 @@ public class UiKitTests
 		EngineHost.RunFrames(40);
 		Assert.Equal("MAGAZINE_COVER_POPUP", FlowManager.Instance.CurrentViewNode.Key);
 		Assert.Equal(1, FlowManager.Instance.CurrentView.Parameters[GalleryItemData.GALLERY_ITEM_DATA_INDEX_PARAM]);
-		FlowManager.Instance.TriggerAction("CLOSE");
-		EngineHost.RunFrame();
+		Assert.Equal(LocalizationManager.Instance.GetLocalizedString("CHAR_NAME_DRACULAURA"), FlowManager.Instance.CurrentView.transform.Find("Layout/Name").GetComponent<TextMesh>().text);
+		Tap(new Vector2(-400f, 300f), new Vector2(-400f, 300f));
+		Assert.True(FlowManager.Instance.CurrentView.HasFocus);
 
 		Tap(new Vector2(400f, 300f), new Vector2(400f, 300f));
 		Assert.Equal("MAIN_MENU", FlowManager.Instance.CurrentViewNode.Key);
 
-		// From the main menu nothing is revealed again and no popup opens; the newest photo, not
-		// viewed yet, pulses, and a tapped cover opens its popup.
+		// Viewing it in the popup cleared its new flag; set again, as a photo step does, it is the
+		// newest photo not viewed yet. From the main menu nothing is revealed again and no popup
+		// opens; that photo pulses, and a tapped cover opens its popup.
+		Assert.Equal(string.Empty, GalleryItemManager.Instance.LastUsedPhotoId);
+		GalleryItemManager.Instance.SaveLastUsedCharacter(GameEnums.eCharacter.DRACULAURA, photoIds[1]);
 		Assert.True(FlowManager.Instance.TriggerAction("GO_TO_GHOULLERY"));
 		EngineHost.RunFrames(3);
 		shown = Assert.IsType<GhoulleryView>(FlowManager.Instance.CurrentView).GetComponentsInChildren<GalleryMagazineCover>();
@@ -449,6 +460,10 @@ public class UiKitTests
 		Assert.True(shown[1].transform.localScale.x > 1f);
 		Tap(new Vector2(-400f, 0f), new Vector2(-400f, 0f));
 		Assert.Equal(0, FlowManager.Instance.CurrentView.Parameters[GalleryItemData.GALLERY_ITEM_DATA_INDEX_PARAM]);
+		EngineHost.RunFrame();
+		Tap(new Vector2(-400f, 300f), new Vector2(-400f, 300f));
+		Assert.Equal("GHOULLERY", FlowManager.Instance.CurrentViewNode.Key);
+		Assert.True(FlowManager.Instance.CurrentView.HasFocus);
 	}
 
 	[Fact]
