@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.IO;
 using System.Reflection;
 using UnityEngine;
@@ -88,6 +89,21 @@ public class StartTests
 			Console.SetError(error);
 		}
 		return log.ToString();
+	}
+
+	/// <summary>
+	/// A slow swipe to the left across the main menu's carousel, one character on, and the frames
+	/// its snap takes.
+	/// </summary>
+	private static void SwipeCarouselLeft()
+	{
+		for (int i = 0; i <= 15; i++)
+		{
+			EngineHost.SetMouse(new Vector3(512f - 10f * i, 284f, 0f), true);
+			EngineHost.RunFrame();
+		}
+		EngineHost.SetMouse(new Vector3(362f, 284f, 0f), false);
+		EngineHost.RunFrames(40);
 	}
 	#endregion
 
@@ -185,13 +201,7 @@ public class StartTests
 		GameEnums.eCharacter[] order = { GameEnums.eCharacter.DRACULAURA, GameEnums.eCharacter.CLAWDEEN_WOLF, GameEnums.eCharacter.LAGOONA_BLUE, GameEnums.eCharacter.SPECTRA_VONDERGEIST, GameEnums.eCharacter.FRANKIE_STEIN };
 		foreach (GameEnums.eCharacter character in order)
 		{
-			for (int i = 0; i <= 15; i++)
-			{
-				EngineHost.SetMouse(new Vector3(512f - 10f * i, 284f, 0f), true);
-				EngineHost.RunFrame();
-			}
-			EngineHost.SetMouse(new Vector3(362f, 284f, 0f), false);
-			EngineHost.RunFrames(40);
+			SwipeCarouselLeft();
 
 			Assert.Equal(LocalizationManager.Instance.GetLocalizedString("CHAR_NAME_" + character), stamps.transform.Find("Name").GetComponent<TextMesh>().text);
 			// Only Frankie Stein's pack is free: the others show the lock.
@@ -212,18 +222,12 @@ public class StartTests
 		faq.m_ActionKey = "FAQ";
 		UIButton back = MakeButton<UIButton>("Back", infoMenu.transform, new Vector2(400f, 300f));
 		back.m_ActionKey = "GO_TO_MAIN_MENU";
-		SetField(infoMenu, "m_SubjectsList", new System.Collections.Generic.List<Subject> { faq, back });
+		SetField(infoMenu, "m_SubjectsList", new List<Subject> { faq, back });
 		FlowManager.Instance.RegisterView("INFO_MENU", infoMenu.gameObject);
 		EngineHost.RunFrames(2);
 
 		// A swipe to Draculaura, then the info button.
-		for (int i = 0; i <= 15; i++)
-		{
-			EngineHost.SetMouse(new Vector3(512f - 10f * i, 284f, 0f), true);
-			EngineHost.RunFrame();
-		}
-		EngineHost.SetMouse(new Vector3(362f, 284f, 0f), false);
-		EngineHost.RunFrames(40);
+		SwipeCarouselLeft();
 		Tap(new Vector2(400f, 300f), new Vector2(400f, 300f));
 		EngineHost.RunFrames(40);
 		Assert.Equal("INFO_MENU", FlowManager.Instance.CurrentViewNode.Key);
