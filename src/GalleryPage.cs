@@ -79,6 +79,7 @@ public class GalleryPage : SubjectObserver
             magazineCover.CleanMagazineCover();
         }
         m_MagazineCovers.Clear();
+        m_NewCoversRevealQueue.Clear();
         // Unload assumes Load ran; otherwise m_MagazineCoversPage is null here.
         Destroy(m_MagazineCoversPage.gameObject);
         m_MagazineCoversPage = null;

@@ -111,9 +111,11 @@ public class GhoulleryReveal : MonoBehaviour
             AnimationEvent layout = new AnimationEvent();
             layout.time = m_Animation[m_RevealAnimationName].length;
             layout.functionName = ON_REVEAL_COMPLETE_FUNC_NAME;
-            // The event is added to the shared clip on every reveal, so repeated reveals stack
-            // more completion events on it.
-            m_Animation[m_RevealAnimationName].clip.AddEvent(layout);
+            // The clip is shared, so the completion event is added to it once, for every reveal.
+            if (System.Array.Find(m_Animation[m_RevealAnimationName].clip.events, clipEvent => clipEvent.functionName == ON_REVEAL_COMPLETE_FUNC_NAME) == null)
+            {
+                m_Animation[m_RevealAnimationName].clip.AddEvent(layout);
+            }
 
             // Play Animation
             m_Animation.Play(m_RevealAnimationName);

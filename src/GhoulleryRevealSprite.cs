@@ -23,4 +23,12 @@ public class GhoulleryRevealSprite : GhoulleryReveal
         // Hiding only sets alpha to zero; the object stays active and no timer or animation runs.
         m_Sprite.Alpha = 0.0f;
     }
+
+    // Override revealing
+    protected override void StartRevealing()
+    {
+        // Hiding only set alpha to zero, so revealing sets it back before the clip or the activation.
+        m_Sprite.Alpha = 1.0f;
+        base.StartRevealing();
+    }
 }

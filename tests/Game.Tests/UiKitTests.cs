@@ -467,6 +467,60 @@ public class UiKitTests
 	}
 
 	[Fact]
+	public void GalleryPage_ReloadedBeforeItsReveals_RevealsEachNewCoverOnce_AndItsSpritesShowAgain()
+	{
+		EngineHost.Reset();
+		typeof(GalleryItemManager).GetField("m_Instance", BindingFlags.Static | BindingFlags.NonPublic).SetValue(null, null);
+		foreach (string photoId in new[] { "FrankieStein_MonsterHigh_0", "FrankieStein_MonsterHigh_1" })
+		{
+			GalleryItemManager.Instance.AddToGallery(new Texture2D(2, 2), new Dictionary<string, object> { { GalleryItemData.PHOTO_ID_PARAM, photoId }, { GalleryItemData.FULL_RESOLUTION_PARAM, new Texture2D(4, 4) }, { GalleryItemData.PHOTO_TIME_STAMP_PARAM, System.DateTime.UtcNow.ToString() } });
+		}
+
+		// The covers prefab: two covers whose reveal animations share the prefab's clips, each with
+		// a sprite revealed without a clip.
+		GameObject covers = new GameObject("FrankieSteinMagazineCovers");
+		covers.transform.parent = new GameObject("Prefabs").transform;
+		covers.transform.parent.gameObject.SetActive(false);
+		AnimationClip hide = new AnimationClip { name = "Hide", length = 0.2f };
+		AnimationClip reveal = new AnimationClip { name = "Reveal", length = 0.2f };
+		for (int i = 0; i < 2; i++)
+		{
+			GalleryMagazineCover cover = MakeButton<GalleryMagazineCover>("Cover" + i, covers.transform, Vector2.zero);
+			MeshRenderer photo = AddChild<MeshRenderer>("Photo", cover.transform);
+			photo.material = new Material(Shader.Find("Unlit/Transparent"));
+			SetField(cover, "m_PhotoRenderer", photo);
+			AddChild<MeshRenderer>("MissingPhotoShadow", AddChild<MeshRenderer>("MissingPhotoShadowAnchor", cover.transform).transform);
+			Animation animation = AddChild<Animation>("Reveal", cover.transform);
+			animation.AddClip(hide, "Hide");
+			animation.AddClip(reveal, "Reveal");
+			animation.gameObject.AddComponent<GhoulleryReveal>();
+			AddChild<BudgeSprite>("Sprite", cover.transform).gameObject.AddComponent<GhoulleryRevealSprite>();
+		}
+		EngineHost.RegisterResource("Prefabs/Ghoullery/FrankieSteinMagazineCovers", covers);
+
+		// The page is closed before its new covers are revealed, then opened again: only its
+		// covers of now are revealed, each completes once, and its hidden sprites are seen again.
+		GalleryPage page = new GameObject("Page").AddComponent<GalleryPage>();
+		page.Load("FrankieStein");
+		Assert.Equal(0f, page.GetComponentInChildren<BudgeSprite>().Alpha);
+		page.Unload();
+		EngineHost.RunFrame();
+		page.Load("FrankieStein");
+		List<string> completed = new List<string>();
+		foreach (Animation animation in page.GetComponentsInChildren<Animation>())
+		{
+			animation.GetComponent<GhoulleryReveal>().m_RevealCompleteDelegate = objectId => completed.Add(animation.transform.parent.name);
+		}
+		Assert.True(page.RevealNextPhoto());
+		Assert.True(page.RevealNextPhoto());
+		Assert.False(page.RevealNextPhoto());
+		EngineHost.RunFrames(10);
+		completed.Sort();
+		Assert.Equal(new List<string> { "Cover0", "Cover1" }, completed);
+		Assert.All(page.GetComponentsInChildren<BudgeSprite>(), sprite => Assert.Equal(1f, sprite.Alpha));
+	}
+
+	[Fact]
 	public void PrivacyButton_WithoutInternet_ShowsTheUnreachablePopup_WhoseButtonClosesIt()
 	{
 		EngineHost.Reset();

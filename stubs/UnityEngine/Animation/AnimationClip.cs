@@ -17,6 +17,12 @@ namespace UnityEngine
 		/// <summary>Length in seconds; 0 when unknown.</summary>
 		public float length { get; set; }
 		public WrapMode wrapMode { get; set; }
+
+		/// <summary>A copy of the clip's events, in time order.</summary>
+		public AnimationEvent[] events
+		{
+			get { return m_Events.ToArray(); }
+		}
 		#endregion
 
 		#region Methods
