@@ -149,8 +149,11 @@ public class JudgingItemRevealPayoff : MonoBehaviour
         {
             m_RewardSprite.SwitchCollectionAndSprite(atlasData, StepManager.Instance.GameFlow.CurrentAchievement.Rewards[0].m_RewardName);
             m_RewardShadowSprite.SwitchCollectionAndSprite(atlasData, StepManager.Instance.GameFlow.CurrentAchievement.Rewards[0].m_RewardName);
-            // sprite might not be centered around its core meshes center.
+            // sprite might not be centered around its core meshes center. Its bounds are read while
+            // it is active, since an inactive renderer reports empty bounds at the origin.
+            m_RewardSprite.gameObject.SetActive(true);
             m_RewardSprite.transform.position -= m_RewardSprite.GetComponent<Renderer>().bounds.center - m_RewardSprite.transform.position;
+            m_RewardSprite.gameObject.SetActive(false);
             Telemetry.RewardUnlocked(StepManager.Instance.GameFlow.CurrentAchievement.Rewards[0].m_RewardName, StepManager.Instance.GameFlow.Character.ToString());
 
             AudioManager.Instance.PlaySFX(m_PanelInSFX);

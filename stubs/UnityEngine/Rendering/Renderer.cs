@@ -46,10 +46,10 @@ namespace UnityEngine
 			set { sharedMaterial = value; }
 		}
 
-		/// <summary>The box around what is drawn, in world space.</summary>
+		/// <summary>The box around what is drawn, in world space; empty at the origin while the object is inactive, as the engine reports.</summary>
 		public Bounds bounds
 		{
-			get { return TransformBounds(LocalBounds(), transform); }
+			get { return gameObject.activeInHierarchy ? TransformBounds(LocalBounds(), transform) : new Bounds(Vector3.zero, Vector3.zero); }
 		}
 		#endregion
 
