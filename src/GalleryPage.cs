@@ -17,7 +17,7 @@ public class GalleryPage : SubjectObserver
     private string m_CharacterName = string.Empty;
     private List<GalleryMagazineCover> m_MagazineCovers = new List<GalleryMagazineCover>();
     /// <summary>
-    /// Stays -1 until Load runs, so loops bounded by it do nothing before then.
+    /// -1 until Load runs and again after Unload, so loops bounded by it do nothing then.
     /// </summary>
     private int m_MagazineCoversCount = -1;
     private List<GalleryMagazineCover> m_NewCoversRevealQueue = new List<GalleryMagazineCover>();
@@ -79,6 +79,7 @@ public class GalleryPage : SubjectObserver
             magazineCover.CleanMagazineCover();
         }
         m_MagazineCovers.Clear();
+        m_MagazineCoversCount = -1;
         m_NewCoversRevealQueue.Clear();
         // Unload assumes Load ran; otherwise m_MagazineCoversPage is null here.
         Destroy(m_MagazineCoversPage.gameObject);

@@ -498,12 +498,14 @@ public class UiKitTests
 		}
 		EngineHost.RegisterResource("Prefabs/Ghoullery/FrankieSteinMagazineCovers", covers);
 
-		// The page is closed before its new covers are revealed, then opened again: only its
-		// covers of now are revealed, each completes once, and its hidden sprites are seen again.
+		// The page is closed before its new covers are revealed (and a late photo selection finds
+		// none), then opened again: only its covers of now are revealed, each completes once, and
+		// its hidden sprites are seen again.
 		GalleryPage page = new GameObject("Page").AddComponent<GalleryPage>();
 		page.Load("FrankieStein");
 		Assert.Equal(0f, page.GetComponentInChildren<BudgeSprite>().Alpha);
 		page.Unload();
+		page.AutoSelectCharacterPhoto();
 		EngineHost.RunFrame();
 		page.Load("FrankieStein");
 		List<string> completed = new List<string>();
