@@ -29,7 +29,7 @@ public class Flash : MonoBehaviour
 	[SerializeField]
 	private float m_TimeFadeOut = TIME_FADE_OUT;
 	[SerializeField]
-	private InterpolationAnimation.EaseInOutType m_EaseType;
+	private InterpolationAnimation.EaseInOutType m_EaseType = InterpolationAnimation.EaseInOutType.Cubique;
 
 	protected float m_Timer = 0f;
 
@@ -101,14 +101,13 @@ public class Flash : MonoBehaviour
 				// Apply fading effect
 				if(m_CurrentState == eState.FADE_IN)
 				{
-					// The serialized ease type is ignored here; both fades always use the Cubique
-					// curve.
-					float ratio = InterpolationAnimation.GetInterpolationRatio(0f, m_TimeFadeIn, m_TimeFadeIn - m_Timer, InterpolationAnimation.EaseInOutType.Cubique);
+					// Both fades use the chosen ease curve, Cubique unless set otherwise.
+					float ratio = InterpolationAnimation.GetInterpolationRatio(0f, m_TimeFadeIn, m_TimeFadeIn - m_Timer, m_EaseType);
 					SetAlpha(ratio);
 				}
 				else if(m_CurrentState == eState.FADE_OUT)
 				{
-					float ratio = InterpolationAnimation.GetInterpolationRatio(0f, m_TimeFadeOut, m_TimeFadeOut - m_Timer, InterpolationAnimation.EaseInOutType.Cubique);
+					float ratio = InterpolationAnimation.GetInterpolationRatio(0f, m_TimeFadeOut, m_TimeFadeOut - m_Timer, m_EaseType);
 					// Fade out goes from alpha 1 to 0. Example: with 1s out and 0.25s left, the
 					// ratio is eased from 0.75.
 					SetAlpha(1f - ratio);

@@ -314,6 +314,7 @@ public class GalleryItemData
     }
     private void PostDeleteItem()
     {
+        CleanFullResolution();
         ImageFileManager.DeleteFileFromDisk(GALLERY_PATH, string.Format(FULL_RESOLUTION_FILE_PATH, m_ItemIndex));
         ImageFileManager.DeleteFileFromDisk(GALLERY_PATH, string.Format(GALLERY_ITEM_FILE_PATH, m_ItemIndex));
 

@@ -174,9 +174,9 @@ public class GalleryMagazineCover : UIButton
                 return 0;
             }
 
-            // A smaller age means a newer photo, which returns 1. Example: ages 5s and 10s give 1,
-            // so the 10s-old cover sorts ahead.
-            return (timeNow - cover1.m_CurrentData.TimeStamp) < (timeNow - cover2.m_CurrentData.TimeStamp) ? 1 : -1;
+            // A smaller age means a newer photo, which returns -1. Example: ages 5s and 10s give -1,
+            // so the 5s-old cover sorts ahead.
+            return (timeNow - cover1.m_CurrentData.TimeStamp) < (timeNow - cover2.m_CurrentData.TimeStamp) ? -1 : 1;
         }
     }
 }

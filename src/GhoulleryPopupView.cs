@@ -169,7 +169,7 @@ public class GhoulleryPopupView : View
         { 
             Texture2D magazinePhoto = ImageManager.RenderToTexture(m_PhotoCamera, RenderToTextureWidth, RenderToTextureHeight, TextureFormat.RGB24, RenderTextureFormat.Default);
 
-            // Subscribed on each save, so every save adds another result handler.
+            // Subscribed on each save and removed again by the result it is waiting for.
             SharingManager.Instance.m_SharingResult += PictureSaved;
             SharingController.AddToPhotoLibrary(magazinePhoto, "EMAIL_ATTACHMENT_NAME");
             Telemetry.Gallery_SavetoDevice("Tapped");
@@ -179,6 +179,7 @@ public class GhoulleryPopupView : View
     // Log the save result
     void PictureSaved(SharingManager.sSharingDelegate result)
     {
+        SharingManager.Instance.m_SharingResult -= PictureSaved;
         Telemetry.Gallery_SavetoDevice(result.ToString());
     }
 

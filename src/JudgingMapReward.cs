@@ -43,6 +43,8 @@ public class JudgingMapReward : MonoBehaviour
     {
         // Disable on start since this is an optional childed asset
         gameObject.SetActive(false);
+        // Not the payoff unless this round's reward is found below
+        m_IsForPayoff = false;
 
         m_BouncyScale.OnBounceDoneDelegate = onBounceDoneDelegate;
 
