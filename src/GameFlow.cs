@@ -72,8 +72,11 @@ public class GameFlow
                     Dictionary<string, object> flowParameters = null)
     {
         m_GameFlowName = gameFlowName;
-        // May be null. A null value is stored as is and breaks OnGameFlowLoaded.
-        m_FlowCustomizations = flowParameters;
+        // Without parameters the flow keeps its own empty dictionary.
+        if (flowParameters != null)
+        {
+            m_FlowCustomizations = flowParameters;
+        }
         LoadGameFlow(path);
     }
     #endregion
@@ -241,10 +244,14 @@ public class GameFlow
             }
 
             // Steps keep document order, so the index passed to GetStep matches the XML position.
-            foreach (SecurityElement stepData in stepsList.Children)
+            // An empty <Steps> list has no children and leaves the flow without steps.
+            if (stepsList.Children != null)
             {
-                Step newStep = StepBuilder.BuildStep(stepData);
-                m_Steps.Add(newStep);
+                foreach (SecurityElement stepData in stepsList.Children)
+                {
+                    Step newStep = StepBuilder.BuildStep(stepData);
+                    m_Steps.Add(newStep);
+                }
             }
 
             // Persistent objects are read only when a <Steps> list exists.
@@ -346,9 +353,8 @@ public class GameFlow
     /// to be used throughout the gameflow
     private void OnGameFlowLoaded(SecurityElement root)
     {
-        // Runs after steps are parsed. The reads of "CharacterType" further down are
-        // unconditional, so a missing key throws there, and a null parameter dictionary throws at
-        // this first check.
+        // Runs after steps are parsed. Without "CharacterType" the character keeps its default
+        // value, and the request, achievement and reward order are those of that character.
         if (m_FlowCustomizations.ContainsKey("CharacterType"))
         {
             m_Character = (GameEnums.eCharacter)m_FlowCustomizations["CharacterType"];
@@ -373,10 +379,10 @@ public class GameFlow
         // unlocks.
         m_CurrentRequest =
             RequestManager.Instance.GenerateRequest(REQUEST_KEY,
-                                                    ((GameEnums.eCharacter)m_FlowCustomizations["CharacterType"]).ToString().EnumToAssetName()
+                                                    m_Character.ToString().EnumToAssetName()
                                     );
 
-        m_CurrentAchievement = GetAchievement((GameEnums.eCharacter)m_FlowCustomizations["CharacterType"]);
+        m_CurrentAchievement = GetAchievement(m_Character);
 
         SetRewardItems();
 
@@ -399,7 +405,7 @@ public class GameFlow
         List<string> rewardPriority = RequestManager.Instance.GetRewardOrderListForCharacter(character);
         if (rewardPriority.Count > 0)
         {
-            m_AchievementType = StepActivitiesEnums.EnumToAssetName(m_FlowCustomizations["CharacterType"].ToString());
+            m_AchievementType = StepActivitiesEnums.EnumToAssetName(character.ToString());
 
             for (int i = 0; i < rewardPriority.Count; ++i)
             {

@@ -444,6 +444,24 @@ public class ActivityFlowTests
     }
 
     [Fact]
+    public void AFlowLoadedWithoutParametersOrWithoutACharacter_RunsWithTheDefaultCharactersRequest()
+    {
+        StartOnMainMenu();
+        foreach (Dictionary<string, object> parameters in new[] { null, Parameters("SelectedLocation", GameEnums.eLocation.HAUNTLYWOOD) })
+        {
+            StepManager.Instance.LoadGameFlow("DraculauraGameFlow", parameters);
+
+            GameFlow flow = StepManager.Instance.GameFlow;
+            Assert.Equal("SelectionStep/Hair", OpenStep());
+            Assert.Equal(GameEnums.eCharacter.FRANKIE_STEIN, flow.Character);
+            Assert.Equal("FrankieStein_Hair4", flow.CurrentAchievement.Name);
+            Assert.NotEmpty(flow.CurrentRequest.RequestItems);
+            Assert.Equal(flow.CurrentRequest.RequestItems.Count, flow.Reminders.Count);
+        }
+        Assert.Equal(GameEnums.eLocation.HAUNTLYWOOD, StepManager.Instance.GameFlow.Location);
+    }
+
+    [Fact]
     public void NextStep_SkipsAStepWhoseRequiredSelectionIsEmpty()
     {
         StartOnMainMenu();
