@@ -27,7 +27,7 @@ namespace PersistentData
 			}
 		}
 
-		public bool IsInstanceNull
+		public static bool IsInstanceNull
 		{
 			get{ return m_Instance == null;}
 		}
@@ -151,14 +151,18 @@ namespace PersistentData
 						        string dataType = entityInfo["DataClassType"] as string;
 						        Type type = Type.GetType(dataType);
 								
-								// Passing true allows record types with a non-public parameterless
-								// constructor.
-								ObjectData persistentData = Activator.CreateInstance(type, true) as ObjectData;
-								persistentData.Load(entityInfo);
-								
-								// Add throws on an id already held, so Initialize should run once,
-								// before records are saved.
-								m_PersistentData.Add(persistentData.ID, persistentData);
+								// A type name that no longer resolves skips that record alone.
+								if (type != null)
+								{
+									// Passing true allows record types with a non-public parameterless
+									// constructor.
+									ObjectData persistentData = Activator.CreateInstance(type, true) as ObjectData;
+									persistentData.Load(entityInfo);
+									
+									// Add throws on an id already held, so Initialize should run once,
+									// before records are saved.
+									m_PersistentData.Add(persistentData.ID, persistentData);
+								}
 						    }
 					    }
 				    }

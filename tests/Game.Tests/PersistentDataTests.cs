@@ -1,3 +1,4 @@
+using System.Collections;
 using PersistentData;
 using UnityEngine;
 using Xunit;
@@ -56,6 +57,26 @@ public class PersistentDataTests
         dataManager.ClearAllData();
         dataManager = Restart();
         Assert.Null(dataManager.GetPersistentData("FrankieStein"));
+    }
+
+    [Fact]
+    public void ARecordWhoseClassNoLongerExistsIsSkipped_TheOthersLoad()
+    {
+        EngineHost.Reset();
+        DataManager dataManager = new DataManager();
+        dataManager.Initialize();
+        SaveCharacter(dataManager, "FrankieStein", "Hair4");
+        SaveCharacter(dataManager, "Draculaura", "Hair5");
+        dataManager.SaveDataToDisk();
+        // A record saved by an earlier version, under a class since renamed.
+        Hashtable saved = (Hashtable)MiniJSON.jsonDecode(SaveManager.Instance.Load(DataManager.DATA_SAVE_KEY, string.Empty));
+        saved.Add("Old", new Hashtable { { "ID", "Old" }, { "DataClassType", "PersistentData.RenamedData" } });
+        SaveManager.Instance.Save(DataManager.DATA_SAVE_KEY, MiniJSON.jsonEncode(saved, false, false));
+
+        dataManager = Restart();
+        Assert.Equal("Hair4", dataManager.GetPersistentData<CharacterData>("FrankieStein").Get("Hair"));
+        Assert.Equal("Hair5", dataManager.GetPersistentData<CharacterData>("Draculaura").Get("Hair"));
+        Assert.Null(dataManager.GetPersistentData("Old"));
     }
 
     [Fact]
