@@ -270,7 +270,7 @@ public class RequestManager
     {
         if (m_Requests != null && m_Requests.ContainsKey(requestKey))
         {
-            UpdateAccomplishmentState(m_Requests[requestKey]);
+            return UpdateAccomplishmentState(m_Requests[requestKey]);
         }
         return false;
     }
@@ -757,7 +757,8 @@ public class RequestManager
                 key = CLAWDEEN_WOLF_GIFT_ORDER_KEY;
                 break;
         }
-        ArrayList rawRewardOrderList = (ConfigurationManager.Instance.GetObjectValue(key, DEFAULT_REWARD_ORDER_LIST) as ArrayList);
+        // The configuration gives an ArrayList, the default a List<string>; both are read alike.
+        IEnumerable rawRewardOrderList = (ConfigurationManager.Instance.GetObjectValue(key, DEFAULT_REWARD_ORDER_LIST) as IEnumerable);
         // Every stored element must be a string, or Cast throws InvalidCastException during
         // ToList.
         List<string> rewardOrderList = rawRewardOrderList.Cast<string>().ToList();

@@ -1,4 +1,5 @@
 using System;
+using System.Collections;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
@@ -229,6 +230,20 @@ public class RequestsProgressionTests
 		Restart();
 		RequestManager.Instance.Initialize();
 		Assert.Equal(0, RequestManager.Instance.GetNextChallengeLevel("LagoonaBlue"));
+	}
+
+	[Fact]
+	public void ACharacterWithoutAConfiguredRewardOrderGetsTheDefaultOrder()
+	{
+		Start();
+		Hashtable configuration = (Hashtable)typeof(ConfigurationManager).GetField("m_Values", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(ConfigurationManager.Instance);
+		configuration.Remove("ClawdeenWolfRewardOrder");
+
+		List<string> order = RequestManager.Instance.GetRewardOrderListForCharacter(GameEnums.eCharacter.CLAWDEEN_WOLF);
+
+		Assert.Equal(15, order.Count);
+		Assert.Equal(new[] { "Hair4", "Top4" }, order.Take(2));
+		Assert.Equal("DraculauraHair4", RequestManager.Instance.GetRewardOrderListForCharacter(GameEnums.eCharacter.DRACULAURA)[0]);
 	}
 
 	[Fact]
