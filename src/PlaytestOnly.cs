@@ -37,12 +37,12 @@ public class PlaytestOnly : MonoBehaviour {
 		{
 			case eVisibleState.HIDE:
 			{
-				Show();
+				Hide();
 				break;
 			}
 			case eVisibleState.SHOW:
 			{
-				Hide();
+				Show();
 				break;
 			}
 		}

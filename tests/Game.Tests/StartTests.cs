@@ -269,6 +269,19 @@ public class StartTests
 
 	#region Rules the jobs rest on
 	[Fact]
+	public void PlaytestOnlyObjects_AreShownOrHiddenAsChosen()
+	{
+		StartAtTheMainMenu();
+		PlaytestOnly shown = new GameObject("Shown").AddComponent<PlaytestOnly>();
+		PlaytestOnly hidden = new GameObject("Hidden").AddComponent<PlaytestOnly>();
+		hidden.m_PlaytestVisibleState = PlaytestOnly.eVisibleState.HIDE;
+		EngineHost.RunFrame();
+
+		Assert.True(shown.gameObject.activeSelf);
+		Assert.False(hidden.gameObject.activeSelf);
+	}
+
+	[Fact]
 	public void ChoosingALocation_AtTheCurrentOneWithAllRewardsEarnedLaunchesFreePlay_ALockedOneIsTurnedOff()
 	{
 		StartAtTheMainMenu();
