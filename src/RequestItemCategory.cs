@@ -258,7 +258,7 @@ public class RequestItemCategory
 			foreach (SecurityElement element in elementsByTagName)
 			{
 				// Elements without a name attribute are skipped.
-				if (element.Attributes.ContainsKey(NAME_ATTRIBUTE))
+				if (element.Attributes != null && element.Attributes.ContainsKey(NAME_ATTRIBUTE))
 				{
 					ignoredItems.Add(element.Attribute(NAME_ATTRIBUTE));
 				}
@@ -277,7 +277,7 @@ public class RequestItemCategory
 		{
 			foreach (SecurityElement element in elementsByTagName)
 			{
-				if (element.Attributes.ContainsKey(NAME_ATTRIBUTE))
+				if (element.Attributes != null && element.Attributes.ContainsKey(NAME_ATTRIBUTE))
 				{
 					string itemName = element.Attribute(NAME_ATTRIBUTE);
 					if (ActiveItemManager.Instance.IsInactive(itemName))

@@ -436,13 +436,15 @@ public class Step
             // throws an InvalidCastException here.
             foreach (string actualValue in (List<string>)currentStepParameters[m_RequiredSelectionKey])
             {
-                // Only the first entry of the list is checked, because the loop returns on its
-                // first pass. With no required value, any non-empty first entry passes; otherwise
-                // the first entry must contain the required value as a substring, e.g. "redHat"
-                // matches "red".
-                return string.IsNullOrEmpty(requiredValue) ? !string.IsNullOrEmpty(actualValue) : actualValue.Contains(requiredValue);
+                // Any matching entry passes. With no required value, a non-empty entry matches;
+                // otherwise the entry must contain the required value as a substring, e.g.
+                // "redHat" matches "red".
+                if (string.IsNullOrEmpty(requiredValue) ? !string.IsNullOrEmpty(actualValue) : actualValue.Contains(requiredValue))
+                {
+                    return true;
+                }
             }
-            // This is reached only when the list under the key is empty.
+            // Reached when the list under the key is empty or no entry matches.
             return false;
         }
         else

@@ -115,7 +115,8 @@ public class VOConstants : MonoBehaviour {
 	public const string ACTIVITY_ONE_TO_GO_2 = "MINIGAMES_ONE_TO_GO2";
 	public const string ACTIVITY_ONE_TO_GO_3 = "MINIGAMES_ONE_TO_GO3";
 	public readonly static string[] ACTIVITY_ONE_TO_GO_ALL = {ACTIVITY_ONE_TO_GO_1,
-		 													  ACTIVITY_ONE_TO_GO_2};
+		 													  ACTIVITY_ONE_TO_GO_2,
+															  ACTIVITY_ONE_TO_GO_3};
 
  	/// <summary>
  	/// Three variants for when all items are revealed; indices 0 to 2.
@@ -286,7 +287,7 @@ public class VOConstants : MonoBehaviour {
 	public readonly static string[] PAYOFF_WINNING_END_FRANKIE_REACTION_ALL = {PAYOFF_WINNING_END_FRANKIE_REACTION_1, 
 																			   PAYOFF_WINNING_END_FRANKIE_REACTION_2, 
 																			   PAYOFF_WINNING_END_FRANKIE_REACTION_3};
-	public const string PAYOFF_WINNING_END_DRACULAURA_REACTION_1 = "PAYOFF_WINNING_FIRST_TIME_DRACULAURA_REACTION1";
+	public const string PAYOFF_WINNING_END_DRACULAURA_REACTION_1 = "PAYOFF_WINNING_END_DRACULAURA_REACTION1";
 	public const string PAYOFF_WINNING_END_DRACULAURA_REACTION_2 = "PAYOFF_WINNING_END_DRACULAURA_REACTION2";
 	public const string PAYOFF_WINNING_END_DRACULAURA_REACTION_3 = "PAYOFF_WINNING_END_DRACULAURA_REACTION3"; 
 	public readonly static string[] PAYOFF_WINNING_END_DRACULAURA_REACTION_ALL = {PAYOFF_WINNING_END_DRACULAURA_REACTION_1, 
@@ -444,7 +445,8 @@ public class VOConstants : MonoBehaviour {
 	public const string DRESS_UP_UNLOCKED_ITEM_1 = "DRESS_UP_UNLOCKED_ITEM_1";
 	public const string DRESS_UP_UNLOCKED_ITEM_2 = "DRESS_UP_UNLOCKED_ITEM_2";
 	public const string DRESS_UP_UNLOCKED_ITEM_3 = "DRESS_UP_UNLOCKED_ITEM_3";
-	public readonly static string[] DRESS_UP_UNLOCKED_ITEM_ALL = {DRESS_UP_UNLOCKED_ITEM_2, 
+	public readonly static string[] DRESS_UP_UNLOCKED_ITEM_ALL = {DRESS_UP_UNLOCKED_ITEM_1, 
+																    DRESS_UP_UNLOCKED_ITEM_2, 
 																    DRESS_UP_UNLOCKED_ITEM_3};
 
 	/// <summary>
