@@ -53,9 +53,10 @@ public class MainMenuScrollItemController : ScrollItemController
 			hash.Add("position", ScrollData.ComponentList[i].m_ToBeDisplayed.transform.localPosition + new Vector3(bounceOffset, 0.0f, 0.0f));
 			hash.Add("islocal", true);
 			hash.Add("speed", BOUNCE_SPEED);
-			// The callback is sent to this object once per item, so OnFirstBounceDone runs once
-			// for each tween that completes.
+			// The callback is sent to this object once per item with the item's index, so each
+			// item returns when its own bounce completes.
 			hash.Add("oncomplete", "OnFirstBounceDone");
+			hash.Add("oncompleteparams", i);
 			hash.Add("oncompletetarget", gameObject);
 			hash.Add("yieldatstart", false);
 			hash.Add("easetype", iTween.EaseType.easeOutQuad);
@@ -64,20 +65,17 @@ public class MainMenuScrollItemController : ScrollItemController
 		}
 	}
 
-	private void OnFirstBounceDone()
+	private void OnFirstBounceDone(int i)
 	{
-		for(int i = 0; i < ScrollData.ComponentList.Count; ++i)
-		{
-			Hashtable hash = new Hashtable();
-			hash.Add("name", "ScrollDataItem" + i);
-			// Returns each item to its local origin, so items are assumed to rest at local zero.
-			hash.Add("position", Vector3.zero);
-			hash.Add("islocal", true);
-			hash.Add("speed", BOUNCE_SPEED);
-			hash.Add("yieldatstart", false);
-			hash.Add("easetype", iTween.EaseType.easeOutQuad);
+		Hashtable hash = new Hashtable();
+		hash.Add("name", "ScrollDataItem" + i);
+		// Returns the item to its local origin, so items are assumed to rest at local zero.
+		hash.Add("position", Vector3.zero);
+		hash.Add("islocal", true);
+		hash.Add("speed", BOUNCE_SPEED);
+		hash.Add("yieldatstart", false);
+		hash.Add("easetype", iTween.EaseType.easeOutQuad);
 
-			iTween.MoveTo(ScrollData.ComponentList[i].m_ToBeDisplayed, hash);
-		}
+		iTween.MoveTo(ScrollData.ComponentList[i].m_ToBeDisplayed, hash);
 	}
 }
