@@ -435,9 +435,10 @@ public class MainMenuView : View
         //If we don't have a GameFlow at this point we can assume they're are off this "BRANCH" of the application. 
         if(StepManager.Instance.GameFlow != null)
         {
-            // A null state counts as zoomed out; the auto-scroll only runs while the map is not
-            // open, so it never moves the scroller behind the location map.
+            // A null state counts as zoomed out; the auto-scroll only runs on character select
+            // or while zooming out, so it never moves the scroller behind the location map.
             if(m_MainMenuContext.CurrentState == null ||
+               m_MainMenuContext.CurrentState.StateId == CHARACTER_SELECT_STATE ||
                m_MainMenuContext.CurrentState.StateId == ZOOM_OUT_STATE)
             {
                 if (m_PayoffCoroutine != null)
