@@ -265,6 +265,58 @@ public class StartTests
 		// Launched once: the step was reached from the main menu, not opened again over itself.
 		Assert.Equal("MAIN_MENU", FlowManager.Instance.FromViewKey);
 	}
+
+	[Fact]
+	public void MainMenu_AfterThePhotoshootPayoff_ScrollsBackToTheLastUsedCharacter()
+	{
+		StartAtTheMainMenu(true);
+		MakeCamera();
+		foreach (string key in new[] { "COLORING_STEP", "SCREAM_TO_BURST_STEP", "JUDGING_EVALUATION_STEP", "PHOTO_TAKING_STEP" })
+		{
+			RegisterView<View>(key);
+		}
+		// The payoff's prefabs: the white flash (hidden until used), the photo material, and a
+		// container of one photo anchor.
+		GameObject Prefab(string path, bool active = true)
+		{
+			GameObject prefab = new GameObject(path);
+			prefab.SetActive(active);
+			EngineHost.RegisterResource(path, prefab);
+			return prefab;
+		}
+		Prefab("Prefabs/PhotoshootPayoff/FadeToWhite", false).AddComponent<Flash>();
+		EngineHost.RegisterResource("Materials/PhotoShoot/PhotoMaterial", new Material(Shader.Find("Unlit/Transparent")));
+		GameObject anchor = Prefab("Prefabs/PhotoshootPayoff/PhotoshootPhotoAnchor");
+		PhotoShootPhoto photo = anchor.AddComponent<PhotoShootPhoto>();
+		SetField(photo, "m_PhotoMeshRenderer", anchor.AddComponent<MeshRenderer>());
+		SetField(anchor.AddComponent<PhotoshootPhotoAnchor>(), "m_Photo", photo);
+		PhotoShootAnchorContainer container = Prefab("Prefabs/PhotoshootPayoff/PhotoAnchorContainer").AddComponent<PhotoShootAnchorContainer>();
+		SetField(container, "m_PhotoshootCamera", new GameObject("PhotoCamera").AddComponent<Camera>());
+		SetField(container, "m_AnchorValues", new List<PhotoShootAnchorContainer.AnchorValues> { new PhotoShootAnchorContainer.AnchorValues() });
+
+		// Draculaura's flow played to its photo step, whose view fades the judging's flash out and
+		// reveals the photo of her posed character.
+		StepManager.Instance.LoadGameFlow("DraculauraGameFlow", new Dictionary<string, object> { { "CharacterType", GameEnums.eCharacter.DRACULAURA }, { "SelectedLocation", GameEnums.eLocation.MONSTER_HIGH }, { "FreePlayMode", false } });
+		StepItem character = new GameObject("Character").AddComponent<StepItem>();
+		MakeAnimation("Model", character.transform, "PhotoPose1-1", "PhotoPose2-1", "PhotoPose3-1", "PhotoPose4-1");
+		character.gameObject.AddComponent<Character>();
+		StepManager.Instance.PersistentObjects["Character"] = character;
+		while (!StepManager.Instance.IsLastStep())
+		{
+			StepManager.Instance.GoToNextStep();
+		}
+		PhotoshootPayoffManager.Instance.FadeFlashIn(null);
+		EngineHost.RunFrames(40);
+		PhotoshootPayoffManager.Instance.FadeFlashOut(PhotoshootPayoffManager.Instance.StartPhotoSequence);
+		EngineHost.RunFrames(90);
+
+		// Back on the main menu the photos fly to the gallery, then the carousel scrolls back.
+		StepManager.Instance.GoToNextStep();
+		EngineHost.RunFrames(150);
+
+		Assert.Equal("MAIN_MENU", FlowManager.Instance.CurrentViewNode.Key);
+		Assert.Equal(LocalizationManager.Instance.GetLocalizedString("CHAR_NAME_DRACULAURA"), GameObject.Find("Stamps").transform.Find("Name").GetComponent<TextMesh>().text);
+	}
 	#endregion
 
 	#region Rules the jobs rest on
