@@ -523,21 +523,22 @@ public class StepView<T, U> : View, ITrayListener
 #region TRAYS
 	protected virtual void CloseTrays(UIPanel.PanelAnimationCompleteDelegate trayFinished)
 	{
-		bool closingFinished = false;
+		bool closingFinished = true;
 		foreach(TrayController trayController in m_TrayControllers.Values)
 		{
-			// closingFinished becomes true if any single tray is already CLOSED, not only when all
-			// of them are. This snapshot is taken before CloseTray is called below.
-			closingFinished |= trayController.TrayState == TrayController.eState.CLOSED;
+			// closingFinished stays true only when every tray is already CLOSED. This snapshot is
+			// taken before CloseTray is called below.
+			closingFinished &= trayController.TrayState == TrayController.eState.CLOSED;
 		}
 		
 		bool listenerSet = false;
 		foreach(KeyValuePair<string, TrayController> trayPair in m_TrayControllers)
 		{
+			bool wasClosed = trayPair.Value.TrayState == TrayController.eState.CLOSED;
 			trayPair.Value.CloseTray();
-			// The completion callback is attached only to the first tray in the dictionary. The
+			// The completion callback is attached only to the first tray that closes now. The
 			// panel animation of that one tray stands for the whole group.
-			if(trayPair.Key == m_TrayControllers.First().Key && trayPair.Value != null && trayPair.Value.UIPanel != null)
+			if(!listenerSet && !wasClosed && trayPair.Value != null && trayPair.Value.UIPanel != null)
 			{
 				trayPair.Value.UIPanel.PanelAnimationComplete = trayFinished;
 				listenerSet = true;
@@ -1020,9 +1021,9 @@ public class StepView<T, U> : View, ITrayListener
 	{
 		base.CloseView(parameters);
 		
-		// Telemetry is skipped when leaving through the home button. The step type comes from the
-		// first loaded component, so at least one must exist.
-		if(!m_IsHomeButtonPressed) {
+		// Telemetry is skipped when leaving through the home button, or when no component was
+		// loaded: the step type comes from the first loaded component.
+		if(!m_IsHomeButtonPressed && m_StepComponents.Count > 0) {
 			// -- check self for screen_name in closing
 			switch (m_StepComponents[0].ID) {
 				case COMPONENT_TYPE_SHIRT:
