@@ -242,8 +242,9 @@ public class ScaleToDevice : MonoBehaviour
                 continue;
             }
 
-            // Rounded down: a base size of 30 with a scale of 0.9 gives 27.
-            texts[i].fontSize = Mathf.FloorToInt(fontSizeKeeper.FontSize * m_ScreenRatioTransformsDictionary[ScreenRatio].m_FontScale);
+            // Rounded down: a base size of 30 with a scale of 0.9 gives 27; a ratio without an
+            // entry keeps the base size.
+            texts[i].fontSize = Mathf.FloorToInt(fontSizeKeeper.FontSize * FontScale);
 
             // Returns an all-zero transform when the ratio has no entry, which would move the text
             // to the origin.

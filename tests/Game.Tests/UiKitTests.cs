@@ -583,6 +583,20 @@ public class UiKitTests
 	}
 
 	[Fact]
+	public void ScaleToDevice_OnAScreenRatioWithoutAnEntry_KeepsTheTextsBaseSize()
+	{
+		EngineHost.Reset();
+		ScaleToDevice label = new GameObject("Label").AddComponent<ScaleToDevice>();
+		// Set up for wide screens only; the screen is 4:3.
+		SetField(label, "m_ScreenRatioTransforms", new List<ScaleToDevice.ScreenRatioTransform> { new ScaleToDevice.ScreenRatioTransform(ScaleToDevice.eScreenRatio.iPhone_16_9) });
+		TextMesh text = MakeText("Text", label.transform);
+		text.gameObject.AddComponent<ScaleToDeviceTextMeshFontSizeKeeper>().FontSize = 30;
+
+		EngineHost.RunFrame();
+		Assert.Equal(30, text.fontSize);
+	}
+
+	[Fact]
 	public void AgeGate_WrongAnswerAsksAgain_AndClosingDoesNotPass()
 	{
 		EngineHost.Reset();
