@@ -1,3 +1,4 @@
+using System.Globalization;
 using System.Security;
 
 using UnityEngine;
@@ -167,7 +168,7 @@ public class ItemTransitionData
 				m_CrossFadeOut = bool.Parse(element.Attribute(CROSS_FADE_OUT_ATTRIBUTE));
 
 			if(element.Attributes.ContainsKey(CROSS_FADE_START_RATIO_ATTRIBUTE))
-				m_CrossFadeStartRatio = float.Parse(element.Attribute(CROSS_FADE_START_RATIO_ATTRIBUTE));
+				m_CrossFadeStartRatio = float.Parse(element.Attribute(CROSS_FADE_START_RATIO_ATTRIBUTE), CultureInfo.InvariantCulture);
 
 			if(element.Attributes.ContainsKey(ACTIVATE_ON_FADE_IN))
 				m_ActivateOnFadeIn = bool.Parse(element.Attribute(ACTIVATE_ON_FADE_IN));
@@ -182,7 +183,7 @@ public class ItemTransitionData
 				m_UseUnskew = bool.Parse(element.Attribute(UNSKEW_STEP_ITEM_ATTRIBUTE));
 
 			if(element.Attributes.ContainsKey(SKEW_FACTOR_ATTRIBUTE))
-				m_SkewFactor = float.Parse(element.Attribute(SKEW_FACTOR_ATTRIBUTE));
+				m_SkewFactor = float.Parse(element.Attribute(SKEW_FACTOR_ATTRIBUTE), CultureInfo.InvariantCulture);
 		}
 	}
 
@@ -203,7 +204,7 @@ public class ItemTransitionData
 					float angle = meshFilter.mesh.bounds.size.x * meshFilter.transform.localScale.x / referenceWidth * skewValue;
 					// A fresh copy of the quad is made on every call, so the skew is always
 					// applied to the original shape, never added on top of an earlier skew. Each
-					// copy is a new mesh asset.
+					// copy is a new mesh asset; the filter's mesh it replaces is destroyed.
 					Mesh skewedMesh = Object.Instantiate(Resources.Load(SKEWABLE_MESH_PATH)) as Mesh;
 					Vector3[] vertices = skewedMesh.vertices;
 
@@ -216,6 +217,7 @@ public class ItemTransitionData
 						vertices[i] = skewMatrix.MultiplyVector(vertices[i]);
 
 					skewedMesh.vertices = vertices;
+					Object.Destroy(meshFilter.mesh);
 					meshFilter.mesh = skewedMesh;
 				}
 			}
