@@ -119,9 +119,9 @@ public class SidePanel : SubjectObserver
 			{
 				if(subject == m_TouchBlocker)
 				{
-					// The touch blocker is the inverse of the other buttons: it takes touches
-					// while they are disabled during a slide.
-					subject.GetComponent<Collider>().enabled = !enabled;
+					// The touch blocker always takes touches: during a slide it holds them from
+					// the other buttons, and once the panel is open a tap on it closes the panel.
+					subject.GetComponent<Collider>().enabled = true;
 				}
 				else
 				{

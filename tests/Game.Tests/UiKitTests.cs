@@ -583,6 +583,33 @@ public class UiKitTests
 	}
 
 	[Fact]
+	public void SidePanel_OpensOnItsButton_AndATapOnItsTouchBlockerClosesIt()
+	{
+		EngineHost.Reset();
+		MakeCamera();
+		GameObject panelObject = new GameObject("Panel");
+		panelObject.SetActive(false);
+		SidePanel panel = panelObject.AddComponent<SidePanel>();
+		UIButton open = MakeButton<UIButton>("Open", null, new Vector2(-400f, 300f));
+		UIButton blocker = MakeButton<UIButton>("TouchBlocker", null, Vector2.zero);
+		blocker.transform.position = new Vector3(0f, 0f, 5f);
+		blocker.GetComponent<BoxCollider>().size = new Vector3(1024f, 768f, 1f);
+		SetField(panel, "m_OpenButton", open);
+		SetField(panel, "m_TouchBlocker", blocker);
+		SetField(panel, "m_OpenedPosition", new Vector2(300f, 0f));
+		SetField(panel, "m_SubjectsList", new List<Subject> { open, blocker });
+		panelObject.SetActive(true);
+
+		Tap(new Vector2(-400f, 300f), new Vector2(-400f, 300f));
+		EngineHost.RunFrames(20);
+		Assert.Equal(SidePanel.eState.OPENED, panel.State);
+		Tap(new Vector2(0f, -200f), new Vector2(0f, -200f));
+		EngineHost.RunFrames(20);
+		Assert.Equal(SidePanel.eState.CLOSED, panel.State);
+		Assert.False(blocker.gameObject.activeSelf);
+	}
+
+	[Fact]
 	public void ScaleToDevice_OnAScreenRatioWithoutAnEntry_KeepsTheTextsBaseSize()
 	{
 		EngineHost.Reset();
