@@ -137,9 +137,9 @@ public class PausePanelController : MonoBehaviour
 
 		if (null != m_PausePanelContainer)
 		{
-			// The visible position is captured before HideImmediately moves the panel, and
-			// IsHidden compares against it.
-			m_DefaultPosition = m_PausePanelContainer.transform.position;
+			// The visible position, in the parent's space as the slides move the panel, is captured
+			// before HideImmediately moves the panel, and IsHidden compares against it.
+			m_DefaultPosition = m_PausePanelContainer.transform.localPosition;
 			foreach (LocalizedText text in m_PausePanelContainer.GetComponentsInChildren<LocalizedText>())
 			{
 				m_LocalizedText.Add(text);
@@ -191,7 +191,7 @@ public class PausePanelController : MonoBehaviour
 	{
 		// Any position other than the default counts as hidden, including positions in the middle
 		// of a slide.
-		return m_PausePanelContainer.transform.position != m_DefaultPosition;
+		return m_PausePanelContainer.transform.localPosition != m_DefaultPosition;
 	}
 
 	/// <summary>
@@ -283,7 +283,7 @@ public class PausePanelController : MonoBehaviour
 		}
 
 		Vector3 hidePos = m_DefaultPosition + SLIDE_OFFSET;
-		m_PausePanelContainer.transform.position = hidePos;
+		m_PausePanelContainer.transform.localPosition = hidePos;
 	}
 
 	/// <summary>

@@ -246,6 +246,31 @@ public class UiKitTests
 	}
 
 	[Fact]
+	public void PauseButton_UnderAStepManagerAwayFromTheOrigin_ShowsWhereItsPrefabPutsIt_AndHidesAbove()
+	{
+		EngineHost.Reset();
+		StepManager.Instance.transform.position = new Vector3(0f, 100f, 0f);
+		GameObject container = new GameObject("PauseButtonContainer");
+		container.transform.parent = new GameObject("Prefabs").transform;
+		container.transform.parent.gameObject.SetActive(false);
+		MakeButton<UIButton>("Pause", container.transform, new Vector2(-450f, 330f));
+		EngineHost.RegisterResource("Prefabs/GameScene/PauseButtonContainer", container);
+		PausePanelController pause = PausePanelController.Instance;
+		Transform pauseButton = StepManager.Instance.GetComponentInChildren<UIButton>(true).transform;
+
+		Assert.True(pause.IsHidden());
+		pause.Show();
+		EngineHost.RunFrames(20);
+		Assert.False(pause.IsHidden());
+		Assert.Equal(new Vector3(-450f, 330f, 0f), pauseButton.position);
+
+		pause.Hide();
+		EngineHost.RunFrames(20);
+		Assert.True(pause.IsHidden());
+		Assert.Equal(new Vector3(-450f, 480f, 0f), pauseButton.position);
+	}
+
+	[Fact]
 	public void AgeGate_OpensTheStorePageOnTheRightAnswer()
 	{
 		EngineHost.Reset();
