@@ -146,6 +146,7 @@ public class Reminder : MonoBehaviour {
 
 		m_IsGettingHid = false;
 		m_NeedsToBeShown = false;
+		m_IsDoneShowing = false;
 
 		if(!showCheckmark) {
 			VOController.Instance.PlayRandomVONotSameTwiceInARow(VOConstants.DRESS_UP_MENTOR_HINT_ALL, ref m_LastUsedVOIndex, startMuted:true);
