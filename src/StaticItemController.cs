@@ -35,6 +35,12 @@ public class StaticItemController : BaseItemController
                         item.m_ToBeDisplayed.transform.parent = item.transform;
                         item.m_ToBeDisplayed.gameObject.SetActiveRecursively(false);
                     }
+                    else
+                    {
+                        // Without a display object the data item itself was moved into a slot.
+                        item.transform.parent = m_ScrollData.transform;
+                        item.gameObject.SetActive(false);
+                    }
                 }
             }
     }

@@ -371,6 +371,29 @@ public class TouchScrollTests
 	}
 
 	[Fact]
+	public void StaticSlots_WhenCleared_GiveBackTheDataItemsShownThemselves()
+	{
+		EngineHost.Reset();
+		GameObject dataObject = new GameObject("ScrollData");
+		ScrollDataItem card = AddChild<ScrollDataItem>("Card", dataObject.transform);
+		ScrollData scrollData = dataObject.AddComponent<ScrollData>();
+		GameObject slotsObject = new GameObject("Slots");
+		slotsObject.SetActive(false);
+		StaticItemController slots = slotsObject.AddComponent<StaticItemController>();
+		StaticItemContainer slot = MakeButton<StaticItemContainer>("Slot", slotsObject.transform, Vector2.zero);
+		SetField(slots, "m_StaticItemContainers", new List<GameObject> { slot.gameObject });
+		slots.ScrollData = scrollData;
+		slotsObject.SetActive(true);
+
+		// The card has no display object of its own: it goes into the slot itself.
+		slots.UpdateAllContainerImages();
+		Assert.Same(slot.transform, card.transform.parent);
+		slots.ClearScrollController();
+		Assert.Same(dataObject.transform, card.transform.parent);
+		Assert.False(card.gameObject.activeSelf);
+	}
+
+	[Fact]
 	public void TouchManager_CancelledAndIgnoredTouchesEndTheStroke()
 	{
 		EngineHost.Reset();
