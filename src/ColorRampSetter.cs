@@ -54,8 +54,9 @@ public class ColorRampSetter : MonoBehaviour
             // 3 - update the color ramp
             if (rend.material.HasProperty("_RampTex"))
             {
-                // The field m_ColorRampTexture is applied, not the color parameter.
-                rend.material.SetTexture("_RampTex", m_ColorRampTexture);
+                // The color parameter is applied; UpdateRendererColors passes the field
+                // m_ColorRampTexture.
+                rend.material.SetTexture("_RampTex", color);
             }
         }
     }

@@ -81,9 +81,8 @@ public class ColorableSelection : MonoBehaviour
 
 		foreach (Renderer colorable in colorables)
 		{
-			// Unlike the Color overload, this skips the null checks, so a null renderer in the
-			// list throws.
-			if (colorable.material.HasProperty("_RampTex"))
+			// A null or destroyed renderer in the list is passed over.
+			if (colorable != null && colorable.material.HasProperty("_RampTex"))
 			{
 				colorable.material.SetTexture("_RampTex", colorRampTexture);
 			}

@@ -86,11 +86,15 @@ public class SelectionStepComponent : TintingStepComponent
 	
 	public virtual void RemoveItem()
 	{
-		if (m_Item != null)
+		// A slot taken by SetItem with a null item is freed too, and its id removed.
+		if (m_Item != null || !m_Available)
 		{
-			// Reparented before Destroy because Destroy only takes effect at frame end.
-			m_Item.transform.parent = StepManager.Instance.transform;
-			UnityEngine.Object.Destroy(m_Item.gameObject);
+			if (m_Item != null)
+			{
+				// Reparented before Destroy because Destroy only takes effect at frame end.
+				m_Item.transform.parent = StepManager.Instance.transform;
+				UnityEngine.Object.Destroy(m_Item.gameObject);
+			}
 			
 			m_Available = true;
 			

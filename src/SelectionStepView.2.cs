@@ -215,8 +215,8 @@ public class SelectionStepView<T, U> : StepView<T, U> where T : SelectionStep wh
 		if(!m_Step.StepParameters.ContainsKey(m_Step.CurrentComponentType))
 			m_Step.StepParameters.Add(m_Step.CurrentComponentType, new List<string>());
 
-		// One entry is appended per component each time the view opens, even when the key already
-		// held entries.
+		// One entry per component, written anew each time the view opens.
+		((List<string>)m_Step.StepParameters[m_Step.CurrentComponentType]).Clear();
 		for(int i = 0; i < m_StepComponents.Count; i++)
 			((List<string>)m_Step.StepParameters[m_Step.CurrentComponentType]).Add(m_StepComponents[i].ItemId);
 	}

@@ -103,7 +103,7 @@ public class TrayData
 		}
 
 		// Scroll datas
-		ArrayList scrollDataElements = trayElement.GetElementsByTagName(ELEMENT_SCROLLDATA);
+		ArrayList scrollDataElements = trayElement != null ? trayElement.GetElementsByTagName(ELEMENT_SCROLLDATA) : null;
 		if( scrollDataElements != null )
 		{			
 			foreach( SecurityElement scrollDataElement in scrollDataElements )

@@ -25,10 +25,11 @@ public class UINextButton : FadeableUIButton {
         gameObject.SetActive(false);
 
         if (m_OnNextButtonHidden != null) {
-            m_OnNextButtonHidden();
-            // Cleared after one call, so a waiting caller is told once per registration and later
-            // hides notify nobody.
+            OnNextButtonHiddenDelegate onNextButtonHidden = m_OnNextButtonHidden;
+            // Cleared before the call, so a waiting caller is told once per registration, later
+            // hides notify nobody, and a caller registering from the callback is kept.
             m_OnNextButtonHidden = null;
+            onNextButtonHidden();
         }
     }
     #endregion
