@@ -545,8 +545,8 @@ public class StepView<T, U> : View, ITrayListener
 			}
 		}
 		
-		// With no trays, or when the first tray has no UIPanel, no animation will report back. The
-		// callback is invoked immediately so closing is never left waiting.
+		// With no trays, or when no tray closing now has a UIPanel, no animation will report back.
+		// The callback is invoked immediately so closing is never left waiting.
 		if(!listenerSet && trayFinished != null)
 		{
 			trayFinished(true);//!<To prevent cases that have no trays or do not have any animation.;
