@@ -246,6 +246,31 @@ public class UiKitTests
 	}
 
 	[Fact]
+	public void PauseButton_UnderAStepManagerAwayFromTheOrigin_ShowsWhereItsPrefabPutsIt_AndHidesAbove()
+	{
+		EngineHost.Reset();
+		StepManager.Instance.transform.position = new Vector3(0f, 100f, 0f);
+		GameObject container = new GameObject("PauseButtonContainer");
+		container.transform.parent = new GameObject("Prefabs").transform;
+		container.transform.parent.gameObject.SetActive(false);
+		MakeButton<UIButton>("Pause", container.transform, new Vector2(-450f, 330f));
+		EngineHost.RegisterResource("Prefabs/GameScene/PauseButtonContainer", container);
+		PausePanelController pause = PausePanelController.Instance;
+		Transform pauseButton = StepManager.Instance.GetComponentInChildren<UIButton>(true).transform;
+
+		Assert.True(pause.IsHidden());
+		pause.Show();
+		EngineHost.RunFrames(20);
+		Assert.False(pause.IsHidden());
+		Assert.Equal(new Vector3(-450f, 330f, 0f), pauseButton.position);
+
+		pause.Hide();
+		EngineHost.RunFrames(20);
+		Assert.True(pause.IsHidden());
+		Assert.Equal(new Vector3(-450f, 480f, 0f), pauseButton.position);
+	}
+
+	[Fact]
 	public void AgeGate_OpensTheStorePageOnTheRightAnswer()
 	{
 		EngineHost.Reset();
@@ -636,6 +661,47 @@ public class UiKitTests
 		timer.ResumeTimer();
 		EngineHost.RunFrames(10);
 		Assert.Equal(1, done);
+	}
+
+	[Fact]
+	public void SidePanel_OpensOnItsButton_AndATapOnItsTouchBlockerClosesIt()
+	{
+		EngineHost.Reset();
+		MakeCamera();
+		GameObject panelObject = new GameObject("Panel");
+		panelObject.SetActive(false);
+		SidePanel panel = panelObject.AddComponent<SidePanel>();
+		UIButton open = MakeButton<UIButton>("Open", null, new Vector2(-400f, 300f));
+		UIButton blocker = MakeButton<UIButton>("TouchBlocker", null, Vector2.zero);
+		blocker.transform.position = new Vector3(0f, 0f, 5f);
+		blocker.GetComponent<BoxCollider>().size = new Vector3(1024f, 768f, 1f);
+		SetField(panel, "m_OpenButton", open);
+		SetField(panel, "m_TouchBlocker", blocker);
+		SetField(panel, "m_OpenedPosition", new Vector2(300f, 0f));
+		SetField(panel, "m_SubjectsList", new List<Subject> { open, blocker });
+		panelObject.SetActive(true);
+
+		Tap(new Vector2(-400f, 300f), new Vector2(-400f, 300f));
+		EngineHost.RunFrames(20);
+		Assert.Equal(SidePanel.eState.OPENED, panel.State);
+		Tap(new Vector2(0f, -200f), new Vector2(0f, -200f));
+		EngineHost.RunFrames(20);
+		Assert.Equal(SidePanel.eState.CLOSED, panel.State);
+		Assert.False(blocker.gameObject.activeSelf);
+	}
+
+	[Fact]
+	public void ScaleToDevice_OnAScreenRatioWithoutAnEntry_KeepsTheTextsBaseSize()
+	{
+		EngineHost.Reset();
+		ScaleToDevice label = new GameObject("Label").AddComponent<ScaleToDevice>();
+		// Set up for wide screens only; the screen is 4:3.
+		SetField(label, "m_ScreenRatioTransforms", new List<ScaleToDevice.ScreenRatioTransform> { new ScaleToDevice.ScreenRatioTransform(ScaleToDevice.eScreenRatio.iPhone_16_9) });
+		TextMesh text = MakeText("Text", label.transform);
+		text.gameObject.AddComponent<ScaleToDeviceTextMeshFontSizeKeeper>().FontSize = 30;
+
+		EngineHost.RunFrame();
+		Assert.Equal(30, text.fontSize);
 	}
 
 	[Fact]
