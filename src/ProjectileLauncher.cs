@@ -209,15 +209,12 @@ public class ProjectileLauncher : MonoBehaviour
             {
                 GizmoManager.Instance.DrawGizmoDot(raycastHit.collider.transform.position, Color.green, BOX_CAST_SIZE, true, 1.0f);
 
-                // If the hit object has no RequestBubble or its parent has no container, nothing
-                // is fired. m_CanFire still goes false below, and the touch controller still
-                // pauses.
+                // If the hit object has no RequestBubble or its parent has no container, the shot
+                // flies off target as a miss, so its landing gives firing and input back.
                 RequestBubble requestBubble = raycastHit.collider.GetComponentInChildren<RequestBubble>();
 
                 if(requestBubble != null)
                 {
-                    this.m_BubbleToInflate = requestBubble;
-
                     // Plays the bullseye voice line only when the remaining chain count is odd and
                     // above 1, for example 3 or 5.
                     if(requestBubble.NumberOfChainsLeft % 2 == 1 && requestBubble.NumberOfChainsLeft != 1)
@@ -229,8 +226,17 @@ public class ProjectileLauncher : MonoBehaviour
 
                     if(container != null)
                     {
+                        this.m_BubbleToInflate = requestBubble;
                         this.m_Projectile.FireToTarget(container);
                     }
+                    else
+                    {
+                        this.m_Projectile.FireOffTarget(direction);
+                    }
+                }
+                else
+                {
+                    this.m_Projectile.FireOffTarget(direction);
                 }
             }
             else

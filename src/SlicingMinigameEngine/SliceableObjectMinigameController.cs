@@ -372,9 +372,12 @@ namespace SlicingMinigameEngine
         {
             // The first timer to finish (spawn time) stops spawning and starts the pause timer.
             // Completion is reported once the queue is empty after the pause timer ends.
-            if (m_SequenceTimers.Count == 0 && OnSequenceCompleted != null)
+            if (m_SequenceTimers.Count == 0)
             {
-                OnSequenceCompleted(m_CurrentSequence);
+                if (OnSequenceCompleted != null)
+                {
+                    OnSequenceCompleted(m_CurrentSequence);
+                }
             }
             else
             {

@@ -625,6 +625,28 @@ public class MinigameTests
 		Assert.Equal(new[] { good }, despawned);
 		Assert.False(good.gameObject.activeSelf);
 	}
+
+	[Fact]
+	public void Slicing_ASequenceSetWithoutACompletionCallback_EndsAfterItsPauseWithoutAnError()
+	{
+		EngineHost.Reset();
+		SliceableObjectMinigameController controller = new GameObject("Controller").AddComponent<SliceableObjectMinigameController>();
+		controller.Initialize();
+		System.IO.StringWriter errors = new System.IO.StringWriter();
+		System.IO.TextWriter console = System.Console.Error;
+		System.Console.SetError(errors);
+		try
+		{
+			// 10 s of spawning, then 2 s of pause.
+			controller.SetSequence(new Sequence(), null);
+			EngineHost.RunFrames(400);
+		}
+		finally
+		{
+			System.Console.SetError(console);
+		}
+		Assert.Equal(string.Empty, errors.ToString());
+	}
 	#endregion
 
 	#region Zoom
@@ -751,6 +773,26 @@ public class MinigameTests
 		EngineHost.RunFrames(20);
 		Assert.Empty(hit);
 		Assert.Equal(2, cleoBubble.NumberOfChainsLeft);
+	}
+
+	[Fact]
+	public void ShootToBlow_AShotMeetingAColliderWithoutABubble_FliesOnAsAMiss_AndTheNextShotHits()
+	{
+		Start();
+		LoadFlowAtStep(GameEnums.eCharacter.FRANKIE_STEIN, "FrankieSteinGameFlow", "ShootToBlowStep", "SHOOT_TO_BLOW_STEP");
+		List<RequestBubble> hit = new List<RequestBubble>();
+		RequestBubble cleoBubble, bloodgoodBubble;
+		ProjectileLauncher launcher = MakeShootToBlow(hit, new List<RequestBubble>(), new List<string>(), out cleoBubble, out bloodgoodBubble);
+		// A wall below the launcher, with no bubble on it.
+		BoxCollider2D wall = new GameObject("Wall").AddComponent<BoxCollider2D>();
+		wall.size = new Vector2(100f, 100f);
+		wall.transform.position = new Vector3(0f, -300f, 0f);
+
+		launcher.Fire(Vector3.down);
+		EngineHost.RunFrames(20);
+		launcher.Fire(cleoBubble.transform.parent.position.normalized);
+		EngineHost.RunFrames(5);
+		Assert.Equal(new[] { cleoBubble }, hit);
 	}
 	#endregion
 
