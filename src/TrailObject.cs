@@ -44,8 +44,8 @@ public class TrailObject : MonoBehaviour
                 EndLoopingSFX();
             }
             m_Enabled = value;
-            m_MouseButtonDown = Input.GetMouseButton(0);
-            m_BoxCollider.enabled = Input.GetMouseButton(0);
+            m_MouseButtonDown = value && Input.GetMouseButton(0);
+            m_BoxCollider.enabled = value && Input.GetMouseButton(0);
         }
     }
     public AudioClip LoopingStart
@@ -123,9 +123,12 @@ public class TrailObject : MonoBehaviour
         // turns off the collider.
         if (Input.GetMouseButtonUp(0) || !Input.GetMouseButton(0))
         {
-            if (m_MouseButtonDown && m_LoopingSound && AudioManager.Instance.IsLoopingSFXPlaying(gameObject.name))
+            if (m_MouseButtonDown)
             {
-                EndLoopingSFX();
+                if (m_LoopingSound && AudioManager.Instance.IsLoopingSFXPlaying(gameObject.name))
+                {
+                    EndLoopingSFX();
+                }
                 m_MouseButtonDown = false;
                 m_BoxCollider.enabled = false;
             }

@@ -627,6 +627,40 @@ public class MinigameTests
 	}
 
 	[Fact]
+	public void Slicing_TrailTurnedOffMidDragStopsFollowing_AndLettingGoWithoutALoopingSoundStopsSlicing()
+	{
+		EngineHost.Reset();
+		SliceableObject good, bad;
+		TrailObject trail;
+		SliceableObjectDispatcher dispatcher = MakeDispatcher(1f, 0f, out good, out bad, out trail);
+		List<SliceableObject> sliced = new List<SliceableObject>();
+		dispatcher.Initialize(sliced.Add);
+		BoxCollider2D trailCollider = trail.GetComponent<BoxCollider2D>();
+
+		// Turned off while held, as a bad slice does, the trail neither follows the finger nor
+		// slices.
+		EngineHost.SetMouse(new Vector3(212f, 384f, 0f), true);
+		EngineHost.RunFrames(2);
+		trail.Enabled = false;
+		EngineHost.SetMouse(new Vector3(812f, 384f, 0f), true);
+		EngineHost.RunFrame();
+		Assert.False(trailCollider.enabled);
+		Assert.Equal(-300f, trail.transform.position.x);
+		EngineHost.SetMouse(new Vector3(812f, 384f, 0f), false);
+		EngineHost.RunFrame();
+		trail.Enabled = true;
+
+		// With no looping sound, letting go still ends the slicing: a bubble thrown through the
+		// spot afterwards is not sliced.
+		trail.LoopingSound = null;
+		SwipeAt(Vector3.zero);
+		Assert.False(trailCollider.enabled);
+		dispatcher.StartSpawning();
+		RunUntilPeak(good);
+		Assert.Empty(sliced);
+	}
+
+	[Fact]
 	public void Slicing_ASequenceSetWithoutACompletionCallback_EndsAfterItsPauseWithoutAnError()
 	{
 		EngineHost.Reset();
