@@ -95,8 +95,8 @@ public class SliceToFillParticleController : MonoBehaviour
                         //Set target position here, don't want values to jump because of bubble position.
                         Vector2 randomRadius = Random.insideUnitCircle * m_TargetRadius;
                         // Targets are fixed at the start so a moving bubble does not make
-                        // particles jump. The target z is the bubble's z added twice.
-                        targetPosition.Add(this.transform.InverseTransformPoint(requestBubble.transform.position + new Vector3(randomRadius.x, randomRadius.y, requestBubble.transform.position.z)));
+                        // particles jump. The target z is the bubble's z.
+                        targetPosition.Add(this.transform.InverseTransformPoint(requestBubble.transform.position + new Vector3(randomRadius.x, randomRadius.y, 0f)));
                     }
 
                     //move to the target
@@ -164,6 +164,11 @@ public class SliceToFillParticleController : MonoBehaviour
                 }
 
                 //resume the sliceable object after we are done
+                m_SliceableObject.Resume();
+                m_ParticleSystem.Clear();
+            }
+            else
+            {
                 m_SliceableObject.Resume();
                 m_ParticleSystem.Clear();
             }

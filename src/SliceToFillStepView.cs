@@ -124,6 +124,8 @@ public class SliceToFillStepView : StepView<SliceToFillStep, SliceToFillStepComp
     }
     protected void OnBubbleBurst(SliceableObject sliceableObject)
     {
+        // Started first, so a bad first slice pauses a timer that exists.
+        TriggerTimer();
         if (sliceableObject.ObjectType.Equals(BAD_BUBBLE_ID))
         {
             ApplyBadBubbleBurstEffect();
@@ -132,7 +134,6 @@ public class SliceToFillStepView : StepView<SliceToFillStep, SliceToFillStepComp
         {
             ApplyGoodBubbleBurstEffect();
         }
-        TriggerTimer();
     }
     protected virtual void StartSpawning()
     {

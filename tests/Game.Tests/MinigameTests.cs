@@ -455,6 +455,26 @@ public class MinigameTests
 	}
 
 	/// <summary>
+	/// Starts Lagoona's flow at the second challenge level (a 60 second round, two chains of three
+	/// hits per bubble, no tutorial) and opens the slice-to-fill view built by
+	/// MakeSliceToFillTemplate.
+	/// </summary>
+	private static SliceToFillStepView OpenSliceToFillStep()
+	{
+		Start();
+		RequestManager.Instance.CompleteNextChallengeLevel("LagoonaBlue");
+		RequestManager.Instance.CompleteNextChallengeLevel("LagoonaBlue");
+		LoadFlowAtStep(GameEnums.eCharacter.LAGOONA_BLUE, "LagoonaBlueGameFlow", "SliceToFillStep", "SLICE_TO_FILL_STEP", MakeCharacterItem<SliceToFillStepComponent>("SliceToFill"));
+		// The view is opened on a step naming only the character: the flow's own step also places the
+		// background, which this scene does not build.
+		SliceToFillStep step = new SliceToFillStep(Xml("<SliceToFill componentType=\"SliceToFill\" sceneLayout=\"minigame\"><StepObjects><StepObject name=\"Character\" primaryComponent=\"true\" activeOnStart=\"true\" anchorId=\"Minigame\"/></StepObjects></SliceToFill>"));
+		FlowManager.Instance.RegisterView("SLICE_TO_FILL_STEP", MakeSliceToFillTemplate());
+		Assert.True(FlowManager.Instance.TriggerAction("GO_TO_SLICE_TO_FILL_STEP", new Dictionary<string, object> { { "STEP", step }, { "STEP_NAVIGATION_KEY", "NEXT_STEP" } }));
+		EngineHost.RunFrames(3);
+		return (SliceToFillStepView)FlowManager.Instance.CurrentView;
+	}
+
+	/// <summary>
 	/// The character the step works on: its model, its customizer and the step's component.
 	/// </summary>
 	private static StepItem MakeCharacterItem<T>(string componentId) where T : StepComponent
@@ -475,19 +495,7 @@ public class MinigameTests
 	[Fact]
 	public void SliceToFillStep_ScenarioIsThrown_GoodSlicesFillEveryRequestBubble_ABadOneDoesNot_ThenTheRoundEndsAndNextGoesToJudging()
 	{
-		Start();
-		// The second challenge level: a 60 second round, two chains of three hits per bubble, no
-		// tutorial.
-		RequestManager.Instance.CompleteNextChallengeLevel("LagoonaBlue");
-		RequestManager.Instance.CompleteNextChallengeLevel("LagoonaBlue");
-		LoadFlowAtStep(GameEnums.eCharacter.LAGOONA_BLUE, "LagoonaBlueGameFlow", "SliceToFillStep", "SLICE_TO_FILL_STEP", MakeCharacterItem<SliceToFillStepComponent>("SliceToFill"));
-		// The view is opened on a step naming only the character: the flow's own step also places the
-		// background, which this scene does not build.
-		SliceToFillStep step = new SliceToFillStep(Xml("<SliceToFill componentType=\"SliceToFill\" sceneLayout=\"minigame\"><StepObjects><StepObject name=\"Character\" primaryComponent=\"true\" activeOnStart=\"true\" anchorId=\"Minigame\"/></StepObjects></SliceToFill>"));
-		FlowManager.Instance.RegisterView("SLICE_TO_FILL_STEP", MakeSliceToFillTemplate());
-		Assert.True(FlowManager.Instance.TriggerAction("GO_TO_SLICE_TO_FILL_STEP", new Dictionary<string, object> { { "STEP", step }, { "STEP_NAVIGATION_KEY", "NEXT_STEP" } }));
-		EngineHost.RunFrames(3);
-		SliceToFillStepView view = (SliceToFillStepView)FlowManager.Instance.CurrentView;
+		SliceToFillStepView view = OpenSliceToFillStep();
 		Assert.Equal(2, GenericFunctions.GetDifficultyForActivity(GameEnums.eActivities.SLICE_TO_FILL, RequestManager.Instance.GetNextChallengeLevel("LagoonaBlue")));
 		RequestBubble[] bubbles = view.GetComponentsInChildren<RequestBubble>(true);
 		SliceableObject[] thrown = view.GetComponentsInChildren<SliceableObject>(true);
@@ -539,6 +547,23 @@ public class MinigameTests
 		SwipeAt(next.transform.position);
 		EngineHost.RunFrames(3);
 		Assert.IsType<JudgingEvaluationStep>(StepManager.Instance.GetCurrentStep());
+	}
+
+	[Fact]
+	public void SliceToFillStep_ABubbleOfAColourNoMentorAsksFor_IsPutAwayOnceSliced()
+	{
+		SliceToFillStepView view = OpenSliceToFillStep();
+		SliceableObject green = view.GetComponentsInChildren<SliceableObject>(true)[0];
+		RunUntil(() => green.IsSpawned);
+		// Neither Bloodgood nor Cleo asks for red.
+		SliceableObject red = MakeBubble("BubbleRed", GameConstants.BUBBLE_RED_NAME, view.transform, 150f, MakePoint("RedPeek", new Vector3(150f, 200f, 0f)));
+		red.ExplosionFX = AddChild<ParticleSystem>("Explosion", red.transform);
+		red.ExplosionFX.gameObject.AddComponent<SliceToFillParticleController>();
+		red.Spawn();
+		RunUntilPeak(red);
+		SwipeAt(red.transform.position);
+		Assert.False(red.IsSpawned);
+		Assert.False(red.gameObject.activeSelf);
 	}
 
 	#endregion
