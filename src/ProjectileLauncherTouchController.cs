@@ -314,7 +314,7 @@ public class ProjectileLauncherTouchController : MonoBehaviour, ITouchable
     public bool OnTouchBegan(TouchEvent evt)
     {
         Vector3 position = Camera.main.ScreenToWorldPoint(evt.position);
-        position.z = this.m_Collider.center.z;
+        position.z = this.m_Collider.bounds.center.z;
 
         // Starts input on a touch inside the collider while in user input. While following an
         // unlocked hint, a touch anywhere takes over from the hint.
@@ -335,7 +335,7 @@ public class ProjectileLauncherTouchController : MonoBehaviour, ITouchable
     public void OnTouchMoved(TouchEvent evt)
     {
         Vector3 position = Camera.main.ScreenToWorldPoint(evt.position);
-        position.z = this.m_Collider.center.z;
+        position.z = this.m_Collider.bounds.center.z;
 
         if (this.m_Collider != null)
         {
@@ -349,7 +349,7 @@ public class ProjectileLauncherTouchController : MonoBehaviour, ITouchable
     public void OnTouchEnded(TouchEvent evt)
     {
         Vector3 position = Camera.main.ScreenToWorldPoint(evt.position);
-        position.z = this.m_Collider.center.z;
+        position.z = this.m_Collider.bounds.center.z;
 
         // Fires along the line from arm pivot to hand, not toward the touch point. The release
         // must be inside the collider and not cancelled.

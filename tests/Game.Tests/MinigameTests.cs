@@ -327,7 +327,8 @@ public class MinigameTests
 	}
 
 	/// <summary>
-	/// The shoot-to-blow launcher as its prefab holds it, aiming from an arm pivot at the origin.
+	/// The shoot-to-blow launcher as its prefab holds it, aiming from an arm pivot at the origin,
+	/// with its touch area.
 	/// </summary>
 	private static ProjectileLauncher MakeLauncher(RequestBubbleController controller, out Transform arm)
 	{
@@ -336,8 +337,12 @@ public class MinigameTests
 		SetField(launcher, "m_RequestBubbleController", controller);
 		GameObject touchObject = new GameObject("Touch");
 		touchObject.transform.parent = launcherObject.transform;
-		touchObject.AddComponent<BoxCollider>();
-		SetField(launcher, "m_TouchController", touchObject.AddComponent<ProjectileLauncherTouchController>());
+		BoxCollider touchArea = touchObject.AddComponent<BoxCollider>();
+		touchArea.size = new Vector3(2000f, 2000f, 1f);
+		ProjectileLauncherTouchController touch = touchObject.AddComponent<ProjectileLauncherTouchController>();
+		SetField(touch, "m_Collider", touchArea);
+		SetField(touch, "m_ProjectileLauncher", launcher);
+		SetField(launcher, "m_TouchController", touch);
 		GameObject vfx = new GameObject("VFXIdle");
 		vfx.transform.parent = launcherObject.transform;
 		SetField(launcher, "m_VFXIdle", vfx.AddComponent<BudgeAnimatedSprite>());
@@ -378,7 +383,7 @@ public class MinigameTests
 		EngineHost.RunFrames(20);
 		Assert.Equal(RequestBubble.eBubbleState.MENTOR_LOCKED_WTIH_LINE, cleoBubble.BubbleState);
 
-		launcher.Initialize(arm, null, null, arm, 1f);
+		launcher.Initialize(arm, null, null, MakePoint("Hand", new Vector3(100f, 0f, 0f), arm), 1f);
 		launcher.StartGame();
 		return launcher;
 	}
@@ -850,6 +855,23 @@ public class MinigameTests
 		launcher.Fire(Vector3.down);
 		EngineHost.RunFrames(20);
 		launcher.Fire(cleoBubble.transform.parent.position.normalized);
+		EngineHost.RunFrames(5);
+		Assert.Equal(new[] { cleoBubble }, hit);
+	}
+
+	[Fact]
+	public void ShootToBlow_ATouchOnTheTouchAreaAimsTheArm_AndLettingGoFiresAtTheBubbleAimedAt()
+	{
+		Start();
+		LoadFlowAtStep(GameEnums.eCharacter.FRANKIE_STEIN, "FrankieSteinGameFlow", "ShootToBlowStep", "SHOOT_TO_BLOW_STEP");
+		List<RequestBubble> hit = new List<RequestBubble>();
+		RequestBubble cleoBubble, bloodgoodBubble;
+		MakeShootToBlow(hit, new List<RequestBubble>(), new List<string>(), out cleoBubble, out bloodgoodBubble);
+		// The touch area sits in front of the scene.
+		GameObject.Find("Touch").transform.position = new Vector3(0f, 0f, -5f);
+
+		Vector3 atCleo = cleoBubble.transform.parent.position;
+		Tap(new Vector2(atCleo.x, atCleo.y), new Vector2(atCleo.x, atCleo.y));
 		EngineHost.RunFrames(5);
 		Assert.Equal(new[] { cleoBubble }, hit);
 	}
