@@ -322,11 +322,11 @@ public class RequestBubble : MonoBehaviour
     //Resets the bubble for reuse by the pool
     public void ResetBubble()
     {
-        if(NumberOfChainsLeft > 0)
+        if(NumberOfChainsLeft < m_NumberOfStartingChains)
         {
             int numberOfActiveChains = 0;
 
-            //Reset and lock in chains that have not been shown yet
+            //Reset and lock in the chains that have burst
             for (int i = m_ActiveChains.Count; i < m_NumberOfStartingChains; i++)
             {
                 m_Chains[i].Reset();

@@ -18,6 +18,11 @@ public class RequestBubbleChain : MonoBehaviour
     /// Holds only the most recent burst coroutine; each Burst overwrites it.
     /// </summary>
     private StoppableCoroutine m_PlayAfterMoveCoroutine;
+    /// <summary>
+    /// Where the particle system sits before any burst, kept at Initialize so that overlapping
+    /// bursts all put it back there and not under the view.
+    /// </summary>
+    private Transform m_ParticleSystemParent;
     #endregion //Member Variables
 
     #region Member Variables
@@ -85,7 +90,7 @@ public class RequestBubbleChain : MonoBehaviour
         // reparented.
         yield return null;
 
-        Transform oldParent = m_ParticleSystem.transform.parent;
+        Transform oldParent = m_ParticleSystemParent;
         // Reparented under the current view so the particles play on even while the chain animates
         // or hides, and then put back with a zeroed local position.
         m_ParticleSystem.transform.parent = FlowManager.Instance.CurrentView.transform;
@@ -103,6 +108,7 @@ public class RequestBubbleChain : MonoBehaviour
         m_StartHitPoints = hitPoints;
         m_OnBubbleAppeared = onBubbleAppeared;
         m_CanPlaySFX = playSFX;
+        m_ParticleSystemParent = m_ParticleSystem.transform.parent;
 
         // With a delay the reset runs when the timer finishes, so the sound, callback, hit-point
         // refill and clip are all deferred.
@@ -131,6 +137,7 @@ public class RequestBubbleChain : MonoBehaviour
 
         // The appearing callback runs before the hit points are refilled.
         m_HitPoints = m_StartHitPoints;
+        m_IsBurst = false;
         m_Animation.Play(CHAIN_APPEARING_ANIMATION_NAME);
     }
 
@@ -152,7 +159,7 @@ public class RequestBubbleChain : MonoBehaviour
         //out of hit points, break the chain and play the animation
         if (m_HitPoints <= 0)
         {
-            // m_IsBurst is only ever set true here; Reset does not clear it.
+            // Reset clears m_IsBurst again when the chain is reused.
             m_IsBurst = true;
             m_Animation.Play(CHAIN_DISAPPEARING_ANIMATION_NAME);
         }

@@ -360,9 +360,9 @@ public class MinigameTests
 	/// <summary>
 	/// Two shoot-to-blow lanes (Cleo's at x 400, Bloodgood's at x -400) whose bubbles have shown
 	/// their chains, and the launcher, on the current step; difficulty 1 gives two chains of one
-	/// hit per bubble.
+	/// hit per bubble, difficulty 2 two chains of two hits.
 	/// </summary>
-	private static ProjectileLauncher MakeShootToBlow(List<RequestBubble> hit, List<RequestBubble> revealed, List<string> allRevealed, out RequestBubble cleoBubble, out RequestBubble bloodgoodBubble)
+	private static ProjectileLauncher MakeShootToBlow(List<RequestBubble> hit, List<RequestBubble> revealed, List<string> allRevealed, out RequestBubble cleoBubble, out RequestBubble bloodgoodBubble, int difficulty = 1)
 	{
 		ShootToBlowBubbleContainer cleo = MakeBubbleLane(GameEnums.eMentor.CLEO_DE_NILE, 400f, out cleoBubble);
 		ShootToBlowBubbleContainer bloodgood = MakeBubbleLane(GameEnums.eMentor.HEADMISTRESS_BLOODGOOD, -400f, out bloodgoodBubble);
@@ -374,7 +374,7 @@ public class MinigameTests
 		ProjectileLauncher launcher = MakeLauncher(controller, out arm);
 		EngineHost.RunFrame();
 
-		controller.Initialize(1, onBubbleHit: hit.Add, onBubbleRevealed: revealed.Add, onAllBubblesRevealed: () => allRevealed.Add("all"));
+		controller.Initialize(difficulty, onBubbleHit: hit.Add, onBubbleRevealed: revealed.Add, onAllBubblesRevealed: () => allRevealed.Add("all"));
 		cleo.Initialize(1f);
 		bloodgood.Initialize(1f);
 		cleoBubble.ChangeState(RequestBubble.eBubbleState.MENTOR_WITH_LINE);
@@ -813,6 +813,43 @@ public class MinigameTests
 		Assert.Equal(RequestBubble.eBubbleState.REVEALED_IN_PANEL, cleoBubble.BubbleState);
 		Assert.Equal(2, bloodgoodBubble.NumberOfChainsLeft);
 		Assert.Empty(allRevealed);
+	}
+
+	[Fact]
+	public void ShootToBlow_ChainsOfTwoHits_BurstParticlesComeBackToTheirChain_AndAResetBubbleTakesEveryHitAgain()
+	{
+		Start();
+		LoadFlowAtStep(GameEnums.eCharacter.FRANKIE_STEIN, "FrankieSteinGameFlow", "ShootToBlowStep", "SHOOT_TO_BLOW_STEP");
+		List<RequestBubble> revealed = new List<RequestBubble>();
+		RequestBubble cleoBubble, bloodgoodBubble;
+		ProjectileLauncher launcher = MakeShootToBlow(new List<RequestBubble>(), revealed, new List<string>(), out cleoBubble, out bloodgoodBubble, 2);
+		Transform lastChain = cleoBubble.transform.Find("Chain2");
+		Transform particles = lastChain.Find("Particles");
+
+		// Two quick hits break the last chain; its burst particles play under the view, then
+		// come back.
+		for (int i = 0; i < 2; i++)
+		{
+			launcher.Fire(cleoBubble.transform.parent.position.normalized);
+			EngineHost.RunFrames(5);
+		}
+		Assert.Equal(1, cleoBubble.NumberOfChainsLeft);
+		EngineHost.RunFrames(180);
+		Assert.Same(lastChain, particles.parent);
+
+		for (int i = 0; i < 2; i++)
+		{
+			launcher.Fire(cleoBubble.transform.parent.position.normalized);
+			EngineHost.RunFrames(5);
+		}
+		Assert.Equal(new[] { cleoBubble }, revealed);
+
+		// Reset for reuse, the bubble has both chains back, each taking two hits again.
+		cleoBubble.ResetBubble();
+		Assert.Equal(2, cleoBubble.NumberOfChainsLeft);
+		cleoBubble.ChangeState(RequestBubble.eBubbleState.MENTOR_LOCKED_WTIH_LINE);
+		cleoBubble.InflateBubble();
+		Assert.Equal(2, cleoBubble.NumberOfChainsLeft);
 	}
 
 	[Fact]
