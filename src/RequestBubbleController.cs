@@ -252,7 +252,7 @@ public class RequestBubbleController : MonoBehaviour {
 			iTween.ScaleTo(bubbleToMove.gameObject, BUBBLE_BIG_SCALE, MOVE_TO_CENTER_TIME);
 			// Moves to the anchor's origin. The completion callback is sent to this controller,
 			// which sets the bubble to CENTER.
-			iTween.MoveTo(bubbleToMove.gameObject, iTween.Hash("position", Vector3.zero, "time", MOVE_TO_CENTER_TIME, "oncomplete", "OnBubbleMovedToCenterCallback", "oncompleteparams", bubbleToMove, "oncompletetarget", this.gameObject));
+			iTween.MoveTo(bubbleToMove.gameObject, iTween.Hash("position", Vector3.zero, "time", MOVE_TO_CENTER_TIME, "oncomplete", "OnBubbleMovedToCenterCallback", "oncompleteparams", bubbleToMove, "oncompletetarget", this.gameObject, "islocal", true));
 		}
 	}
 

@@ -110,7 +110,7 @@ public class RequestBubbleLine : MonoBehaviour {
 			for(int i = 0; i < m_LineBubbles.Count; i++)
 			{
 				m_LineBubbles[i].transform.position = new Vector3(m_LineBubbles[i].transform.position.x, 
-				                                                  m_BottomAnchor.position.y + (topToBottomDistance * i / (m_LineBubbles.Count -1)), 
+				                                                  m_BottomAnchor.position.y + (topToBottomDistance * i / Mathf.Max(m_LineBubbles.Count - 1, 1)), 
 				                                                  m_LineBubbles[i].transform.position.z);
 
 				// Each bubble sits a little nearer in local z than the one before it, so later

@@ -368,7 +368,7 @@ public class MinigameTests
 		ShootToBlowBubbleContainer bloodgood = MakeBubbleLane(GameEnums.eMentor.HEADMISTRESS_BLOODGOOD, -400f, out bloodgoodBubble);
 		RequestBubbleController controller = new GameObject("RequestBubbleController").AddComponent<RequestBubbleController>();
 		SetField(controller, "m_RequestBubbles", new List<RequestBubble> { cleoBubble, bloodgoodBubble });
-		SetField(controller, "m_CenterRevealAnchors", new List<Transform> { MakePoint("Center0", Vector3.zero), MakePoint("Center1", Vector3.zero) });
+		SetField(controller, "m_CenterRevealAnchors", new List<Transform> { MakePoint("Center0", new Vector3(-150f, 200f, 0f)), MakePoint("Center1", new Vector3(150f, 200f, 0f)) });
 		SetField(controller, "m_BubbleContainers", new List<RequestBubbleContainer> { cleo, bloodgood });
 		Transform arm;
 		ProjectileLauncher launcher = MakeLauncher(controller, out arm);
@@ -787,6 +787,19 @@ public class MinigameTests
 		EngineHost.RunFrames(20);
 		Assert.Equal(new[] { "slot", "slot", "all", "slot" }, events);
 	}
+
+	[Fact]
+	public void RequestBubbleLine_OfASingleBubble_SetsItOnTheBottomAnchor()
+	{
+		EngineHost.Reset();
+		RequestBubbleLine line = new GameObject("Line").AddComponent<RequestBubbleLine>();
+		LineBubble lineBubble = AddChild<LineBubble>("LineBubble", line.transform);
+		SetField(line, "m_TopAnchor", MakePoint("Top", new Vector3(0f, 100f, 0f)));
+		SetField(line, "m_BottomAnchor", MakePoint("Bottom", new Vector3(0f, -100f, 0f)));
+		SetField(line, "m_LineBubbles", new List<LineBubble> { lineBubble });
+		EngineHost.RunFrame();
+		Assert.Equal(-100f, lineBubble.transform.position.y);
+	}
 	#endregion
 
 	#region Shoot to blow
@@ -813,6 +826,12 @@ public class MinigameTests
 		Assert.Equal(RequestBubble.eBubbleState.REVEALED_IN_PANEL, cleoBubble.BubbleState);
 		Assert.Equal(2, bloodgoodBubble.NumberOfChainsLeft);
 		Assert.Empty(allRevealed);
+
+		// The revealed bubble then comes to rest on its centre anchor.
+		Object.FindObjectsOfType<RequestBubbleController>()[0].MoveNextBubbleToCenter();
+		EngineHost.RunFrames(40);
+		Assert.Equal(RequestBubble.eBubbleState.CENTER, cleoBubble.BubbleState);
+		Assert.Equal(new Vector3(-150f, 200f, 0f), cleoBubble.transform.position);
 	}
 
 	[Fact]
