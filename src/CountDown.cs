@@ -130,6 +130,8 @@ public class CountDown : MonoBehaviour
 		m_TimerIsStarted = false;
 		gameObject.SetActive(false);
 		TouchManager.Instance.IsHandlingTouches = true;
+		// A stopped countdown never reaches GO, so its callback is dropped with it.
+		OnCountDownCompleted = null;
 	}
 	
 	

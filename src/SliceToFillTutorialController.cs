@@ -427,8 +427,17 @@ public class SliceToFillTutorialController : MonoBehaviour
                 // start the bad bubble show
                 Physics2D.gravity = m_InitialGravity * 2;
 
-                //Play VO
-                VOController.Instance.PlayVO(new VOController.sVOInfo("SLICING_GAME_SPECTRA_BAD_BLOP", true, false), null);
+                //Determine what VO LagoonaBlue or Spectra has based on the character
+                if (m_SelectedCharacter == GameEnums.eCharacter.LAGOONA_BLUE)
+                {
+                    //Play VO
+                    VOController.Instance.PlayVO(new VOController.sVOInfo("SLICING_GAME_LAGOONA_BAD_BUBBLE", true, false), null);
+                }
+                else if (m_SelectedCharacter == GameEnums.eCharacter.SPECTRA_VONDERGEIST)
+                {
+                    //Play VO
+                    VOController.Instance.PlayVO(new VOController.sVOInfo("SLICING_GAME_SPECTRA_BAD_BLOP", true, false), null);
+                }
 
                 SpawnBubble("BubbleBad", OnBubbleSliced, m_BadBubbleStartPoint);
                 break;

@@ -933,6 +933,24 @@ public class MinigameTests
 	}
 	#endregion
 
+	#region Countdown
+	[Fact]
+	public void CountDown_StoppedBeforeGo_ThenStartedAgain_RunsOnlyTheNewCallbackAtGo()
+	{
+		EngineHost.Reset();
+		CountDown countDown = new GameObject("CountDown").AddComponent<CountDown>();
+		SetField(countDown, "m_CountDownTextMesh", countDown.gameObject.AddComponent<TextMesh>());
+		List<string> done = new List<string>();
+		countDown.StartCountDown(() => done.Add("first"));
+		EngineHost.RunFrames(30);
+		countDown.StopCountDown();
+
+		countDown.StartCountDown(() => done.Add("second"));
+		EngineHost.RunFrames(100);
+		Assert.Equal(new[] { "second" }, done);
+	}
+	#endregion
+
 	#region Scream to burst
 	[Fact]
 	public void ScreamToBurst_GaugeFillsWithTaps_AndOnlyTapsInThePrecisionZoneTriggerTheScream()
