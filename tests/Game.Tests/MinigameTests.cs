@@ -327,7 +327,8 @@ public class MinigameTests
 	}
 
 	/// <summary>
-	/// The shoot-to-blow launcher as its prefab holds it, aiming from an arm pivot at the origin.
+	/// The shoot-to-blow launcher as its prefab holds it, aiming from an arm pivot at the origin,
+	/// with its touch area.
 	/// </summary>
 	private static ProjectileLauncher MakeLauncher(RequestBubbleController controller, out Transform arm)
 	{
@@ -336,8 +337,12 @@ public class MinigameTests
 		SetField(launcher, "m_RequestBubbleController", controller);
 		GameObject touchObject = new GameObject("Touch");
 		touchObject.transform.parent = launcherObject.transform;
-		touchObject.AddComponent<BoxCollider>();
-		SetField(launcher, "m_TouchController", touchObject.AddComponent<ProjectileLauncherTouchController>());
+		BoxCollider touchArea = touchObject.AddComponent<BoxCollider>();
+		touchArea.size = new Vector3(2000f, 2000f, 1f);
+		ProjectileLauncherTouchController touch = touchObject.AddComponent<ProjectileLauncherTouchController>();
+		SetField(touch, "m_Collider", touchArea);
+		SetField(touch, "m_ProjectileLauncher", launcher);
+		SetField(launcher, "m_TouchController", touch);
 		GameObject vfx = new GameObject("VFXIdle");
 		vfx.transform.parent = launcherObject.transform;
 		SetField(launcher, "m_VFXIdle", vfx.AddComponent<BudgeAnimatedSprite>());
@@ -355,21 +360,21 @@ public class MinigameTests
 	/// <summary>
 	/// Two shoot-to-blow lanes (Cleo's at x 400, Bloodgood's at x -400) whose bubbles have shown
 	/// their chains, and the launcher, on the current step; difficulty 1 gives two chains of one
-	/// hit per bubble.
+	/// hit per bubble, difficulty 2 two chains of two hits.
 	/// </summary>
-	private static ProjectileLauncher MakeShootToBlow(List<RequestBubble> hit, List<RequestBubble> revealed, List<string> allRevealed, out RequestBubble cleoBubble, out RequestBubble bloodgoodBubble)
+	private static ProjectileLauncher MakeShootToBlow(List<RequestBubble> hit, List<RequestBubble> revealed, List<string> allRevealed, out RequestBubble cleoBubble, out RequestBubble bloodgoodBubble, int difficulty = 1)
 	{
 		ShootToBlowBubbleContainer cleo = MakeBubbleLane(GameEnums.eMentor.CLEO_DE_NILE, 400f, out cleoBubble);
 		ShootToBlowBubbleContainer bloodgood = MakeBubbleLane(GameEnums.eMentor.HEADMISTRESS_BLOODGOOD, -400f, out bloodgoodBubble);
 		RequestBubbleController controller = new GameObject("RequestBubbleController").AddComponent<RequestBubbleController>();
 		SetField(controller, "m_RequestBubbles", new List<RequestBubble> { cleoBubble, bloodgoodBubble });
-		SetField(controller, "m_CenterRevealAnchors", new List<Transform> { MakePoint("Center0", Vector3.zero), MakePoint("Center1", Vector3.zero) });
+		SetField(controller, "m_CenterRevealAnchors", new List<Transform> { MakePoint("Center0", new Vector3(-150f, 200f, 0f)), MakePoint("Center1", new Vector3(150f, 200f, 0f)) });
 		SetField(controller, "m_BubbleContainers", new List<RequestBubbleContainer> { cleo, bloodgood });
 		Transform arm;
 		ProjectileLauncher launcher = MakeLauncher(controller, out arm);
 		EngineHost.RunFrame();
 
-		controller.Initialize(1, onBubbleHit: hit.Add, onBubbleRevealed: revealed.Add, onAllBubblesRevealed: () => allRevealed.Add("all"));
+		controller.Initialize(difficulty, onBubbleHit: hit.Add, onBubbleRevealed: revealed.Add, onAllBubblesRevealed: () => allRevealed.Add("all"));
 		cleo.Initialize(1f);
 		bloodgood.Initialize(1f);
 		cleoBubble.ChangeState(RequestBubble.eBubbleState.MENTOR_WITH_LINE);
@@ -378,7 +383,7 @@ public class MinigameTests
 		EngineHost.RunFrames(20);
 		Assert.Equal(RequestBubble.eBubbleState.MENTOR_LOCKED_WTIH_LINE, cleoBubble.BubbleState);
 
-		launcher.Initialize(arm, null, null, arm, 1f);
+		launcher.Initialize(arm, null, null, MakePoint("Hand", new Vector3(100f, 0f, 0f), arm), 1f);
 		launcher.StartGame();
 		return launcher;
 	}
@@ -455,6 +460,26 @@ public class MinigameTests
 	}
 
 	/// <summary>
+	/// Starts Lagoona's flow at the second challenge level (a 60 second round, two chains of three
+	/// hits per bubble, no tutorial) and opens the slice-to-fill view built by
+	/// MakeSliceToFillTemplate.
+	/// </summary>
+	private static SliceToFillStepView OpenSliceToFillStep()
+	{
+		Start();
+		RequestManager.Instance.CompleteNextChallengeLevel("LagoonaBlue");
+		RequestManager.Instance.CompleteNextChallengeLevel("LagoonaBlue");
+		LoadFlowAtStep(GameEnums.eCharacter.LAGOONA_BLUE, "LagoonaBlueGameFlow", "SliceToFillStep", "SLICE_TO_FILL_STEP", MakeCharacterItem<SliceToFillStepComponent>("SliceToFill"));
+		// The view is opened on a step naming only the character: the flow's own step also places the
+		// background, which this scene does not build.
+		SliceToFillStep step = new SliceToFillStep(Xml("<SliceToFill componentType=\"SliceToFill\" sceneLayout=\"minigame\"><StepObjects><StepObject name=\"Character\" primaryComponent=\"true\" activeOnStart=\"true\" anchorId=\"Minigame\"/></StepObjects></SliceToFill>"));
+		FlowManager.Instance.RegisterView("SLICE_TO_FILL_STEP", MakeSliceToFillTemplate());
+		Assert.True(FlowManager.Instance.TriggerAction("GO_TO_SLICE_TO_FILL_STEP", new Dictionary<string, object> { { "STEP", step }, { "STEP_NAVIGATION_KEY", "NEXT_STEP" } }));
+		EngineHost.RunFrames(3);
+		return (SliceToFillStepView)FlowManager.Instance.CurrentView;
+	}
+
+	/// <summary>
 	/// The character the step works on: its model, its customizer and the step's component.
 	/// </summary>
 	private static StepItem MakeCharacterItem<T>(string componentId) where T : StepComponent
@@ -475,19 +500,7 @@ public class MinigameTests
 	[Fact]
 	public void SliceToFillStep_ScenarioIsThrown_GoodSlicesFillEveryRequestBubble_ABadOneDoesNot_ThenTheRoundEndsAndNextGoesToJudging()
 	{
-		Start();
-		// The second challenge level: a 60 second round, two chains of three hits per bubble, no
-		// tutorial.
-		RequestManager.Instance.CompleteNextChallengeLevel("LagoonaBlue");
-		RequestManager.Instance.CompleteNextChallengeLevel("LagoonaBlue");
-		LoadFlowAtStep(GameEnums.eCharacter.LAGOONA_BLUE, "LagoonaBlueGameFlow", "SliceToFillStep", "SLICE_TO_FILL_STEP", MakeCharacterItem<SliceToFillStepComponent>("SliceToFill"));
-		// The view is opened on a step naming only the character: the flow's own step also places the
-		// background, which this scene does not build.
-		SliceToFillStep step = new SliceToFillStep(Xml("<SliceToFill componentType=\"SliceToFill\" sceneLayout=\"minigame\"><StepObjects><StepObject name=\"Character\" primaryComponent=\"true\" activeOnStart=\"true\" anchorId=\"Minigame\"/></StepObjects></SliceToFill>"));
-		FlowManager.Instance.RegisterView("SLICE_TO_FILL_STEP", MakeSliceToFillTemplate());
-		Assert.True(FlowManager.Instance.TriggerAction("GO_TO_SLICE_TO_FILL_STEP", new Dictionary<string, object> { { "STEP", step }, { "STEP_NAVIGATION_KEY", "NEXT_STEP" } }));
-		EngineHost.RunFrames(3);
-		SliceToFillStepView view = (SliceToFillStepView)FlowManager.Instance.CurrentView;
+		SliceToFillStepView view = OpenSliceToFillStep();
 		Assert.Equal(2, GenericFunctions.GetDifficultyForActivity(GameEnums.eActivities.SLICE_TO_FILL, RequestManager.Instance.GetNextChallengeLevel("LagoonaBlue")));
 		RequestBubble[] bubbles = view.GetComponentsInChildren<RequestBubble>(true);
 		SliceableObject[] thrown = view.GetComponentsInChildren<SliceableObject>(true);
@@ -539,6 +552,23 @@ public class MinigameTests
 		SwipeAt(next.transform.position);
 		EngineHost.RunFrames(3);
 		Assert.IsType<JudgingEvaluationStep>(StepManager.Instance.GetCurrentStep());
+	}
+
+	[Fact]
+	public void SliceToFillStep_ABubbleOfAColourNoMentorAsksFor_IsPutAwayOnceSliced()
+	{
+		SliceToFillStepView view = OpenSliceToFillStep();
+		SliceableObject green = view.GetComponentsInChildren<SliceableObject>(true)[0];
+		RunUntil(() => green.IsSpawned);
+		// Neither Bloodgood nor Cleo asks for red.
+		SliceableObject red = MakeBubble("BubbleRed", GameConstants.BUBBLE_RED_NAME, view.transform, 150f, MakePoint("RedPeek", new Vector3(150f, 200f, 0f)));
+		red.ExplosionFX = AddChild<ParticleSystem>("Explosion", red.transform);
+		red.ExplosionFX.gameObject.AddComponent<SliceToFillParticleController>();
+		red.Spawn();
+		RunUntilPeak(red);
+		SwipeAt(red.transform.position);
+		Assert.False(red.IsSpawned);
+		Assert.False(red.gameObject.activeSelf);
 	}
 
 	#endregion
@@ -625,6 +655,62 @@ public class MinigameTests
 		Assert.Equal(new[] { good }, despawned);
 		Assert.False(good.gameObject.activeSelf);
 	}
+
+	[Fact]
+	public void Slicing_TrailTurnedOffMidDragStopsFollowing_AndLettingGoWithoutALoopingSoundStopsSlicing()
+	{
+		EngineHost.Reset();
+		SliceableObject good, bad;
+		TrailObject trail;
+		SliceableObjectDispatcher dispatcher = MakeDispatcher(1f, 0f, out good, out bad, out trail);
+		List<SliceableObject> sliced = new List<SliceableObject>();
+		dispatcher.Initialize(sliced.Add);
+		BoxCollider2D trailCollider = trail.GetComponent<BoxCollider2D>();
+
+		// Turned off while held, as a bad slice does, the trail neither follows the finger nor
+		// slices.
+		EngineHost.SetMouse(new Vector3(212f, 384f, 0f), true);
+		EngineHost.RunFrames(2);
+		trail.Enabled = false;
+		EngineHost.SetMouse(new Vector3(812f, 384f, 0f), true);
+		EngineHost.RunFrame();
+		Assert.False(trailCollider.enabled);
+		Assert.Equal(-300f, trail.transform.position.x);
+		EngineHost.SetMouse(new Vector3(812f, 384f, 0f), false);
+		EngineHost.RunFrame();
+		trail.Enabled = true;
+
+		// With no looping sound, letting go still ends the slicing: a bubble thrown through the
+		// spot afterwards is not sliced.
+		trail.LoopingSound = null;
+		SwipeAt(Vector3.zero);
+		Assert.False(trailCollider.enabled);
+		dispatcher.StartSpawning();
+		RunUntilPeak(good);
+		Assert.Empty(sliced);
+	}
+
+	[Fact]
+	public void Slicing_ASequenceSetWithoutACompletionCallback_EndsAfterItsPauseWithoutAnError()
+	{
+		EngineHost.Reset();
+		SliceableObjectMinigameController controller = new GameObject("Controller").AddComponent<SliceableObjectMinigameController>();
+		controller.Initialize();
+		System.IO.StringWriter errors = new System.IO.StringWriter();
+		System.IO.TextWriter console = System.Console.Error;
+		System.Console.SetError(errors);
+		try
+		{
+			// 10 s of spawning, then 2 s of pause.
+			controller.SetSequence(new Sequence(), null);
+			EngineHost.RunFrames(400);
+		}
+		finally
+		{
+			System.Console.SetError(console);
+		}
+		Assert.Equal(string.Empty, errors.ToString());
+	}
 	#endregion
 
 	#region Zoom
@@ -701,6 +787,19 @@ public class MinigameTests
 		EngineHost.RunFrames(20);
 		Assert.Equal(new[] { "slot", "slot", "all", "slot" }, events);
 	}
+
+	[Fact]
+	public void RequestBubbleLine_OfASingleBubble_SetsItOnTheBottomAnchor()
+	{
+		EngineHost.Reset();
+		RequestBubbleLine line = new GameObject("Line").AddComponent<RequestBubbleLine>();
+		LineBubble lineBubble = AddChild<LineBubble>("LineBubble", line.transform);
+		SetField(line, "m_TopAnchor", MakePoint("Top", new Vector3(0f, 100f, 0f)));
+		SetField(line, "m_BottomAnchor", MakePoint("Bottom", new Vector3(0f, -100f, 0f)));
+		SetField(line, "m_LineBubbles", new List<LineBubble> { lineBubble });
+		EngineHost.RunFrame();
+		Assert.Equal(-100f, lineBubble.transform.position.y);
+	}
 	#endregion
 
 	#region Shoot to blow
@@ -727,6 +826,49 @@ public class MinigameTests
 		Assert.Equal(RequestBubble.eBubbleState.REVEALED_IN_PANEL, cleoBubble.BubbleState);
 		Assert.Equal(2, bloodgoodBubble.NumberOfChainsLeft);
 		Assert.Empty(allRevealed);
+
+		// The revealed bubble then comes to rest on its centre anchor.
+		Object.FindObjectsOfType<RequestBubbleController>()[0].MoveNextBubbleToCenter();
+		EngineHost.RunFrames(40);
+		Assert.Equal(RequestBubble.eBubbleState.CENTER, cleoBubble.BubbleState);
+		Assert.Equal(new Vector3(-150f, 200f, 0f), cleoBubble.transform.position);
+	}
+
+	[Fact]
+	public void ShootToBlow_ChainsOfTwoHits_BurstParticlesComeBackToTheirChain_AndAResetBubbleTakesEveryHitAgain()
+	{
+		Start();
+		LoadFlowAtStep(GameEnums.eCharacter.FRANKIE_STEIN, "FrankieSteinGameFlow", "ShootToBlowStep", "SHOOT_TO_BLOW_STEP");
+		List<RequestBubble> revealed = new List<RequestBubble>();
+		RequestBubble cleoBubble, bloodgoodBubble;
+		ProjectileLauncher launcher = MakeShootToBlow(new List<RequestBubble>(), revealed, new List<string>(), out cleoBubble, out bloodgoodBubble, 2);
+		Transform lastChain = cleoBubble.transform.Find("Chain2");
+		Transform particles = lastChain.Find("Particles");
+
+		// Two quick hits break the last chain; its burst particles play under the view, then
+		// come back.
+		for (int i = 0; i < 2; i++)
+		{
+			launcher.Fire(cleoBubble.transform.parent.position.normalized);
+			EngineHost.RunFrames(5);
+		}
+		Assert.Equal(1, cleoBubble.NumberOfChainsLeft);
+		EngineHost.RunFrames(180);
+		Assert.Same(lastChain, particles.parent);
+
+		for (int i = 0; i < 2; i++)
+		{
+			launcher.Fire(cleoBubble.transform.parent.position.normalized);
+			EngineHost.RunFrames(5);
+		}
+		Assert.Equal(new[] { cleoBubble }, revealed);
+
+		// Reset for reuse, the bubble has both chains back, each taking two hits again.
+		cleoBubble.ResetBubble();
+		Assert.Equal(2, cleoBubble.NumberOfChainsLeft);
+		cleoBubble.ChangeState(RequestBubble.eBubbleState.MENTOR_LOCKED_WTIH_LINE);
+		cleoBubble.InflateBubble();
+		Assert.Equal(2, cleoBubble.NumberOfChainsLeft);
 	}
 
 	[Fact]
@@ -751,6 +893,61 @@ public class MinigameTests
 		EngineHost.RunFrames(20);
 		Assert.Empty(hit);
 		Assert.Equal(2, cleoBubble.NumberOfChainsLeft);
+	}
+
+	[Fact]
+	public void ShootToBlow_AShotMeetingAColliderWithoutABubble_FliesOnAsAMiss_AndTheNextShotHits()
+	{
+		Start();
+		LoadFlowAtStep(GameEnums.eCharacter.FRANKIE_STEIN, "FrankieSteinGameFlow", "ShootToBlowStep", "SHOOT_TO_BLOW_STEP");
+		List<RequestBubble> hit = new List<RequestBubble>();
+		RequestBubble cleoBubble, bloodgoodBubble;
+		ProjectileLauncher launcher = MakeShootToBlow(hit, new List<RequestBubble>(), new List<string>(), out cleoBubble, out bloodgoodBubble);
+		// A wall below the launcher, with no bubble on it.
+		BoxCollider2D wall = new GameObject("Wall").AddComponent<BoxCollider2D>();
+		wall.size = new Vector2(100f, 100f);
+		wall.transform.position = new Vector3(0f, -300f, 0f);
+
+		launcher.Fire(Vector3.down);
+		EngineHost.RunFrames(20);
+		launcher.Fire(cleoBubble.transform.parent.position.normalized);
+		EngineHost.RunFrames(5);
+		Assert.Equal(new[] { cleoBubble }, hit);
+	}
+
+	[Fact]
+	public void ShootToBlow_ATouchOnTheTouchAreaAimsTheArm_AndLettingGoFiresAtTheBubbleAimedAt()
+	{
+		Start();
+		LoadFlowAtStep(GameEnums.eCharacter.FRANKIE_STEIN, "FrankieSteinGameFlow", "ShootToBlowStep", "SHOOT_TO_BLOW_STEP");
+		List<RequestBubble> hit = new List<RequestBubble>();
+		RequestBubble cleoBubble, bloodgoodBubble;
+		MakeShootToBlow(hit, new List<RequestBubble>(), new List<string>(), out cleoBubble, out bloodgoodBubble);
+		// The touch area sits in front of the scene.
+		GameObject.Find("Touch").transform.position = new Vector3(0f, 0f, -5f);
+
+		Vector3 atCleo = cleoBubble.transform.parent.position;
+		Tap(new Vector2(atCleo.x, atCleo.y), new Vector2(atCleo.x, atCleo.y));
+		EngineHost.RunFrames(5);
+		Assert.Equal(new[] { cleoBubble }, hit);
+	}
+	#endregion
+
+	#region Countdown
+	[Fact]
+	public void CountDown_StoppedBeforeGo_ThenStartedAgain_RunsOnlyTheNewCallbackAtGo()
+	{
+		EngineHost.Reset();
+		CountDown countDown = new GameObject("CountDown").AddComponent<CountDown>();
+		SetField(countDown, "m_CountDownTextMesh", countDown.gameObject.AddComponent<TextMesh>());
+		List<string> done = new List<string>();
+		countDown.StartCountDown(() => done.Add("first"));
+		EngineHost.RunFrames(30);
+		countDown.StopCountDown();
+
+		countDown.StartCountDown(() => done.Add("second"));
+		EngineHost.RunFrames(100);
+		Assert.Equal(new[] { "second" }, done);
 	}
 	#endregion
 
