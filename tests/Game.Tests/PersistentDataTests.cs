@@ -32,35 +32,7 @@ public class PersistentDataTests
     #endregion
 
     [Fact]
-    public void SavedCharacterRecordsComeBackAfterRestartAndClearingRemovesThem()
-    {
-        EngineHost.Reset();
-        DataManager dataManager = new DataManager();
-        dataManager.Initialize();
-        SaveCharacter(dataManager, "FrankieStein", "Hair4");
-        SaveCharacter(dataManager, "Draculaura", "Hair5");
-        dataManager.SaveDataToDisk();
-
-        dataManager = Restart();
-        CharacterData frankie = dataManager.GetPersistentData("FrankieStein") as CharacterData;
-        Assert.NotNull(frankie);
-        Assert.Equal("FrankieStein", frankie.ID);
-        Assert.Equal("Hair4", frankie.Get("Hair"));
-        Assert.Equal("Hair5", dataManager.GetPersistentData<CharacterData>("Draculaura").Get("Hair"));
-
-        // ClearData writes the removal at once.
-        dataManager.ClearData("Draculaura");
-        dataManager = Restart();
-        Assert.Null(dataManager.GetPersistentData("Draculaura"));
-        Assert.Equal("Hair4", dataManager.GetPersistentData<CharacterData>("FrankieStein").Get("Hair"));
-
-        dataManager.ClearAllData();
-        dataManager = Restart();
-        Assert.Null(dataManager.GetPersistentData("FrankieStein"));
-    }
-
-    [Fact]
-    public void ARecordWhoseClassNoLongerExistsIsSkipped_TheOthersLoad()
+    public void SavedCharacterRecordsComeBackAfterRestartAndClearingRemovesThem_ARecordWhoseClassNoLongerExistsIsSkipped()
     {
         EngineHost.Reset();
         DataManager dataManager = new DataManager();
@@ -74,9 +46,22 @@ public class PersistentDataTests
         SaveManager.Instance.Save(DataManager.DATA_SAVE_KEY, MiniJSON.jsonEncode(saved, false, false));
 
         dataManager = Restart();
-        Assert.Equal("Hair4", dataManager.GetPersistentData<CharacterData>("FrankieStein").Get("Hair"));
+        CharacterData frankie = dataManager.GetPersistentData("FrankieStein") as CharacterData;
+        Assert.NotNull(frankie);
+        Assert.Equal("FrankieStein", frankie.ID);
+        Assert.Equal("Hair4", frankie.Get("Hair"));
         Assert.Equal("Hair5", dataManager.GetPersistentData<CharacterData>("Draculaura").Get("Hair"));
         Assert.Null(dataManager.GetPersistentData("Old"));
+
+        // ClearData writes the removal at once.
+        dataManager.ClearData("Draculaura");
+        dataManager = Restart();
+        Assert.Null(dataManager.GetPersistentData("Draculaura"));
+        Assert.Equal("Hair4", dataManager.GetPersistentData<CharacterData>("FrankieStein").Get("Hair"));
+
+        dataManager.ClearAllData();
+        dataManager = Restart();
+        Assert.Null(dataManager.GetPersistentData("FrankieStein"));
     }
 
     [Fact]
