@@ -11,7 +11,7 @@ public class MainMenuView : View
     private const float TIMER_BEFORE_SCROLL = 0.50f;
     private Timer m_ScrollToCharacterTimer = new Timer(0.0f);
 
-    private RenmeRio.OnReacheabiltyChanged m_InternetReachabilityCallback;
+    private InternetReachability.OnReacheabiltyChanged m_InternetReachabilityCallback;
 
     public const string GALLERY_SCROLL_DATA_ITEM_ID = "Ghoullery";
 
@@ -81,7 +81,7 @@ public class MainMenuView : View
 	public void Awake()
 	{
         m_InternetReachabilityCallback = OnInternetStatusChanged;
-        RenmeRio.Instance.RegisterCallback(m_InternetReachabilityCallback);
+        InternetReachability.Instance.RegisterCallback(m_InternetReachabilityCallback);
 	}
 
 	public void Update()
@@ -111,9 +111,9 @@ public class MainMenuView : View
 
     protected override void OnDestroy()
 	{
-        if (!RenmeRio.IsInstanceNull)
+        if (!InternetReachability.IsInstanceNull)
         {
-            RenmeRio.Instance.UnRegisterCallback(m_InternetReachabilityCallback);
+            InternetReachability.Instance.UnRegisterCallback(m_InternetReachabilityCallback);
         }
 
         base.OnDestroy();
@@ -199,7 +199,7 @@ public class MainMenuView : View
 
         // The news button depends on connectivity; OnInternetStatusChanged keeps it in sync
         // afterwards.
-        if (!RenmeRio.Instance.IsInternetReachable)
+        if (!InternetReachability.Instance.IsInternetReachable)
         {
             m_ParentsNewsButton.gameObject.SetActive(false);
         }
@@ -649,7 +649,7 @@ public class MainMenuView : View
     private void PrivacyButtonFired()
     {
         Telemetry.MainMenu_PrivacyPolicy();
-        if(RenmeRio.Instance.IsInternetReachable)
+        if(InternetReachability.Instance.IsInternetReachable)
         {
             NativeWebViewManager.NativeWebViewShowView("http://www.privacy-site.example/?p=privacy&hide_topbar=yes");
         }

@@ -1,4 +1,4 @@
-// Stands in for RenmeRio, the reachability plug-in that tells whether the internet can be reached
+// Stands in for the internet-reachability plug-in that tells whether the internet can be reached
 // and calls back when that changes. This machine has no internet, and that never changes, so the
 // registered callbacks are never called.
 using System.Collections.Generic;
@@ -7,14 +7,14 @@ using UnityEngine;
 /// <summary>
 /// Internet reachability with change callbacks.
 /// </summary>
-public class RenmeRio : MonoBehaviour
+public class InternetReachability : MonoBehaviour
 {
 	#region Types
 	public delegate void OnReacheabiltyChanged(bool isReachable);
 	#endregion
 
 	#region Fields
-	private static RenmeRio m_Instance;
+	private static InternetReachability m_Instance;
 
 	private bool m_IsInternetReachable = false;
 	private List<OnReacheabiltyChanged> m_Callbacks = new List<OnReacheabiltyChanged>();
@@ -26,13 +26,13 @@ public class RenmeRio : MonoBehaviour
 		get { return m_Instance == null; }
 	}
 
-	public static RenmeRio Instance
+	public static InternetReachability Instance
 	{
 		get
 		{
 			if (m_Instance == null)
 			{
-				new GameObject("RenmeRio", typeof(RenmeRio));
+				new GameObject("InternetReachability", typeof(InternetReachability));
 			}
 			return m_Instance;
 		}
