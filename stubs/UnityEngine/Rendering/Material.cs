@@ -106,8 +106,7 @@ namespace UnityEngine
 		#region Copying
 		internal override Object CloneAsset()
 		{
-			Material copy = new Material(this);
-			return copy;
+			return new Material(this);
 		}
 
 		private void CopyFrom(Material source)
