@@ -51,8 +51,8 @@ public static class OpenGL
 	}
 
 	/// <summary>
-	/// Compiles and links a program from vertex and fragment shader sources; returns its id
-	/// (never 0).
+	/// Creates a program from vertex and fragment shader sources (nothing is compiled here);
+	/// returns its id (never 0).
 	/// </summary>
 	public static uint CreateProgram(string vertexShaderSource, string fragmentShaderSource)
 	{

@@ -83,7 +83,7 @@ public class iTween : MonoBehaviour
 	}
 
 	/// <summary>
-	/// Moves with "position" and/or "x", "y", "z"; world space unless "islocal" is true.
+	/// Moves with "position" and/or "x", "y"; world space unless "islocal" is true.
 	/// </summary>
 	public static void MoveTo(GameObject target, Hashtable args)
 	{
@@ -107,7 +107,7 @@ public class iTween : MonoBehaviour
 	}
 
 	/// <summary>
-	/// Scales the local scale with "scale" and/or "x", "y", "z".
+	/// Scales the local scale with "scale" and/or "x", "y".
 	/// </summary>
 	public static void ScaleTo(GameObject target, Hashtable args)
 	{
