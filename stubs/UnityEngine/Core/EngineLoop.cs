@@ -19,8 +19,6 @@ namespace UnityEngine
             public float m_DueTime;
             public bool m_Cancelled;
         }
-
-        /// <summary>A pending Destroy.</summary>
         #endregion
 
         #region Fields
