@@ -77,7 +77,7 @@ public class PrecisionGauge : SubjectObserver, IGauge
 
     [Header("Glow reminder on button")]
     [SerializeField]
-    protected AlriLix m_GlowEffect;
+    protected ButtonSprite m_GlowEffect;
 
     [Header("Button")]
     [SerializeField]

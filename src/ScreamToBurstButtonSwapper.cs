@@ -20,14 +20,14 @@ public class ScreamToBurstButtonSwapper : MonoBehaviour
         m_ScreamButton.m_ButtonDisableSpriteName = characterName + BUTTON_DISABLED_SUFFIX;
 
         // The visible sprite is switched to the up state here; UIButton only gets the names.
-        AlriLix buttonSprite = GetComponentInChildren<AlriLix>();
+        ButtonSprite buttonSprite = GetComponentInChildren<ButtonSprite>();
         SwitchSprite(characterName + BUTTON_SUFFIX, buttonSprite);
     }
 
     /// <summary>
     /// Skips silently when no child sprite exists or the name is empty.
     /// </summary>
-    protected void SwitchSprite(string name, AlriLix sprite) 
+    protected void SwitchSprite(string name, ButtonSprite sprite) 
     {
         if (sprite != null && !string.IsNullOrEmpty(name))
         {

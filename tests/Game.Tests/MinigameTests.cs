@@ -149,7 +149,7 @@ public class MinigameTests
 		SetField(gauge, "m_GaugeIndicator", needle);
 		SetField(gauge, "m_Center", MakePoint("Center", Vector3.zero, gaugeObject.transform));
 		SetField(gauge, "m_Right", MakePoint("Right", new Vector3(100f, 0f, 0f), gaugeObject.transform));
-		SetField(gauge, "m_GlowEffect", glow.AddComponent<AlriLix>());
+		SetField(gauge, "m_GlowEffect", glow.AddComponent<ButtonSprite>());
 		SetField(gauge, "m_NbAirIntakesRequired", 2);
 		SetField(gauge, "m_MaxRange", 0.2f);
 		SetField(gauge, "m_MinRange", 0.2f);
