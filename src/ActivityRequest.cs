@@ -116,9 +116,9 @@ public class ActivityRequest
 
     public void Reset()
     {
-        foreach (RequestChallenge request in m_Challenges)
+        foreach (RequestChallenge challenge in m_Challenges)
         {
-            request.IsComplete = false;
+            challenge.IsComplete = false;
         }
     }
 

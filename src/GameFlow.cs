@@ -264,10 +264,10 @@ public class GameFlow
         SecurityElement persistentObjectsElem = root.SearchForChildByTag(PERSISTENT_OBJECTS_TAG);
         if (persistentObjectsElem != null)
         {
-            var persistentObjectsDict = persistentObjectsElem.GetElementsByTagName(PERSISTENT_OBJECT_TAG);
-            if (persistentObjectsDict != null)
+            var persistentObjectElements = persistentObjectsElem.GetElementsByTagName(PERSISTENT_OBJECT_TAG);
+            if (persistentObjectElements != null)
             {
-                foreach (SecurityElement persistentObjectElem in persistentObjectsDict)
+                foreach (SecurityElement persistentObjectElem in persistentObjectElements)
                 {
                     string name = string.Empty;
                     string path = string.Empty;
@@ -417,9 +417,9 @@ public class GameFlow
                     {
                         // Only the first reward of each achievement is compared, so every
                         // achievement in this set needs at least one reward.
-                        Achievement.sReward temp = lAchievement.Value.Rewards[0];
+                        Achievement.sReward firstReward = lAchievement.Value.Rewards[0];
 
-                        if (temp.m_RewardName == rewardPriority[i] && !lAchievement.Value.IsCompleted)
+                        if (firstReward.m_RewardName == rewardPriority[i] && !lAchievement.Value.IsCompleted)
                         {
                             return lAchievement.Value;
                         }

@@ -19,12 +19,12 @@ public class ShaderTextureAnimation : MonoBehaviour {
 
     private int m_TextureIndex;
     private float m_Accumulator;
-    private float m_MaxCount;
+    private float m_FrameDuration;
 
     protected virtual void Start()
     {
         // Seconds per frame; 10 fps gives 0.1.
-        m_MaxCount = 1f / m_FramePerSecond;
+        m_FrameDuration = 1f / m_FramePerSecond;
         if (m_Textures.Count > 0)
         {
             // Uses material, which gives this renderer its own material instance.
@@ -41,7 +41,7 @@ public class ShaderTextureAnimation : MonoBehaviour {
  
         m_Accumulator += Time.deltaTime;
 
-        if(m_Accumulator >= m_MaxCount)
+        if(m_Accumulator >= m_FrameDuration)
         {
             m_Renderer.material.SetTexture(m_TextureName, m_Textures[m_TextureIndex++]);
             if(m_TextureIndex >= m_Textures.Count)
@@ -50,7 +50,7 @@ public class ShaderTextureAnimation : MonoBehaviour {
             }
             // Subtracting keeps the remainder so the rate stays steady; at most one frame advances
             // per Update.
-            m_Accumulator -= m_MaxCount;
+            m_Accumulator -= m_FrameDuration;
         }
 
     }
