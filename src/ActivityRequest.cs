@@ -88,9 +88,7 @@ public class ActivityRequest
 
     public void AddChallenge(int challengeLevel, int numberOfItems, int numberOfLockedItems, string reward)
     {
-        RequestChallenge challenge = new RequestChallenge(m_Name, challengeLevel, numberOfItems, numberOfLockedItems, reward);
-
-        m_Challenges.Add(challenge);
+        m_Challenges.Add(new RequestChallenge(m_Name, challengeLevel, numberOfItems, numberOfLockedItems, reward));
     }
 
     public virtual Request GenerateRequest(Request previousRequest, string requestName)
