@@ -163,8 +163,7 @@ public class RequestItemCategory
 			// The upper bound of the int Range is exclusive, so the index falls in 0..Count-1.
 			string randomItemName = m_LockedItems[UnityEngine.Random.Range(0, m_LockedItems.Count)];
 			m_LockedItems.Remove(randomItemName);
-			// Returns null if the name is not among the loaded items, for example a name assigned
-			// through UnlockedItems.
+			// Returns null if the name is not among the loaded items.
 			return m_Items.Find(delegate(RequestItemData requestItemData){return requestItemData.ItemName == randomItemName;});
 		}
 		return null;
