@@ -351,7 +351,7 @@ public class GalleryItemManager
 
 				if (locationIndex == -1) // Get the fisrt as the index can be different
 				{
-					locationIndex = (int) item.LocationProgression;
+					locationIndex = item.LocationProgression;
 					minTimeSpan = nowDateTime.Subtract(item.TimeStamp);
 				}
 				else // Compare the rest of the photos
@@ -360,7 +360,7 @@ public class GalleryItemManager
 					if ( nowDateTime.Subtract(item.TimeStamp) > minTimeSpan )
 					{
 						minTimeSpan = nowDateTime.Subtract(item.TimeStamp);
-						locationIndex = (int) item.LocationProgression;
+						locationIndex = item.LocationProgression;
 					}
 				} 
 			}

@@ -111,7 +111,7 @@ public class GalleryScrollDataCell : ScrollDataItem
 			GalleryItemData galleryItemData = listOfGalleryItems[cellItemIndex];
 			if (galleryItemData != null )
 			{
-				GameObject newGalleryItemGameObject = (GameObject) GameObject.Instantiate( cellItemPrefab );
+				GameObject newGalleryItemGameObject = GameObject.Instantiate( cellItemPrefab );
 				GalleryScrollDataCellItem newSlot = newGalleryItemGameObject.GetComponent<GalleryScrollDataCellItem>();
 				if (newSlot != null)
 				{
