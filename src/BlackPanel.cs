@@ -237,12 +237,12 @@ public class BlackPanel : SubjectObserver
 	{
         // Assumes m_BackPanelRenderers is set; only the alpha is zeroed and the colour is kept for
         // the next fade.
-        for(int renderers = 0; renderers < m_BackPanelRenderers.Length; ++renderers)
+        for(int i = 0; i < m_BackPanelRenderers.Length; ++i)
         {
-            m_BackPanelRenderers[renderers].material.color = new Color(m_BackPanelRenderers[renderers].material.color.r,
-                                                                          m_BackPanelRenderers[renderers].material.color.g,
-                                                                          m_BackPanelRenderers[renderers].material.color.b,
-                                                                          0);
+            m_BackPanelRenderers[i].material.color = new Color(m_BackPanelRenderers[i].material.color.r,
+                                                                  m_BackPanelRenderers[i].material.color.g,
+                                                                  m_BackPanelRenderers[i].material.color.b,
+                                                                  0);
         }
 	}
 

@@ -47,9 +47,9 @@ public class GalleryScrollDataCell : ScrollDataItem
 				if ( isTrayVertical )
 				{
 					// Position item
-					float itemHeight = bounds.bounds.size.x / (float)nbItems;
+					float itemWidth = bounds.bounds.size.x / (float)nbItems;
 					// Notice the 0.5 on Y to center the logo whithin the given tray item space
-					Vector3 itemPosition = new Vector3( -bounds.bounds.extents.x + (itemHeight * i) + (itemHeight * 0.5f), 0f, 0f );
+					Vector3 itemPosition = new Vector3( -bounds.bounds.extents.x + (itemWidth * i) + (itemWidth * 0.5f), 0f, 0f );
 					
 					LoadCellItem(cellIndex, currentTrayItemIndex, itemPosition, cellItemPrefab, fromLastToNewest);
 				}

@@ -108,13 +108,13 @@ public class GhoulleryReveal : MonoBehaviour
         if (m_Animation != null && m_Animation[m_RevealAnimationName])
         {
             // Add event at the end of the clip
-            AnimationEvent layout = new AnimationEvent();
-            layout.time = m_Animation[m_RevealAnimationName].length;
-            layout.functionName = ON_REVEAL_COMPLETE_FUNC_NAME;
+            AnimationEvent revealCompleteEvent = new AnimationEvent();
+            revealCompleteEvent.time = m_Animation[m_RevealAnimationName].length;
+            revealCompleteEvent.functionName = ON_REVEAL_COMPLETE_FUNC_NAME;
             // The clip is shared, so the completion event is added to it once, for every reveal.
             if (System.Array.Find(m_Animation[m_RevealAnimationName].clip.events, clipEvent => clipEvent.functionName == ON_REVEAL_COMPLETE_FUNC_NAME) == null)
             {
-                m_Animation[m_RevealAnimationName].clip.AddEvent(layout);
+                m_Animation[m_RevealAnimationName].clip.AddEvent(revealCompleteEvent);
             }
 
             // Play Animation
