@@ -79,9 +79,9 @@ public class MainMenuContext : Context
     }
 
     /// <summary>
-    /// Despite the name, fades every listed map renderer, skipping null entries.
+    /// Fades every listed map renderer, skipping null entries.
     /// </summary>
-    public void FadeMapBackButton(float targetAlpha, float duration = ZOOM_TIME)
+    public void FadeMapRenderers(float targetAlpha, float duration = ZOOM_TIME)
     {
         foreach (MeshRenderer mr in m_MapRenderers)
         {

@@ -19,7 +19,7 @@ public class MainMenuLocationSelectState : MainMenuState
         TouchManager.Instance.IsHandlingTouches = false;
 
         // Hides the map renderers instantly so they can fade in once the bounce ends.
-        m_MainMenuContext.FadeMapBackButton(0f, 0f);
+        m_MainMenuContext.FadeMapRenderers(0f, 0f);
 
         m_MainMenuContext.ToggleMapBackButton();
 
@@ -38,7 +38,7 @@ public class MainMenuLocationSelectState : MainMenuState
     private void ActivateTouches()
     {
         TouchManager.Instance.IsHandlingTouches = true;
-        m_MainMenuContext.FadeMapBackButton(1f);
+        m_MainMenuContext.FadeMapRenderers(1f);
     }
 
     private void PlayButtonPrompt()

@@ -88,7 +88,7 @@ public class MainMenuZoomOutState : MainMenuState
 			GenericFunctions.FadeRenderer(m_MainMenuContext.LocationSelectionScreen.MapCharacter.CharacterSprite.GetComponent<Renderer>(), 0.0f, 0.25f));
 
 		m_MainMenuContext.CurrentGhoulSelectionScrollDataItem.FadeLightCharacter(1.0f, 0.25f);
-		m_MainMenuContext.FadeMapBackButton(0.0f, 0.25f);
+		m_MainMenuContext.FadeMapRenderers(0.0f, 0.25f);
 
 		m_ContainerAnimation = InterpolationAnimation.InterpolateObject(m_MainMenuContext.Container, Vector3.zero, Vector3.zero, Vector3.one, 0.25f, InterpolationAnimation.EaseInOutType.Quad);
 		m_ContainerAnimation.StartAnimation();
