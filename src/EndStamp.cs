@@ -65,8 +65,7 @@ public class EndStamp : MonoBehaviour
                 spriteName = SPECTRA_SKULLET;
                 break;
         }
-        // A character missing from the switch, such as Abbey Bominable, gives just the suffix as
-        // the sprite name.
+        // A character missing from the switch gives just the suffix as the sprite name.
         spriteName += SKULLET_SUFFIX;
 
         m_SkulletSprite.SwitchSprite(spriteName);

@@ -72,7 +72,7 @@ public class GalleryItemData
         m_Thumbnail = null;
         // Only the data file is read here. The thumbnail stays null until Thumbnail or
         // LoadThumbnail is first used.
-        PostLoad(); //will load the thumbnail
+        PostLoad(); //will load the data
     }
     #endregion
 

@@ -37,8 +37,8 @@ public class GalleryMagazineCover : UIButton
     {
         base.Awake();
 
-        // Cached once; Hide and Reveal act on every reveal component found under this cover,
-        // including inactive-safe children found at Awake.
+        // Cached once; Hide and Reveal act on every reveal component found under this cover at
+        // Awake, in active children only.
         m_RevealObjects = GetComponentsInChildren<GhoulleryReveal>();
     }
 

@@ -48,7 +48,7 @@ public class GalleryScrollDataCell : ScrollDataItem
 				{
 					// Position item
 					float itemWidth = bounds.bounds.size.x / (float)nbItems;
-					// Notice the 0.5 on Y to center the logo whithin the given tray item space
+					// Notice the 0.5 on X to center the logo whithin the given tray item space
 					Vector3 itemPosition = new Vector3( -bounds.bounds.extents.x + (itemWidth * i) + (itemWidth * 0.5f), 0f, 0f );
 					
 					LoadCellItem(cellIndex, currentTrayItemIndex, itemPosition, cellItemPrefab, fromLastToNewest);

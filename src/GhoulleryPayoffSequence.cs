@@ -129,7 +129,7 @@ public class GhoulleryPayoffSequence : MonoBehaviour
     // Revealing Gold
     void Revealing()
     {
-        // Get the ratio between total time and remaining time
+        // Get the ratio of time spent to total time
         float revealRatio = m_LerpTimer.TimeSpent / m_LerpTimer.StartTime;
         
         // Loop through our renderers and set their materials
