@@ -108,21 +108,21 @@ public class MainMenuZoomInState : MainMenuState
 
 		// Fades the selection character out while the map character and background fade in, all
 		// over the same 0.25 s as the zoom.
-		m_MainMenuContext.CurrentGhoulSelectionScrollDataItem.FadeLightCharacter(0.0f, 0.25f);
+		m_MainMenuContext.CurrentGhoulSelectionScrollDataItem.FadeLightCharacter(0.0f, MainMenuContext.ZOOM_TIME);
 
 		this.StartStoppableCoroutine(
-			GenericFunctions.FadeRenderer(m_MainMenuContext.LocationSelectionScreen.MapCharacter.CharacterSprite.GetComponent<Renderer>(), 1.0f, 0.25f));
+			GenericFunctions.FadeRenderer(m_MainMenuContext.LocationSelectionScreen.MapCharacter.CharacterSprite.GetComponent<Renderer>(), 1.0f, MainMenuContext.ZOOM_TIME));
 
 		this.StartStoppableCoroutine(
-			GenericFunctions.FadeRenderer(m_Background, 1.0f, 0.25f));
+			GenericFunctions.FadeRenderer(m_Background, 1.0f, MainMenuContext.ZOOM_TIME));
 
 		// Overshoots the target: the container ends 25 units lower and at 1.05 × the zoom-in
 		// scale. SecondSmallZoomOut settles it back.
-		m_ContainerAnimation = InterpolationAnimation.InterpolateObject(m_MainMenuContext.Container, m_ContainerPosition + ZOOM_IN_CONTAINER_OFFSET, Vector3.zero, MainMenuContext.CONTAINER_ZOOM_IN_SCALE * ZOOM_IN_CONTAINER_FACTOR, 0.25f, InterpolationAnimation.EaseInOutType.Quad);
+		m_ContainerAnimation = InterpolationAnimation.InterpolateObject(m_MainMenuContext.Container, m_ContainerPosition + ZOOM_IN_CONTAINER_OFFSET, Vector3.zero, MainMenuContext.CONTAINER_ZOOM_IN_SCALE * ZOOM_IN_CONTAINER_FACTOR, MainMenuContext.ZOOM_TIME, InterpolationAnimation.EaseInOutType.Quad);
 		m_ContainerAnimation.StartAnimation();
 
 		// Orthographic size 280.25 is 0.95 × 295, slightly tighter than the final framing.
-		m_CameraAnimation = InterpolationAnimation.InterpolateCamera(CameraManager.Instance.MainCamera, MainMenuContext.CAMERA_ZOOM_IN_POSITION, Vector3.zero, 280.25f, 0.25f, InterpolationAnimation.EaseInOutType.Quad, SecondSmallZoomOut);
+		m_CameraAnimation = InterpolationAnimation.InterpolateCamera(CameraManager.Instance.MainCamera, MainMenuContext.CAMERA_ZOOM_IN_POSITION, Vector3.zero, 280.25f, MainMenuContext.ZOOM_TIME, InterpolationAnimation.EaseInOutType.Quad, SecondSmallZoomOut);
 		m_CameraAnimation.StartAnimation();
 	}
 
@@ -136,7 +136,7 @@ public class MainMenuZoomInState : MainMenuState
 		m_ContainerAnimation = InterpolationAnimation.InterpolateObject(m_MainMenuContext.Container, m_ContainerPosition, Vector3.zero, MainMenuContext.CONTAINER_ZOOM_IN_SCALE, 0.125f, InterpolationAnimation.EaseInOutType.Quad);
 		m_ContainerAnimation.StartAnimation();
 
-		m_CameraAnimation = InterpolationAnimation.InterpolateCamera(CameraManager.Instance.MainCamera, MainMenuContext.CAMERA_ZOOM_IN_POSITION, Vector3.zero, 295.0f, 0.125f, InterpolationAnimation.EaseInOutType.Quad, EndZoom);
+		m_CameraAnimation = InterpolationAnimation.InterpolateCamera(CameraManager.Instance.MainCamera, MainMenuContext.CAMERA_ZOOM_IN_POSITION, Vector3.zero, MainMenuContext.CAMERA_ZOOM_IN_SIZE, 0.125f, InterpolationAnimation.EaseInOutType.Quad, EndZoom);
 		m_CameraAnimation.StartAnimation();
 	}
 
@@ -150,7 +150,7 @@ public class MainMenuZoomInState : MainMenuState
 		m_ContainerAnimation = null;
 
 		CameraManager.Instance.MainCamera.transform.position = MainMenuContext.CAMERA_ZOOM_IN_POSITION;
-		CameraManager.Instance.MainCamera.orthographicSize = 295.0f;
+		CameraManager.Instance.MainCamera.orthographicSize = MainMenuContext.CAMERA_ZOOM_IN_SIZE;
 
 		m_MainMenuContext.Container.transform.position = m_ContainerPosition;
 		m_MainMenuContext.Container.transform.localScale = MainMenuContext.CONTAINER_ZOOM_IN_SCALE;

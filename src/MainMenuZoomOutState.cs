@@ -82,20 +82,20 @@ public class MainMenuZoomOutState : MainMenuState
 		}
 
 		this.StartStoppableCoroutine(
-			GenericFunctions.FadeRenderer(m_Background, 0.0f, 0.25f));
+			GenericFunctions.FadeRenderer(m_Background, 0.0f, MainMenuContext.ZOOM_TIME));
 
 		this.StartStoppableCoroutine(
-			GenericFunctions.FadeRenderer(m_MainMenuContext.LocationSelectionScreen.MapCharacter.CharacterSprite.GetComponent<Renderer>(), 0.0f, 0.25f));
+			GenericFunctions.FadeRenderer(m_MainMenuContext.LocationSelectionScreen.MapCharacter.CharacterSprite.GetComponent<Renderer>(), 0.0f, MainMenuContext.ZOOM_TIME));
 
-		m_MainMenuContext.CurrentGhoulSelectionScrollDataItem.FadeLightCharacter(1.0f, 0.25f);
-		m_MainMenuContext.FadeMapBackButton(0.0f, 0.25f);
+		m_MainMenuContext.CurrentGhoulSelectionScrollDataItem.FadeLightCharacter(1.0f, MainMenuContext.ZOOM_TIME);
+		m_MainMenuContext.FadeMapBackButton(0.0f, MainMenuContext.ZOOM_TIME);
 
-		m_ContainerAnimation = InterpolationAnimation.InterpolateObject(m_MainMenuContext.Container, Vector3.zero, Vector3.zero, Vector3.one, 0.25f, InterpolationAnimation.EaseInOutType.Quad);
+		m_ContainerAnimation = InterpolationAnimation.InterpolateObject(m_MainMenuContext.Container, Vector3.zero, Vector3.zero, Vector3.one, MainMenuContext.ZOOM_TIME, InterpolationAnimation.EaseInOutType.Quad);
 		m_ContainerAnimation.StartAnimation();
 
 		// Orthographic size 403.20 is 1.05 × 384, which overshoots past the resting size before
 		// SecondSmallZoomIn settles it.
-		m_CameraAnimation = InterpolationAnimation.InterpolateCamera(CameraManager.Instance.MainCamera, GameConstants.CAMERA_INITIAL_POSITION, Vector3.zero, 403.20f, 0.25f, InterpolationAnimation.EaseInOutType.Quad, SecondSmallZoomIn);
+		m_CameraAnimation = InterpolationAnimation.InterpolateCamera(CameraManager.Instance.MainCamera, GameConstants.CAMERA_INITIAL_POSITION, Vector3.zero, 403.20f, MainMenuContext.ZOOM_TIME, InterpolationAnimation.EaseInOutType.Quad, SecondSmallZoomIn);
 		m_CameraAnimation.StartAnimation();
 	}
 
@@ -105,7 +105,7 @@ public class MainMenuZoomOutState : MainMenuState
 			m_OnZoomOutCompleted(gameObject);
 		}
 
-		m_CameraAnimation = InterpolationAnimation.InterpolateCamera(CameraManager.Instance.MainCamera, GameConstants.CAMERA_INITIAL_POSITION, Vector3.zero, 384.0f, 0.25f, InterpolationAnimation.EaseInOutType.Quad, EndZoom);
+		m_CameraAnimation = InterpolationAnimation.InterpolateCamera(CameraManager.Instance.MainCamera, GameConstants.CAMERA_INITIAL_POSITION, Vector3.zero, GameConstants.CAMERA_INITIAL_SIZE, MainMenuContext.ZOOM_TIME, InterpolationAnimation.EaseInOutType.Quad, EndZoom);
 		m_CameraAnimation.StartAnimation();
 	}
 
@@ -122,7 +122,7 @@ public class MainMenuZoomOutState : MainMenuState
 		m_MainMenuContext.Container.transform.localScale = Vector3.one;
 
 		CameraManager.Instance.MainCamera.transform.position = GameConstants.CAMERA_INITIAL_POSITION;
-		CameraManager.Instance.MainCamera.orthographicSize = 384.0f;
+		CameraManager.Instance.MainCamera.orthographicSize = GameConstants.CAMERA_INITIAL_SIZE;
 
 		m_IsDone = true;
 	}
