@@ -142,7 +142,7 @@ public class MapLocation : MonoBehaviour
 				m_LocationButton.SetAvailableButton(m_Location);
 			}
 			else if(	(GameConstants.LOCATION_ORDER.IndexOf(m_Location) < GameConstants.LOCATION_ORDER.IndexOf(CharacterProgressionManager.Instance.GetCurrentLocation(character))) 
-					 || (CharacterProgressionManager.Instance.NumberOfRewardsEarnedForCharacter(character) >= GameConstants.NUMBER_OF_LOCATIONS * 3))
+					 || (CharacterProgressionManager.Instance.NumberOfRewardsEarnedForCharacter(character) >= GameConstants.NUMBER_OF_LOCATIONS * CharacterProgressionManager.NUMBER_OF_REWARDS_PER_LOCATION))
 			{
 				m_MapLocationState = MapLocation.eMapLocationState.COMPLETED;
 				m_LocationButton.SetGoldButton(m_Location);

@@ -103,7 +103,7 @@ public class MapLocationReward : MonoBehaviour
 			if(rewardsVFX != null)
 			{
 				// Don't want to play VO everytime when "Similar" rewards are awarded
-				if(CharacterProgressionManager.Instance.NumberOfRewardsEarnedForCharacter(character) % 3 != 0)
+				if(CharacterProgressionManager.Instance.NumberOfRewardsEarnedForCharacter(character) % CharacterProgressionManager.NUMBER_OF_REWARDS_PER_LOCATION != 0)
 				{
 					VOController.Instance.PlayRandomVO(VOConstants.MAINMENU_MAP_UNLOCK_ITEM_ALL, false, true);
 				}

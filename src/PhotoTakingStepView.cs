@@ -217,7 +217,7 @@ public class PhotoTakingStepView : StepView<PhotoTakingStep, PhotoTakingStepComp
 			int rewardsEarnedCharacter = CharacterProgressionManager.Instance.NumberOfRewardsEarnedForCharacter(currentCharacter);
 			// Outside free play, photos rotate through three slots: for example 4 rewards earned
 			// gives slot 1, 5 gives slot 2, 6 wraps to slot 0.
-			locationIndex = (rewardsEarnedCharacter % 3);
+			locationIndex = (rewardsEarnedCharacter % CharacterProgressionManager.NUMBER_OF_REWARDS_PER_LOCATION);
 		}
 
 		// Photo ID has the form character_location_index, so the same slot is reused for that
