@@ -286,7 +286,7 @@ public class MainMenuView : View
 		{
 			if( scrollItem is GhoulSelectionScrollDataItem )
 			{
-				if( ((GhoulSelectionScrollDataItem)scrollItem).ItemId == m_ScrollItemController.GetSelectedComponent().ItemId )
+				if( scrollItem.ItemId == m_ScrollItemController.GetSelectedComponent().ItemId )
 				{
 					((GhoulSelectionScrollDataItem)scrollItem).Initialize( true );
 				}
