@@ -375,8 +375,7 @@ public class MainMenuView : View
         m_ScrollItemController.VelocityThreshold = 500.0f;
         m_ScrollItemController.ScrollThreshold = 0.05f;
 
-        ScaleAndMoveScrollBehaviour scrollBehaviour = new ScaleAndMoveScrollBehaviour( m_ScrollItemController, 400 );
-        m_ScrollItemController.ScrollBehaviour = scrollBehaviour;
+        m_ScrollItemController.ScrollBehaviour = new ScaleAndMoveScrollBehaviour( m_ScrollItemController, 400 );
 	}
 
 	private void StartMainMenuPayoff()
@@ -589,8 +588,7 @@ public class MainMenuView : View
 
 	private GhoulSelectionScrollDataItem FindCurrentGhoulSelecionScrollDataItem()
 	{
-        GhoulSelectionScrollDataItem dataItem = m_ScrollItemController.GetSelectedComponent() as GhoulSelectionScrollDataItem;
-        return dataItem;
+        return m_ScrollItemController.GetSelectedComponent() as GhoulSelectionScrollDataItem;
 	}
 
     /// <summary>
