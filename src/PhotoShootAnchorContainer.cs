@@ -109,7 +109,7 @@ public class PhotoShootAnchorContainer : MonoBehaviour
 
         public Vector3 RevealPosition { get { return m_RevealPosition; } }
 
-        public Vector3 CameraPosition
+        public Vector3 CameraOffset
         {
             get { return m_CameraOffset; }
             set { m_CameraOffset = value; }

@@ -45,7 +45,7 @@ public class PhotoshootPhotoAnchor : MonoBehaviour {
 		m_Photo.Initialize(); 
 		transform.localPosition = anchorValues.StartPosition;
 		transform.localEulerAngles = anchorValues.Rotation;
-		m_CameraOffset = anchorValues.CameraPosition;
+		m_CameraOffset = anchorValues.CameraOffset;
 		m_CameraSize = anchorValues.CameraSize;
 		m_RevealPosition = anchorValues.RevealPosition;
 	}
