@@ -310,7 +310,7 @@ public class PhotoTakingStepView : StepView<PhotoTakingStep, PhotoTakingStepComp
 		// smallerish image
 		aspectRatio = 0.876777255f;
 		// Thumbnail height is 0.2747396 of the screen height and width 0.876777255 of that height;
-		// a 768 screen gives 211 high and 184 wide.
+		// a 768 screen gives 211 high and 185 wide.
 		textureHeight *= 0.2747396f;
 
 		Texture2D photoThumbnail = ImageManager.RenderToTexture(

@@ -24,7 +24,7 @@ public class PulseObject : MonoBehaviour
 	protected Vector3 m_NormalScale = Vector3.one;
 	protected bool m_IsPulsing = false;
 	/// <summary>
-	/// Time until the next pulse begins; the pulse plays while it is negative.
+	/// Time until the next pulse begins; the pulse plays once it is zero or below.
 	/// </summary>
 	protected float m_WaitTimer = 0f;
 	protected float m_PulseTimer = 0f;

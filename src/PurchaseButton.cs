@@ -35,7 +35,7 @@ public class PurchaseButton : UIButton
 	}
 
 	/// <summary>
-	/// Shows the button and icon sprites for the enabled state.
+	/// Shows the button and icon sprites for the current state, enabled or disabled.
 	/// </summary>
 	protected override void Start()
 	{
