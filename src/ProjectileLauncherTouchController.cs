@@ -318,7 +318,7 @@ public class ProjectileLauncherTouchController : MonoBehaviour, ITouchable
 
         // Starts input on a touch inside the collider while in user input. While following an
         // unlocked hint, a touch anywhere takes over from the hint.
-        if (this.m_Collider != null && ((this.m_Collider.bounds.Contains(position) && this.m_State is eTouchControllerState.USER_INPUT) || this.m_State is eTouchControllerState.HINT_FOLLOW_NOT_LOCKED))
+        if (this.m_Collider != null && ((this.m_Collider.bounds.Contains(position) && this.m_State == eTouchControllerState.USER_INPUT) || this.m_State == eTouchControllerState.HINT_FOLLOW_NOT_LOCKED))
         {
             this.m_State = eTouchControllerState.USER_INPUT;
 
@@ -353,7 +353,7 @@ public class ProjectileLauncherTouchController : MonoBehaviour, ITouchable
 
         // Fires along the line from arm pivot to hand, not toward the touch point. The release
         // must be inside the collider and not cancelled.
-        if (this.m_State == eTouchControllerState.HINT_FOLLOW_NOT_LOCKED || this.m_State is eTouchControllerState.USER_INPUT)
+        if (this.m_State == eTouchControllerState.HINT_FOLLOW_NOT_LOCKED || this.m_State == eTouchControllerState.USER_INPUT)
         {
             if (this.m_HandPivot != null && this.m_ArmControlPivot != null && this.m_Collider != null)
             {
