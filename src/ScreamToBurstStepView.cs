@@ -337,7 +337,7 @@ public class ScreamToBurstStepView : StepView<ScreamToBurstStep, ScreamToBurstSt
 	{
 		// First-time players get a 2 second pause before bubbles appear; later plays wait 0.2
 		// seconds.
-		float bubbleControllerStartDelay = GenericFunctions.GetPlayedCountForActivity(GameEnums.eActivities.SCREAM_TO_BURST) == 0 ? 2f : .2f;
+		float bubbleControllerStartDelay = GenericFunctions.GetPlayedCountForActivity(GameEnums.eActivities.SCREAM_TO_BURST) == 0 ? RequestBubbleController.INTRO_TIMER_FTUX : RequestBubbleController.INTRO_TIMER;
 		m_BubbleIntroTimer.Start(bubbleControllerStartDelay);
 	}
 
@@ -376,7 +376,7 @@ public class ScreamToBurstStepView : StepView<ScreamToBurstStep, ScreamToBurstSt
 		if(!m_MindReadingTimer.IsInitialized)
 		{
 			// Get the time from the config file
-			float time = ConfigurationManager.Instance.GetFloatValue(TIMER_CONFIG_KEY_PREFIX + m_DifficultyLevel, 0f);
+			float time = ConfigurationManager.Instance.GetFloatValue(TIMER_CONFIG_KEY_PREFIX + m_DifficultyLevel, TIMER_DEFAULT_TIME);
 			// The timer starts only once and only with a positive configured time.
 			if (time > 0)
 			{
@@ -474,7 +474,7 @@ public class ScreamToBurstStepView : StepView<ScreamToBurstStep, ScreamToBurstSt
 		if(!m_GameStarted)
 		{
 			m_BubbleChainsTimer.m_OnDone = OnBubbleChainsTimerDone;
-			m_BubbleChainsTimer.Start(0.5f);
+			m_BubbleChainsTimer.Start(RequestBubbleController.INTRO_CHAINS_TIMER);
 		}
 		else
 		{
@@ -490,7 +490,7 @@ public class ScreamToBurstStepView : StepView<ScreamToBurstStep, ScreamToBurstSt
 		if(!m_MindReadingTimer.IsInitialized)
 		{
 			// Get the time from the config file
-			float time = ConfigurationManager.Instance.GetFloatValue(TIMER_CONFIG_KEY_PREFIX + m_DifficultyLevel, 0f);
+			float time = ConfigurationManager.Instance.GetFloatValue(TIMER_CONFIG_KEY_PREFIX + m_DifficultyLevel, TIMER_DEFAULT_TIME);
 			if (time > 0)
 			{
 				// Init and start the timer

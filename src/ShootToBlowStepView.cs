@@ -186,7 +186,7 @@ public class ShootToBlowStepView : StepView<ShootToBlowStep, ShootToBlowStepComp
         {
             // Each container is delayed by its horizontal distance from the hand, divided by 2500;
             // a container 500 units right of the hand gets an offset of 0.2.
-            m_BubbleContainers[i].SetTimeOffset((m_BubbleContainers[i].transform.position.x - handTransform.position.x) / 2500f);
+            m_BubbleContainers[i].SetTimeOffset((m_BubbleContainers[i].transform.position.x - handTransform.position.x) / Projectile.SPEED);
         }
     }
     private void ZoomIn()
@@ -232,7 +232,7 @@ public class ShootToBlowStepView : StepView<ShootToBlowStep, ShootToBlowStepComp
     {
         // First-time players get 2 seconds between bubble lines so the intro can be followed;
         // later plays use 0.2 seconds.
-        float seconds = GenericFunctions.GetPlayedCountForActivity(GameEnums.eActivities.SHOOT_TO_BLOW) == 0 ? 2.0f : 0.2f;
+        float seconds = GenericFunctions.GetPlayedCountForActivity(GameEnums.eActivities.SHOOT_TO_BLOW) == 0 ? RequestBubbleController.INTRO_TIMER_FTUX : RequestBubbleController.INTRO_TIMER;
         m_BubbleIntroTimer.Start(seconds);
     }
     private void OnBubbleIntroTimerDone()
@@ -303,7 +303,7 @@ public class ShootToBlowStepView : StepView<ShootToBlowStep, ShootToBlowStepComp
         if (!m_GameStarted)
         {
             m_BubbleChainsTimer.m_OnDone = OnBubbleChainsTimerDone;
-            m_BubbleChainsTimer.Start(0.5f);
+            m_BubbleChainsTimer.Start(RequestBubbleController.INTRO_CHAINS_TIMER);
         }
         else
         {

@@ -224,7 +224,7 @@ public class SliceToFillStepView : StepView<SliceToFillStep, SliceToFillStepComp
     private void StartIntroTimer()
     {
         // The intro runs slower, 2 seconds, until the tutorial has been completed.
-        float seconds = m_TutorialController.TutorialCompleted ? 0.2f : 2.0f;
+        float seconds = m_TutorialController.TutorialCompleted ? RequestBubbleController.INTRO_TIMER : RequestBubbleController.INTRO_TIMER_FTUX;
         m_BubbleIntroTimer.Start(seconds);
     }
     private void OnBubbleIntroTimerDone()
@@ -304,7 +304,7 @@ public class SliceToFillStepView : StepView<SliceToFillStep, SliceToFillStepComp
         if (!m_GameStarted)
         {
             m_BubbleChainsTimer.m_OnDone = OnBubbleChainsTimerDone;
-            m_BubbleChainsTimer.Start(0.5f);
+            m_BubbleChainsTimer.Start(RequestBubbleController.INTRO_CHAINS_TIMER);
         }
         else
         {
