@@ -185,7 +185,7 @@ public class PrecisionGauge : SubjectObserver, IGauge
 		if (fill) 
 		{
 			m_CurrentNbAirIntakes++;
-			SetRandomRatio();
+			ApplyAfterFillBoost();
 		}
 		else
 		{
@@ -207,12 +207,12 @@ public class PrecisionGauge : SubjectObserver, IGauge
 	public void Reset()
 	{
 		NotifyObservers(eGAUGE.LEFT_ZONE);
-		SetRandomRatio();
+		ApplyAfterFillBoost();
 		CalculateNewRange();
 		SetTriggerZone();
 	}
 
-	protected void SetRandomRatio()
+	protected void ApplyAfterFillBoost()
 	{
 		// The boost multiplies, so the needle speeds up fourfold until RepositionIndicator puts it
 		// back to 1 at an end.

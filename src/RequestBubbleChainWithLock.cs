@@ -29,41 +29,41 @@ public class RequestBubbleChainWithLock : RequestBubbleChain
     //Uses the mentor name to determine which type of lock to enable
     void SetLock()
     {
-        Transform greenLock = null;
-        Transform otherLock = null;
+        Transform secondLockToHide = null;
+        Transform firstLockToHide = null;
         switch (m_Mentor)
         {
-            // For each mentor, the two locks that do not belong to it are looked up, under the
-            // names otherLock and greenLock, so both can be hidden.
+            // For each mentor, the two locks that do not belong to it are looked up so both can be
+            // hidden.
             case GameEnums.eMentor.MOANATELLA_GHOSTIER:
-                GenericFunctions.FindTransformContainingName(BLUE_LOCK_NAME, m_Animation.transform, ref otherLock);
-                GenericFunctions.FindTransformContainingName(GREEN_LOCK_NAME, m_Animation.transform, ref greenLock);
+                GenericFunctions.FindTransformContainingName(BLUE_LOCK_NAME, m_Animation.transform, ref firstLockToHide);
+                GenericFunctions.FindTransformContainingName(GREEN_LOCK_NAME, m_Animation.transform, ref secondLockToHide);
                 break;
 
             case GameEnums.eMentor.CLEO_DE_NILE:
-                GenericFunctions.FindTransformContainingName(RED_LOCK_NAME, m_Animation.transform, ref otherLock);
-                GenericFunctions.FindTransformContainingName(GREEN_LOCK_NAME, m_Animation.transform, ref greenLock);
+                GenericFunctions.FindTransformContainingName(RED_LOCK_NAME, m_Animation.transform, ref firstLockToHide);
+                GenericFunctions.FindTransformContainingName(GREEN_LOCK_NAME, m_Animation.transform, ref secondLockToHide);
                 break;
 
             case GameEnums.eMentor.HEADMISTRESS_BLOODGOOD:
-                GenericFunctions.FindTransformContainingName(BLUE_LOCK_NAME, m_Animation.transform, ref otherLock);
-                GenericFunctions.FindTransformContainingName(RED_LOCK_NAME, m_Animation.transform, ref greenLock);
+                GenericFunctions.FindTransformContainingName(BLUE_LOCK_NAME, m_Animation.transform, ref firstLockToHide);
+                GenericFunctions.FindTransformContainingName(RED_LOCK_NAME, m_Animation.transform, ref secondLockToHide);
                 break;
         }
 
         //Turn off all locks that dont match
-        if(otherLock != null)
+        if(firstLockToHide != null)
         {
             // Enumerating a Transform visits its direct children, so each child of the found lock
             // is deactivated while the lock object itself stays active.
-            foreach(Transform t in otherLock.GetComponentInChildren<Transform>())
+            foreach(Transform t in firstLockToHide.GetComponentInChildren<Transform>())
             {
                 t.gameObject.SetActive(false);
             }
         }
-        if (greenLock != null)
+        if (secondLockToHide != null)
         {
-            foreach (Transform t in greenLock.GetComponentInChildren<Transform>())
+            foreach (Transform t in secondLockToHide.GetComponentInChildren<Transform>())
             {
                 t.gameObject.SetActive(false);
             }

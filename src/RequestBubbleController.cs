@@ -277,20 +277,20 @@ public class RequestBubbleController : MonoBehaviour {
 
 	public void ActivateNextBubbleChains()
 	{
-		RequestBubble bubbleToShowLine = null;
+		RequestBubble bubbleToShowChains = null;
 		
 		for (int i = 0; i < m_RequestBubbles.Count; i++)
 		{
 			if (m_RequestBubbles[i].BubbleState == RequestBubble.eBubbleState.MENTOR_WITH_LINE)
 			{
-				bubbleToShowLine = m_RequestBubbles[i];
+				bubbleToShowChains = m_RequestBubbles[i];
 				break;
 			}
 		}
 		
-		if (bubbleToShowLine != null)
+		if (bubbleToShowChains != null)
 		{
-			bubbleToShowLine.ActivateChains(false, false, false);
+			bubbleToShowChains.ActivateChains(false, false, false);
 		}
 	}
 

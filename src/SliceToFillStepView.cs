@@ -21,7 +21,7 @@ public class SliceToFillStepView : StepView<SliceToFillStep, SliceToFillStepComp
     /// With a value of 1 the modulo check always passes, so every good bubble plays a cheer.
     /// </summary>
     private const int GOOD_BUBLES_YAY_COUNT = 1;
-    private const int BUBBLE_DISCOUNT_MAX = 30;
+    private const int BUBBLE_DESPAWN_COUNT_MAX = 30;
     [Header("Bubble Stuff")]
     [SerializeField]
     private RequestBubbleController m_RequestBubbleController;
@@ -173,7 +173,7 @@ public class SliceToFillStepView : StepView<SliceToFillStep, SliceToFillStepComp
     {
         m_BubbleDespawnCounter++;
         // Counter wraps to zero on reaching 30, so it stays within 0 to 29.
-        if (m_BubbleDespawnCounter == BUBBLE_DISCOUNT_MAX)
+        if (m_BubbleDespawnCounter == BUBBLE_DESPAWN_COUNT_MAX)
         {
             m_BubbleDespawnCounter = 0;
         }
