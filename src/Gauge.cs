@@ -128,7 +128,7 @@ public class Gauge : SubjectObserver, IGauge
 	}
 
 	/// <summary>
-	/// Fills the air count.
+	/// Raises the gauge by the filling rate; true when it is then in its zone.
 	/// </summary>
 	public bool Fill()
 	{

@@ -102,7 +102,7 @@ public class ProjectileLauncher : MonoBehaviour
         this.m_HandTransform = handTransform;
         this.m_VFXIdle.transform.parent = this.m_HandTransform;
         // A z of -1 puts the idle effect in front of the visual hand.
-        this.m_VFXIdle.transform.localPosition = new Vector3(0, 0, -1); // add 1 to put in front of visual hand
+        this.m_VFXIdle.transform.localPosition = new Vector3(0, 0, -1);
 
         this.m_Projectile.OnTargetReachedDelegate += new Projectile.OnTargetReached(OnProjectileReachedTarget);
         // The projectile rests on the hand at the idle effect's position.

@@ -136,7 +136,8 @@ public class ScreamToBurstStepView : StepView<ScreamToBurstStep, ScreamToBurstSt
 
 				// When a burstable bubble is soon to be fully filled
 				case ScreamToBurstMinigameController.eAction.TRIGGER_SCREAM:
-					// Pausing the game here also freezes the timer until the scream sequence ends.
+					// Pausing the game here also freezes a running timer until the scream sequence ends;
+					// the first scream starts the timer instead.
 					PlayTakeBreath();
 
 					TriggerTimer();
