@@ -47,7 +47,7 @@ public class SliceToFillParticleController : MonoBehaviour
     {
         // Coroutines cannot run on an inactive object, so the call is skipped entirely and the
         // object is never resumed.
-        if(base.gameObject.activeSelf)
+        if(this.gameObject.activeSelf)
         {
             m_SliceableObject = sliceableObject;
             if (null != m_MovingCoroutine)
