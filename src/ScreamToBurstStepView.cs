@@ -136,7 +136,8 @@ public class ScreamToBurstStepView : StepView<ScreamToBurstStep, ScreamToBurstSt
 
 				// When a burstable bubble is soon to be fully filled
 				case ScreamToBurstMinigameController.eAction.TRIGGER_SCREAM:
-					// Pausing the game here also freezes the timer until the scream sequence ends.
+					// Pausing the game here also freezes a running timer until the scream sequence ends;
+					// the first scream starts the timer instead.
 					PlayTakeBreath();
 
 					TriggerTimer();
@@ -337,7 +338,7 @@ public class ScreamToBurstStepView : StepView<ScreamToBurstStep, ScreamToBurstSt
 	{
 		// First-time players get a 2 second pause before bubbles appear; later plays wait 0.2
 		// seconds.
-		float bubbleControllerStartDelay = GenericFunctions.GetPlayedCountForActivity(GameEnums.eActivities.SCREAM_TO_BURST) == 0 ? 2f : .2f;
+		float bubbleControllerStartDelay = GenericFunctions.GetPlayedCountForActivity(GameEnums.eActivities.SCREAM_TO_BURST) == 0 ? RequestBubbleController.INTRO_TIMER_FTUX : RequestBubbleController.INTRO_TIMER;
 		m_BubbleIntroTimer.Start(bubbleControllerStartDelay);
 	}
 
@@ -376,7 +377,7 @@ public class ScreamToBurstStepView : StepView<ScreamToBurstStep, ScreamToBurstSt
 		if(!m_MindReadingTimer.IsInitialized)
 		{
 			// Get the time from the config file
-			float time = ConfigurationManager.Instance.GetFloatValue(TIMER_CONFIG_KEY_PREFIX + m_DifficultyLevel, 0f);
+			float time = ConfigurationManager.Instance.GetFloatValue(TIMER_CONFIG_KEY_PREFIX + m_DifficultyLevel, TIMER_DEFAULT_TIME);
 			// The timer starts only once and only with a positive configured time.
 			if (time > 0)
 			{
@@ -474,7 +475,7 @@ public class ScreamToBurstStepView : StepView<ScreamToBurstStep, ScreamToBurstSt
 		if(!m_GameStarted)
 		{
 			m_BubbleChainsTimer.m_OnDone = OnBubbleChainsTimerDone;
-			m_BubbleChainsTimer.Start(0.5f);
+			m_BubbleChainsTimer.Start(RequestBubbleController.INTRO_CHAINS_TIMER);
 		}
 		else
 		{
@@ -490,7 +491,7 @@ public class ScreamToBurstStepView : StepView<ScreamToBurstStep, ScreamToBurstSt
 		if(!m_MindReadingTimer.IsInitialized)
 		{
 			// Get the time from the config file
-			float time = ConfigurationManager.Instance.GetFloatValue(TIMER_CONFIG_KEY_PREFIX + m_DifficultyLevel, 0f);
+			float time = ConfigurationManager.Instance.GetFloatValue(TIMER_CONFIG_KEY_PREFIX + m_DifficultyLevel, TIMER_DEFAULT_TIME);
 			if (time > 0)
 			{
 				// Init and start the timer

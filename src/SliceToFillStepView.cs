@@ -21,7 +21,7 @@ public class SliceToFillStepView : StepView<SliceToFillStep, SliceToFillStepComp
     /// With a value of 1 the modulo check always passes, so every good bubble plays a cheer.
     /// </summary>
     private const int GOOD_BUBLES_YAY_COUNT = 1;
-    private const int BUBBLE_DISCOUNT_MAX = 30;
+    private const int BUBBLE_DESPAWN_COUNT_MAX = 30;
     [Header("Bubble Stuff")]
     [SerializeField]
     private RequestBubbleController m_RequestBubbleController;
@@ -173,7 +173,7 @@ public class SliceToFillStepView : StepView<SliceToFillStep, SliceToFillStepComp
     {
         m_BubbleDespawnCounter++;
         // Counter wraps to zero on reaching 30, so it stays within 0 to 29.
-        if (m_BubbleDespawnCounter == BUBBLE_DISCOUNT_MAX)
+        if (m_BubbleDespawnCounter == BUBBLE_DESPAWN_COUNT_MAX)
         {
             m_BubbleDespawnCounter = 0;
         }
@@ -224,7 +224,7 @@ public class SliceToFillStepView : StepView<SliceToFillStep, SliceToFillStepComp
     private void StartIntroTimer()
     {
         // The intro runs slower, 2 seconds, until the tutorial has been completed.
-        float seconds = m_TutorialController.TutorialCompleted ? 0.2f : 2.0f;
+        float seconds = m_TutorialController.TutorialCompleted ? RequestBubbleController.INTRO_TIMER : RequestBubbleController.INTRO_TIMER_FTUX;
         m_BubbleIntroTimer.Start(seconds);
     }
     private void OnBubbleIntroTimerDone()
@@ -304,7 +304,7 @@ public class SliceToFillStepView : StepView<SliceToFillStep, SliceToFillStepComp
         if (!m_GameStarted)
         {
             m_BubbleChainsTimer.m_OnDone = OnBubbleChainsTimerDone;
-            m_BubbleChainsTimer.Start(0.5f);
+            m_BubbleChainsTimer.Start(RequestBubbleController.INTRO_CHAINS_TIMER);
         }
         else
         {
