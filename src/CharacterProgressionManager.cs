@@ -171,9 +171,7 @@ public class CharacterProgressionManager
 
 	public bool DoesCharacterHaveItemReward(GameEnums.eCharacter character)
 	{
-		bool returnValue = true;
-		
-		return (m_CharacterProgressionDictionary[character].HasItemReward == returnValue);
+		return m_CharacterProgressionDictionary[character].HasItemReward;
 	}
 
 	public bool OpenGhoulleryOnMainMenuPayoff(GameEnums.eCharacter character)
