@@ -185,19 +185,17 @@ public class MonsterHighColoringStepView<T, U> : ColoringStepView<T, U> where T 
         idleBehaviour.FindIdleBehaviour();
         m_Character.ChangeBehaviour(idleBehaviour);
 
-        var coloringStepComponent = default(ColoringStepComponent);
         foreach (var coloringComponent in m_StepComponents)
         {
-            coloringStepComponent = coloringComponent as ColoringStepComponent;
-            if (coloringStepComponent is MonsterHighColoringStepComponent)
+            if (coloringComponent is MonsterHighColoringStepComponent)
             {
                 if (m_StepComponents[0].ID == "Face")
                 {
-                    (coloringStepComponent as MonsterHighColoringStepComponent).SetMaskTextures(true);
+                    coloringComponent.SetMaskTextures(true);
                 }
                 else
                 {
-                    (coloringStepComponent as MonsterHighColoringStepComponent).SetMaskTextures(false);
+                    coloringComponent.SetMaskTextures(false);
                 }
             }
         }
@@ -273,14 +271,12 @@ public class MonsterHighColoringStepView<T, U> : ColoringStepView<T, U> where T 
                 Telemetry.EyesComplete_Colours(m_UsedColours.ToArray());
                 Telemetry.EyesComplete_Style(m_SelectedTheme);
 
-                var coloringStepComponent = default(ColoringStepComponent);
                 foreach (var coloringComponent in m_StepComponents)
                 {
-                    coloringStepComponent = coloringComponent as ColoringStepComponent;
-                    if (coloringStepComponent is MonsterHighColoringStepComponent)
+                    if (coloringComponent is MonsterHighColoringStepComponent)
                     {
-                        (coloringStepComponent as MonsterHighColoringStepComponent).ReParentObject();
-                        (coloringStepComponent as MonsterHighColoringStepComponent).DisableHint();
+                        coloringComponent.ReParentObject();
+                        coloringComponent.DisableHint();
                     }
                 }
 
