@@ -232,7 +232,7 @@ public class ScaleAndMoveScrollBehaviour : OneSlideScrollBehaviour
     {
         if (!m_ScrollItemController.IsLoopable)
         {
-            float currentPosition = 0.0f;
+            float pivotOffset = 0.0f;
             float delta = 0.0f;
             GameObject sampleContainer = null;
 
@@ -243,12 +243,12 @@ public class ScaleAndMoveScrollBehaviour : OneSlideScrollBehaviour
                 sampleContainer = m_ScrollItemController.ItemContainers[m_BottomIndex];
                 if (m_ScrollItemController.IsVertical)
                 {
-                    currentPosition = sampleContainer.transform.position.y - sampleContainer.GetComponent<Collider>().bounds.center.y;
+                    pivotOffset = sampleContainer.transform.position.y - sampleContainer.GetComponent<Collider>().bounds.center.y;
                     // Delta is how far the pivot has passed the point half a height plus one
                     // padding beyond the end clip. Zero or more means it has reached the end.
                     delta = sampleContainer.transform.position.y - (m_ScrollItemController.EndClippingPoint.position.y 
                         + (GetScaleOneExtent(sampleContainer.GetComponent<Collider>(), (eAxis.Axis_Y)))
-                        + m_ScrollItemController.PaddingPerItem + currentPosition);
+                        + m_ScrollItemController.PaddingPerItem + pivotOffset);
                     if (delta >= 0.0f)
                     {
                         OffsetContainers(delta, positionOffset);
@@ -257,12 +257,12 @@ public class ScaleAndMoveScrollBehaviour : OneSlideScrollBehaviour
                 }
                 else
                 {
-                    currentPosition = sampleContainer.transform.position.x - sampleContainer.GetComponent<Collider>().bounds.center.x;
+                    pivotOffset = sampleContainer.transform.position.x - sampleContainer.GetComponent<Collider>().bounds.center.x;
                     // Horizontal uses the opposite sign: the end clip is on the right, so a delta
                     // of zero or less means overshoot.
                     delta = sampleContainer.transform.position.x - (m_ScrollItemController.EndClippingPoint.position.x
                         - (GetScaleOneExtent(sampleContainer.GetComponent<Collider>(), (eAxis.Axis_X)))
-                        - m_ScrollItemController.PaddingPerItem + currentPosition);
+                        - m_ScrollItemController.PaddingPerItem + pivotOffset);
                     if (delta <= 0.0f)
                     {
                         OffsetContainers(delta, positionOffset);
@@ -277,10 +277,10 @@ public class ScaleAndMoveScrollBehaviour : OneSlideScrollBehaviour
                 sampleContainer = m_ScrollItemController.ItemContainers[m_TopIndex];
                 if (m_ScrollItemController.IsVertical)
                 {
-                    currentPosition = sampleContainer.transform.position.y - sampleContainer.GetComponent<Collider>().bounds.center.y;
+                    pivotOffset = sampleContainer.transform.position.y - sampleContainer.GetComponent<Collider>().bounds.center.y;
                     delta = sampleContainer.transform.position.y - (m_ScrollItemController.BeginClippingPoint.position.y
                         - (GetScaleOneExtent(sampleContainer.GetComponent<Collider>(), (eAxis.Axis_Y)))
-                        - m_ScrollItemController.PaddingPerItem + currentPosition);
+                        - m_ScrollItemController.PaddingPerItem + pivotOffset);
                     if (delta <= 0.0f)
                     {
                         OffsetContainers(delta, positionOffset);
@@ -289,10 +289,10 @@ public class ScaleAndMoveScrollBehaviour : OneSlideScrollBehaviour
                 }
                 else
                 {
-                    currentPosition = sampleContainer.transform.position.x - sampleContainer.GetComponent<Collider>().bounds.center.x;
+                    pivotOffset = sampleContainer.transform.position.x - sampleContainer.GetComponent<Collider>().bounds.center.x;
                     delta = sampleContainer.transform.position.x - (m_ScrollItemController.BeginClippingPoint.position.x
                         + (GetScaleOneExtent(sampleContainer.GetComponent<Collider>(), (eAxis.Axis_X)))
-                        + m_ScrollItemController.PaddingPerItem + currentPosition);
+                        + m_ScrollItemController.PaddingPerItem + pivotOffset);
                     if (delta >= 0.0f)
                     {
                         OffsetContainers(delta, positionOffset);

@@ -50,9 +50,9 @@ public class ScaleScrollBehaviour : OneSlideScrollBehaviour
                 {
                     // Extents are taken from the unscaled box size, so the threshold does not
                     // change as the container shrinks.
-                    float temp1 = m_ScrollItemController.BeginClippingPoint.position.y + GetScaleOneExtent(m_ScrollItemController.ItemContainers[index].GetComponent<Collider>(), eAxis.Axis_Y);
-                    float temp2 = (m_ScrollItemController.BeginClippingPoint.position.x) - GetScaleOneExtent(m_ScrollItemController.ItemContainers[index].GetComponent<Collider>(), eAxis.Axis_X);
-                    float replacementPosition = m_ScrollItemController.IsVertical ? temp1 : temp2;
+                    float verticalThreshold = m_ScrollItemController.BeginClippingPoint.position.y + GetScaleOneExtent(m_ScrollItemController.ItemContainers[index].GetComponent<Collider>(), eAxis.Axis_Y);
+                    float horizontalThreshold = (m_ScrollItemController.BeginClippingPoint.position.x) - GetScaleOneExtent(m_ScrollItemController.ItemContainers[index].GetComponent<Collider>(), eAxis.Axis_X);
+                    float replacementPosition = m_ScrollItemController.IsVertical ? verticalThreshold : horizontalThreshold;
                     // Vertical lists recycle once the container passes above the begin point;
                     // horizontal ones once it passes to its left.
                     if ((m_ScrollItemController.IsVertical && localPosition.y > replacementPosition) || (!m_ScrollItemController.IsVertical && localPosition.x < replacementPosition))
@@ -121,9 +121,9 @@ public class ScaleScrollBehaviour : OneSlideScrollBehaviour
                 }
                 else
                 {
-                    float temp1 = m_ScrollItemController.EndClippingPoint.position.y - GetScaleOneExtent(m_ScrollItemController.ItemContainers[index].GetComponent<Collider>(), eAxis.Axis_Y);
-                    float temp2 = (m_ScrollItemController.EndClippingPoint.position.x) + GetScaleOneExtent(m_ScrollItemController.ItemContainers[index].GetComponent<Collider>(), eAxis.Axis_X);
-                    float replacementposition = m_ScrollItemController.IsVertical ? temp1 : temp2;
+                    float verticalThreshold = m_ScrollItemController.EndClippingPoint.position.y - GetScaleOneExtent(m_ScrollItemController.ItemContainers[index].GetComponent<Collider>(), eAxis.Axis_Y);
+                    float horizontalThreshold = (m_ScrollItemController.EndClippingPoint.position.x) + GetScaleOneExtent(m_ScrollItemController.ItemContainers[index].GetComponent<Collider>(), eAxis.Axis_X);
+                    float replacementposition = m_ScrollItemController.IsVertical ? verticalThreshold : horizontalThreshold;
                     if ((m_ScrollItemController.IsVertical && localPosition.y < replacementposition) || (!m_ScrollItemController.IsVertical && localPosition.x > replacementposition))
                     {
                         localpositionOffset = 0;
