@@ -49,7 +49,7 @@ public class CharacterCustomizationComponent : StepComponent
     }
 
     /// <summary>
-    /// Called after all objects are initialized in the scene, useful for when you have to find other objects that might not be intialized yet.
+    /// Finds the CharacterBuilder above this component and takes its customizer.
     /// </summary>
     protected virtual void Awake()
     {

@@ -24,8 +24,8 @@ public class CharacterProgression
 	
 	List<GameEnums.eLocation> m_LocationOrder = new List<GameEnums.eLocation>();
 	/// <summary>
-	/// Both constructors overwrite this; a failed parse during loading leaves it at 0 through
-	/// TryParse.
+	/// Set to 0 for fresh progress and read from the save otherwise; a failed parse leaves it at 0
+	/// through TryParse, and a save that is not a JSON object leaves it at -1.
 	/// </summary>
 	int m_CurrentLocationIndex = -1;
 

@@ -309,8 +309,8 @@ public class MonsterHigSelectionStepView<T, U> : StepView<T, U> where T : Select
         // met.
         if (!string.IsNullOrEmpty(currentWardrobeSelection))
         {
-            // The comparison is ordinal-style CompareTo, so the match is case sensitive in the
-            // current culture.
+            // CompareTo compares by the current culture's rules, so the match is case
+            // sensitive.
             fulfilled = m_ReminderController.HasRequest(ref curRequestType) ? curRequestType.CompareTo(currentWardrobeSelection) == 0 : true;
         }
 

@@ -398,8 +398,8 @@ public class MonsterHighColoringStepView<T, U> : ColoringStepView<T, U> where T 
             TrayInitialize();
 
             var renderers = GenericFunctions.RenderersToFade(m_CharacterObject);
-            // For hair, the animated character fades from 1 to 0 and the static image is switched
-            // off, which undoes the face setup.
+            // For hair, the animated character is set back to full alpha at once (alpha 1 over 0 s)
+            // and the static image is switched off, which undoes the face setup.
             this.StartStoppableCoroutine(GenericFunctions.FadeRenderersUsingSharedMaterial(renderers, 1f, 0f), true);
             m_StaticImageObject.SetActive(false);
 
@@ -595,8 +595,8 @@ public class MonsterHighColoringStepView<T, U> : ColoringStepView<T, U> where T 
         }
             else if (m_StepComponents[j].ID == "Face")
             {
-                // The face uses the first anchor. The final true argument sets the mask for the
-                // face.
+                // The face uses the first anchor. The final true argument also starts the hint
+                // that shows where to paint.
                 if (anchors == null || anchors.Count == 0)
                     break;
 
