@@ -185,19 +185,17 @@ public class MonsterHighColoringStepView<T, U> : ColoringStepView<T, U> where T 
         idleBehaviour.FindIdleBehaviour();
         m_Character.ChangeBehaviour(idleBehaviour);
 
-        var coloringStepComponent = default(ColoringStepComponent);
         foreach (var coloringComponent in m_StepComponents)
         {
-            coloringStepComponent = coloringComponent as ColoringStepComponent;
-            if (coloringStepComponent is MonsterHighColoringStepComponent)
+            if (coloringComponent is MonsterHighColoringStepComponent)
             {
                 if (m_StepComponents[0].ID == "Face")
                 {
-                    (coloringStepComponent as MonsterHighColoringStepComponent).SetMaskTextures(true);
+                    coloringComponent.SetMaskTextures(true);
                 }
                 else
                 {
-                    (coloringStepComponent as MonsterHighColoringStepComponent).SetMaskTextures(false);
+                    coloringComponent.SetMaskTextures(false);
                 }
             }
         }
@@ -273,14 +271,12 @@ public class MonsterHighColoringStepView<T, U> : ColoringStepView<T, U> where T 
                 Telemetry.EyesComplete_Colours(m_UsedColours.ToArray());
                 Telemetry.EyesComplete_Style(m_SelectedTheme);
 
-                var coloringStepComponent = default(ColoringStepComponent);
                 foreach (var coloringComponent in m_StepComponents)
                 {
-                    coloringStepComponent = coloringComponent as ColoringStepComponent;
-                    if (coloringStepComponent is MonsterHighColoringStepComponent)
+                    if (coloringComponent is MonsterHighColoringStepComponent)
                     {
-                        (coloringStepComponent as MonsterHighColoringStepComponent).ReParentObject();
-                        (coloringStepComponent as MonsterHighColoringStepComponent).DisableHint();
+                        coloringComponent.ReParentObject();
+                        coloringComponent.DisableHint();
                     }
                 }
 
@@ -402,8 +398,8 @@ public class MonsterHighColoringStepView<T, U> : ColoringStepView<T, U> where T 
             TrayInitialize();
 
             var renderers = GenericFunctions.RenderersToFade(m_CharacterObject);
-            // For hair, the animated character fades from 1 to 0 and the static image is switched
-            // off, which undoes the face setup.
+            // For hair, the animated character is set back to full alpha at once (alpha 1 over 0 s)
+            // and the static image is switched off, which undoes the face setup.
             this.StartStoppableCoroutine(GenericFunctions.FadeRenderersUsingSharedMaterial(renderers, 1f, 0f), true);
             m_StaticImageObject.SetActive(false);
 
@@ -599,8 +595,8 @@ public class MonsterHighColoringStepView<T, U> : ColoringStepView<T, U> where T 
         }
             else if (m_StepComponents[j].ID == "Face")
             {
-                // The face uses the first anchor. The final true argument sets the mask for the
-                // face.
+                // The face uses the first anchor. The final true argument also starts the hint
+                // that shows where to paint.
                 if (anchors == null || anchors.Count == 0)
                     break;
 
