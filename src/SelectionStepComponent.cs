@@ -122,7 +122,7 @@ public class SelectionStepComponent : TintingStepComponent
 
 			if (string.IsNullOrEmpty(m_CopyPath))
 			{
-                GameObject go = GameObject.Instantiate(sc.Item) as GameObject;
+                GameObject go = GameObject.Instantiate(sc.Item);
 				if (go != null)
 				{
 					SetItem(sc.ItemId, go);

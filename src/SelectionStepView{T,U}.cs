@@ -100,7 +100,7 @@ public class SelectionStepView<T, U> : StepView<T, U> where T : SelectionStep wh
 				U component = m_StepComponents[i];
 
 				if(component.IsAvailable)
-					return m_StepComponents[i] as SelectionStepComponent;
+					return m_StepComponents[i];
 			}
 		}
 		// When no anchor is free, anchors are reused in turn. Example: with 3 components, later
@@ -108,7 +108,7 @@ public class SelectionStepView<T, U> : StepView<T, U> where T : SelectionStep wh
 		if(m_CurrentAnchorId >= m_StepComponents.Count)
 			m_CurrentAnchorId = 0;
 
-		return m_StepComponents[m_CurrentAnchorId++] as SelectionStepComponent;
+		return m_StepComponents[m_CurrentAnchorId++];
 	}
 
 	protected virtual bool AreAnchorsFull()
@@ -190,7 +190,7 @@ public class SelectionStepView<T, U> : StepView<T, U> where T : SelectionStep wh
 					// overlapping zones are never checked.
 					if(m_StepComponents[i].DragZone.bounds.Contains(pos))
 					{
-						OnItemDroppedOverContainer(itemContainer, m_StepComponents[i] as SelectionStepComponent);
+						OnItemDroppedOverContainer(itemContainer, m_StepComponents[i]);
 						return true;
 					}
 				}

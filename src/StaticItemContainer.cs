@@ -165,7 +165,7 @@ public class StaticItemContainer : ItemContainer
 		// Only one copy is made per drag, however many move events arrive.
 		if(m_IsDraggable && m_DraggedObjectClone == null && !ScrollDataItem.ItemIsHighlighted)
 		{
-			m_DraggedObjectClone = (GameObject)Object.Instantiate(gameObject);
+			m_DraggedObjectClone = Object.Instantiate(gameObject);
 			// The copy takes the same parent, position, rotation and scale, so the list looks
 			// unchanged while the item is dragged.
 			m_DraggedObjectClone.transform.parent = transform.parent;

@@ -175,14 +175,14 @@ public class StepView<T, U> : View, ITrayListener
 			AudioManager.Instance.SetMusicAsLooping(true);
 		}
 		
-		string from = m_Parameters.GetOrNull<string>("FROM") as string;
+		string from = m_Parameters.GetOrNull<string>("FROM");
 		
 		if(from == "MULTIPLE_CHOICE_POPUP") {
 			// The action arrives boxed as an int and is unboxed to int before the cast to the
 			// enum. Boxing the enum value itself would make this unbox throw.
 			MultipleChoice.eActionType multipleChoiceAction = (MultipleChoice.eActionType)(int)m_Parameters["MultipleChoiceAction"];
 			string multipleChoiceChosenId = m_Parameters
-				.GetOrNull<string>("MultipleChoiceChosenId") as string;
+				.GetOrNull<string>("MultipleChoiceChosenId");
 			OnFocusGainFromMultipleChoice(multipleChoiceChosenId, multipleChoiceAction);
 		}
 	}
@@ -1146,7 +1146,7 @@ public class StepView<T, U> : View, ITrayListener
 			savedColorForAccessory = m_Step.TrayDatas[COLOR_WHEEL].TrayDefaultSelection;
 		}
 		
-		ScrollItemController scrollItemController = m_TrayControllers[COLOR_WHEEL].TrayDataController.ScrollItemController as ScrollItemController;
+		ScrollItemController scrollItemController = m_TrayControllers[COLOR_WHEEL].TrayDataController.ScrollItemController;
 
 		if(scrollItemController != null) {
 			ScrollDataItem selectedComponent = scrollItemController.GetSelectedComponent();
@@ -1154,7 +1154,7 @@ public class StepView<T, U> : View, ITrayListener
 				SelectColorWheelItem(selectedComponent);
 			}
 		}
-		((ScrollItemController)m_TrayControllers[COLOR_WHEEL].TrayDataController.ScrollItemController).SnapToItem(savedColorForAccessory);
+		m_TrayControllers[COLOR_WHEEL].TrayDataController.ScrollItemController.SnapToItem(savedColorForAccessory);
 	}
 
 	protected virtual void SelectItem(string trayName, ItemContainer itemContainer)
@@ -1222,9 +1222,9 @@ public class StepView<T, U> : View, ITrayListener
 			// A visible wheel scrolls to the color with animation at COLOR_WHEEL_SCROLL_SPEED. A
 			// hidden wheel snaps instantly.
 			if(!m_TrayControllers[COLOR_WHEEL].UIPanel.IsHidden) {
-				((ScrollItemController)m_TrayControllers[COLOR_WHEEL].TrayDataController.ScrollItemController).ScrollTo(COLOR_WHEEL_SCROLL_SPEED, m_LastSelectedColorID, true, false);
+				m_TrayControllers[COLOR_WHEEL].TrayDataController.ScrollItemController.ScrollTo(COLOR_WHEEL_SCROLL_SPEED, m_LastSelectedColorID, true, false);
 			} else {
-				((ScrollItemController)m_TrayControllers[COLOR_WHEEL].TrayDataController.ScrollItemController).SnapToItem(m_LastSelectedColorID);
+				m_TrayControllers[COLOR_WHEEL].TrayDataController.ScrollItemController.SnapToItem(m_LastSelectedColorID);
 			}
 		}
 		else if(m_Step.CurrentComponentType.CompareTo(COMPONENT_TYPE_FACE) != 0) {

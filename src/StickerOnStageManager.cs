@@ -163,7 +163,7 @@ public class StickerOnStageManager : MonoBehaviour
 		}
 
 		GameObject source = itemContainer.ScrollDataItem != null ? itemContainer.ScrollDataItem.DisplayObject : itemContainer.gameObject;
-		GameObject sticker = Instantiate(source) as GameObject;
+		GameObject sticker = Instantiate(source);
 		sticker.name = itemContainer.m_ItemId;
 		sticker.transform.parent = transform;
 		sticker.transform.position = new Vector3(position.x, position.y, transform.position.z - STICKER_DEPTH_STEP * (m_StickersOnStage.Count + 1));

@@ -109,7 +109,7 @@ public class StickerStepComponent : StepComponent
 		for(int i = 0; i < stickerStepComponent.Items.Count; i++)
 		{
 			// Each sticker is cloned, not moved, so the source component keeps its own stickers.
-			GameObject go = GameObject.Instantiate(stickerStepComponent.Items[i]) as GameObject;
+			GameObject go = GameObject.Instantiate(stickerStepComponent.Items[i]);
 
 			if(go != null)
 				SetItem(stickerStepComponent.ItemIds[i], go);

@@ -107,7 +107,7 @@ public class TrayDataController : MonoBehaviour
 		GameObject prefab = Resources.Load(ITEM_PREFAB_PATH + prefabName) as GameObject;
 		if (prefab != null)
 		{
-			GameObject itemObject = (GameObject)Instantiate(prefab);
+			GameObject itemObject = Instantiate(prefab);
 			item = itemObject.GetComponent<ScrollDataItem>();
 			if (item == null)
 			{
