@@ -97,9 +97,7 @@ public class SelectionStepView<T, U> : StepView<T, U> where T : SelectionStep wh
 		{
 			if(m_StepComponents[i] != null)
 			{
-				U component = m_StepComponents[i];
-
-				if(component.IsAvailable)
+				if(m_StepComponents[i].IsAvailable)
 					return m_StepComponents[i];
 			}
 		}

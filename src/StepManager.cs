@@ -240,9 +240,7 @@ public class StepManager : MonoBehaviour
 
         foreach (var item in m_PersistentObjects)
         {
-            bool isActive = item.Value.gameObject.activeSelf;
-
-            if (isActive)
+            if (item.Value.gameObject.activeSelf)
             {
                 activePersistentObjects.Add(item.Value);
             }
@@ -340,8 +338,7 @@ public class StepManager : MonoBehaviour
     {
         int stepIndex = FindNextStepIndex(parametersStep);
         // The same parameters that chose the next step are stored on it.
-        Dictionary<string, object> stepParameters =parametersStep;
-        GoToStep(stepIndex, true, stepParameters);
+        GoToStep(stepIndex, true, parametersStep);
     }
 
     /// <summary>
