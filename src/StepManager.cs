@@ -566,7 +566,7 @@ public class StepManager : MonoBehaviour
         // it affects only one end view.
         if (m_HomeButtonClicked)
         {
-            endViewAction = "GO_TO_MAIN_MENU_HOME";
+            endViewAction = GameConstants.HOME_BUTTON_ACTION;
             m_HomeButtonClicked = false;
         }
         else if (m_LoopCompleted)
@@ -575,11 +575,11 @@ public class StepManager : MonoBehaviour
             // gallery action; other counts return to the main menu.
             if (CharacterProgressionManager.Instance.AreAllRewardsEarned(m_GameFlow.Character) || CharacterProgressionManager.Instance.NumberOfRewardsEarnedForCharacter(m_GameFlow.Character) == 1)
             {
-                endViewAction = "GO_TO_GHOULLERY_LOOP_COMPLETED";
+                endViewAction = GameConstants.LOOP_COMPLETED_GHOULLERY;
             }
             else
             {
-                endViewAction = "GO_TO_MAIN_MENU_LOOP_COMPLETED";
+                endViewAction = GameConstants.LOOP_COMPLETED_MAIN_MENU;
             }
 
             m_LoopCompleted = false;

@@ -1528,7 +1528,7 @@ public class StepView<T, U> : View, ITrayListener
 		// The VO choice depends on whether this character has earned any rewards yet.
 		// m_SelectedCharacter must be set, otherwise the cast from null throws.
 		if(CharacterProgressionManager.Instance.NumberOfRewardsEarnedForCharacter((GameEnums.eCharacter)m_SelectedCharacter ) == 0) {
-			VOController.Instance.PlayVO(new VOController.sVOInfo("PRE_MINIGAME_EXPLANATIONS_INTRO"));
+			VOController.Instance.PlayVO(new VOController.sVOInfo(VOConstants.ACTIVITY_PRE_EXPLANATIONS_INTRO));
 		} else {
 			VOController.Instance.PlayRandomVO(VOConstants.ACTIVITY_PRE_EXPLANATIONS_ALL);
 		}
@@ -1552,7 +1552,7 @@ public class StepView<T, U> : View, ITrayListener
 	protected virtual void OnStepLoaded()
 	{
 		// The camera is reset to a fixed orthographic size and position for every step.
-		CameraManager.Instance.MainCamera.orthographicSize = 384f;
+		CameraManager.Instance.MainCamera.orthographicSize = GameConstants.CAMERA_INITIAL_SIZE;
 		CameraManager.Instance.MainCamera.transform.position = GameConstants.CAMERA_INITIAL_POSITION;
 
 		InitializeCharacter();
