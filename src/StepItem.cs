@@ -184,16 +184,15 @@ public class StepItem : SubjectObserver
 		if (copyToItem != null
 		    && copyToItem.Components.ContainsKey(copyType))
 		{
-			// Despite the names, this list belongs to the other item and receives the copies from
-			// this item.
-			List<StepComponent> copyFromComponents = copyToItem.Components[copyType];
-			List<StepComponent> copyToComponents = Components[copyType];
-			for (int i = 0; i < copyFromComponents.Count; i++)
+			// This list belongs to the other item and receives the copies from this item.
+			List<StepComponent> copyToComponents = copyToItem.Components[copyType];
+			List<StepComponent> copyFromComponents = Components[copyType];
+			for (int i = 0; i < copyToComponents.Count; i++)
 			{
 				// The same clamping applies with the roles reversed, and the last local part fills
 				// any extra target parts.
-				int index = i >= copyToComponents.Count ? copyToComponents.Count - 1 : i;
-				copyFromComponents[i].Copy(copyToComponents[index], true);
+				int index = i >= copyFromComponents.Count ? copyFromComponents.Count - 1 : i;
+				copyToComponents[i].Copy(copyFromComponents[index], true);
 			}
 		}
 		else

@@ -1001,8 +1001,8 @@ public class StepView<T, U> : View, ITrayListener
 		m_NextButton.GetComponentsInChildren<Collider>(true).ToList().ForEach(collider => {
 			collider.enabled = enable;
 		});
-		m_NextButton.GetComponentsInChildren<Renderer>(true).ToList().ForEach(collider => {
-			collider.enabled = enable;
+		m_NextButton.GetComponentsInChildren<Renderer>(true).ToList().ForEach(renderer => {
+			renderer.enabled = enable;
 		});
 	}
 

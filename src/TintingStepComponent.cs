@@ -27,10 +27,10 @@ public class TintingStepComponent : StepComponent
 	public override  void OnColorChanged(Color color)
 	{
 		base.OnColorChanged(color);
-		ColorableSelection[] branches = GetComponentsInChildren<ColorableSelection>(true);
-		if (branches != null && branches.Length > 0)
+		ColorableSelection[] colorableSelections = GetComponentsInChildren<ColorableSelection>(true);
+		if (colorableSelections != null && colorableSelections.Length > 0)
 		{
-			branches[0].SetColor(color, null);
+			colorableSelections[0].SetColor(color, null);
 		}
 		m_SelectedColor = color;
 	}
