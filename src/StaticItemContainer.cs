@@ -7,7 +7,7 @@ using System.Linq;
 public class StaticItemContainer : ItemContainer
 {
 	/// <summary>
-	/// Determines whether an item of this container can be dragged off, e.g. via DragOffContainer
+	/// Determines whether an item of this container can be dragged off
 	/// </summary>
 	public bool	m_IsDraggable;
 	/// <summary>

@@ -177,7 +177,7 @@ public class StepItem : SubjectObserver
 	/// <summary>
 	/// This method is use to copy the current StepItem CharacterPart with the specified StepComponent identifier.
 	/// </summary>
-	/// <param name="copyTo">Part ID of the StepItem to copy from</param>
+	/// <param name="copyTo">Part ID of the StepItem to copy to</param>
 	protected virtual void CopyTo(string copyTo, string copyType)
 	{
 		StepItem copyToItem = StepManager.Instance.LoadPersistentObject(copyTo);

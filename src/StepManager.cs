@@ -178,7 +178,7 @@ public class StepManager : MonoBehaviour
     }
 
     /// <summary>
-    /// Tries the sync persistent object.
+    /// Gets the persistent object of that name, loading it from the flow the first time.
     /// </summary>
     /// <param name="name">Name.</param>
     public StepItem LoadPersistentObject(string name)
@@ -209,7 +209,7 @@ public class StepManager : MonoBehaviour
     }
 
     /// <summary>
-    /// Gets the first active persistent object.
+    /// Gets the persistent object of the current step's primary view item.
     /// </summary>
     public StepItem GetMainActivePersistentObject()
     {
