@@ -178,7 +178,7 @@ public class StepManager : MonoBehaviour
     }
 
     /// <summary>
-    /// Tries the sync persistent object.
+    /// Gets the persistent object of that name, loading it from the flow the first time.
     /// </summary>
     /// <param name="name">Name.</param>
     public StepItem LoadPersistentObject(string name)
@@ -209,7 +209,7 @@ public class StepManager : MonoBehaviour
     }
 
     /// <summary>
-    /// Gets the first active persistent object.
+    /// Gets the persistent object of the current step's primary view item.
     /// </summary>
     public StepItem GetMainActivePersistentObject()
     {
@@ -240,9 +240,7 @@ public class StepManager : MonoBehaviour
 
         foreach (var item in m_PersistentObjects)
         {
-            bool isActive = item.Value.gameObject.activeSelf;
-
-            if (isActive)
+            if (item.Value.gameObject.activeSelf)
             {
                 activePersistentObjects.Add(item.Value);
             }
@@ -340,8 +338,7 @@ public class StepManager : MonoBehaviour
     {
         int stepIndex = FindNextStepIndex(parametersStep);
         // The same parameters that chose the next step are stored on it.
-        Dictionary<string, object> stepParameters =parametersStep;
-        GoToStep(stepIndex, true, stepParameters);
+        GoToStep(stepIndex, true, parametersStep);
     }
 
     /// <summary>
@@ -569,7 +566,7 @@ public class StepManager : MonoBehaviour
         // it affects only one end view.
         if (m_HomeButtonClicked)
         {
-            endViewAction = "GO_TO_MAIN_MENU_HOME";
+            endViewAction = GameConstants.HOME_BUTTON_ACTION;
             m_HomeButtonClicked = false;
         }
         else if (m_LoopCompleted)
@@ -578,11 +575,11 @@ public class StepManager : MonoBehaviour
             // gallery action; other counts return to the main menu.
             if (CharacterProgressionManager.Instance.AreAllRewardsEarned(m_GameFlow.Character) || CharacterProgressionManager.Instance.NumberOfRewardsEarnedForCharacter(m_GameFlow.Character) == 1)
             {
-                endViewAction = "GO_TO_GHOULLERY_LOOP_COMPLETED";
+                endViewAction = GameConstants.LOOP_COMPLETED_GHOULLERY;
             }
             else
             {
-                endViewAction = "GO_TO_MAIN_MENU_LOOP_COMPLETED";
+                endViewAction = GameConstants.LOOP_COMPLETED_MAIN_MENU;
             }
 
             m_LoopCompleted = false;
